@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Windows.Forms;
-using PropertyGridArrayBrowser;
 
 namespace lantara.datamngr
 {

@@ -3,6 +3,7 @@ namespace lantara.datamngr
     using Autodesk.AutoCAD.DatabaseServices;
     using Autodesk.AutoCAD.Geometry;
     using Autodesk.AutoCAD.Runtime;
+    using Exception = System.Exception;
     using MSDASC;
     using System;
     using System.Collections;
@@ -2598,9 +2599,9 @@ namespace lantara.datamngr
                                 mapVals.Add(col.Name, dm.NonAttributeValue);
                             }
                         }
-                        else if (!isText && attr.OValue != null)
+                        else if (!isText && attr.oValue != null)
                         {
-                            mapVals.Add(col.Name, RemoveComma(attr.OValue.ToString()));
+                            mapVals.Add(col.Name, RemoveComma(attr.oValue.ToString()));
                         }
                         else if (!string.IsNullOrEmpty(attr.valueFormated))
                         {

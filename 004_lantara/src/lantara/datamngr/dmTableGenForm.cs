@@ -133,7 +133,7 @@ namespace lantara.datamngr
                 fldValue.Visible = false;
 
                 Option.RestoreWindowStatus(this, "TableGenForm");
-                gc.BRARILIO();
+                gc.LNDM();
 
                 #region "Nastavenia viditelnosti menu a lokalizacia"
                 // The menu strips are placed on the same baseline as the Next button, so all tabs
@@ -1536,7 +1536,7 @@ namespace lantara.datamngr
         private void butNextParameter_Click(object sender, EventArgs e)
         {
             int iVisible = GetVisibledRows(dgvPar2);
-            if ( gc.JeBRARILIO
+            if ( gc.JeLNDM
                 &&  iVisible > 100 
                 && !
                     su.YesNo(string.Format(gc.S("Warning_too_many_columns_1"),iVisible ))
@@ -1594,7 +1594,7 @@ namespace lantara.datamngr
                 }
                 // This check runs for every attribute row, visible or not, so the warning comes as
                 // soon as the limit is reached.
-                if (!gc.JeBRARILIO
+                if (!gc.JeLNDM
                     && dgvStructure.Rows.Count >= dm.UNLEGAL_MAX_COLUMNS )
                 {
                     su.MessageWarning(string.Format(gc.S("TRIAL_limit_reached_2")

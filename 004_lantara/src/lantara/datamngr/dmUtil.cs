@@ -112,7 +112,7 @@ namespace lantara.datamngr
         private string sCategory;
         private int iPos;
 
-        public CDmSettingRow(string _sName, string _sValue, string _sCategory, int _iPos)
+        public CDmSettingRow(string _sName, string _sValue, string _sCategory, int _iPos = 0)
         {
             sName = _sName;
             sValue = _sValue;

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.IO;
 
 using Autodesk.AutoCAD.Runtime;
+using Exception = System.Exception;
 
 using lantara.datamngr;
 using lantara.datamngr.Components;

@@ -19,7 +19,6 @@ using TurboActivateNS;
 using Application = System.Windows.Forms.Application;
 using Point = System.Drawing.Point;
 using Color = System.Drawing.Color;
-using AdoXes = ADOX;
 using System.Reflection;
 
 #pragma warning disable CS0162 // nedostupný kód
@@ -239,7 +238,7 @@ namespace lantara.datamngr
                     // with IsValidTAFile, so whichever check passes first loads it and the other
                     // check skips the load. A failure to load is swallowed, and the file still
                     // counts as valid.
-                    if (!m_bTurboDatLoaded) lantara.datamanager.TurboFloat.PDetsFromPath(TurboActivateDat);
+                    if (!m_bTurboDatLoaded) TurboFloat.PDetsFromPath(TurboActivateDat);
                     m_bTurboDatLoaded = true;
                 }
                 catch { }

@@ -1,7 +1,6 @@
 using System.Resources;
 namespace lantara.datamngr.Autocad
 {
-    using gC3D;
     using System;
     using System.ComponentModel;
     using System.Windows.Forms;

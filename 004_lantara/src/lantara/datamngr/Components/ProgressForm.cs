@@ -1,7 +1,6 @@
 using System.Resources;
 namespace lantara.datamngr.Components
 {
-    using gC3D;
     using System;
     using System.ComponentModel;
     using System.Drawing;

@@ -1977,7 +1977,7 @@ namespace lantara.datamngr.Export
 
             Option.ExportFormFile = fn;
 
-            List<string> ss = Option.ExpFormGetItems("ExportFormulars", "Item");
+            List<string> ss = new List<string>(Option.ExpFormGetItems("ExportFormulars", "Item"));
 
             foreach (string sCurForm in ss)
             {

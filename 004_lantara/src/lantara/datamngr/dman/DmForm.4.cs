@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.Odbc;
 using System.Drawing;
 using System.Windows.Forms;
-using lantara.datamngr.dman.DgvFilter;
 using AcadApp = Autodesk.AutoCAD.ApplicationServices.Application;
 using lantara.datamngr.Export;
 

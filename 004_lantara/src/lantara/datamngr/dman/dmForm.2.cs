@@ -11,6 +11,7 @@ using Microsoft.Win32;
 using lantara.datamngr.dman;
 using lantara;
 using Autodesk.AutoCAD.Runtime;
+using Exception = System.Exception;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 

@@ -7,7 +7,6 @@ using System.Data;
 
 using lantara.datamngr.Properties;
 
-using acad = datam73.acadUtil;
 
 namespace lantara.datamngr.dman
 {

@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using GridViewExtensions;
 using GridViewExtensions.GridFilters;
-using lantara.datamngr.dman.collection;
 using lantara.datamngr.List;
 
 namespace lantara.datamngr.dman

@@ -8,27 +8,9 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 
-using lantara.Excel;
 
-using lantara.datamngr.Forms;
-using lantara.datamngr.Core.Xml;
-using lantara.datamngr.EventHandlers;
-using lantara.datamngr.Control;
-using lantara.datamngr.Control.Controls;
-using lantara.datamngr.Custom;
-using lantara.datamngr.CustomSnippets;
-using lantara.datamngr.EditField;
-using lantara.datamngr.Excel;
-using lantara.datamngr.Events;
 using lantara.datamngr.List;
-using lantara.datamngr.Print;
 using lantara.datamngr.Properties;
-using lantara.datamngr.Replace;
-using lantara.datamngr.Replace.Layouts;
-using lantara.datamngr.Replace.Layouts.Form;
-using lantara.datamngr.Sql.Export;
-using lantara.datamngr.Sql.Export.Dock;
-using lantara.datamngr.Sql.Export.Properties;
 
 namespace lantara.datamngr.dman
 {

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 namespace lantara.datamngr.dman
 {
-    using ADODB;
 
     public partial class dmForm : Form
     {

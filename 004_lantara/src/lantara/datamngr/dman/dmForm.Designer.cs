@@ -89,7 +89,7 @@ namespace lantara.datamngr.dman
 			this.tsButTableImport = new System.Windows.Forms.ToolStripButton();
 			this.toolStripSeparator8 = new System.Windows.Forms.ToolStripSeparator();
 			this.tsButTableOptions = new System.Windows.Forms.ToolStripButton();
-			this.dgvTree = new lantara.datamngr.addition.OutlookGrid();
+			this.dgvTree = new lantara.datamngr.OutlookGrid();
 			this.dataGrid = new GridViewExtensions.FilterableDataGrid();
 			this.dmToolTip = new System.Windows.Forms.ToolTip(this.components);
 			this.dmStatusStrip = new System.Windows.Forms.StatusStrip();
