@@ -32,3 +32,4 @@ using System.Runtime.InteropServices;
 // by using the '*' as shown below:
 [assembly: AssemblyVersion("2020.1.0.3")]
 [assembly: AssemblyFileVersion("2020.1.0.3")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("datamngr.Tests")]

@@ -34,7 +34,7 @@ namespace lantara.datamngr
     public void WriteEntry(string Section, string Key, string Value) 
       { 
         try{
-          WritePrivateProfileString(Section, Key, Value, this.path); 
+          Write(Section, Key, Value);
         }
 				      catch( Exception ) {}
     }
@@ -42,10 +42,7 @@ namespace lantara.datamngr
     public string ReadEntry(string Section, string Key) 
     { 
       try {
-        // The value is read into a 2048-character buffer, and the text is cut at the first NUL.
-        string szValue = new string (' ', 2048);
-        GetPrivateProfileString( Section, Key, "", szValue, 2048, this.path );
-        return szValue.Split('\0')[0];
+        return Read(Section, Key);
       }
       catch( Exception ) {}
       return "";
@@ -59,7 +56,7 @@ namespace lantara.datamngr
     public void RemoveSection(string Section)
     {
       try{
-        WritePrivateProfileSection(Section, "", this.path);
+        Write(Section, null, null);
       }
 				    catch( Exception ){}
     }
@@ -77,6 +74,59 @@ namespace lantara.datamngr
         array.Add( sf );
       }
       return (string[])array.ToArray( typeof( string ) );
+    }
+
+    // The ini file is read and written in managed code (the KERNEL32 profile functions above are
+    // not there on every platform): [Section] headers and Key=Value lines, names without regard to
+    // case, the file created on the first write. A null Key removes the section, a null Value the key.
+    private string Read(string section, string key)
+    {
+      if (!System.IO.File.Exists(path)) return "";
+      bool inSection = false;
+      foreach (string line in System.IO.File.ReadAllLines(path))
+      {
+        string t = line.Trim();
+        if (t.StartsWith("[") && t.EndsWith("]"))
+          inSection = string.Equals(t.Substring(1, t.Length - 2).Trim(), section, StringComparison.OrdinalIgnoreCase);
+        else if (inSection && t.IndexOf('=') > 0 && string.Equals(t.Substring(0, t.IndexOf('=')).Trim(), key, StringComparison.OrdinalIgnoreCase))
+          return t.Substring(t.IndexOf('=') + 1).Trim();
+      }
+      return "";
+    }
+
+    private void Write(string section, string key, string value)
+    {
+      var lines = new System.Collections.Generic.List<string>(System.IO.File.Exists(path) ? System.IO.File.ReadAllLines(path) : new string[0]);
+      int start = -1, end = lines.Count;
+      for (int i = 0; i < lines.Count; i++)
+      {
+        string t = lines[i].Trim();
+        if (!t.StartsWith("[") || !t.EndsWith("]")) continue;
+        if (start >= 0) { end = i; break; }
+        if (string.Equals(t.Substring(1, t.Length - 2).Trim(), section, StringComparison.OrdinalIgnoreCase)) start = i;
+      }
+      if (key == null)
+      {
+        if (start >= 0) lines.RemoveRange(start, end - start);
+      }
+      else
+      {
+        if (start < 0) { lines.Add("[" + section + "]"); start = lines.Count - 1; end = lines.Count; }
+        int found = -1;
+        for (int i = start + 1; i < end && found < 0; i++)
+        {
+          int eq = lines[i].IndexOf('=');
+          if (eq > 0 && string.Equals(lines[i].Substring(0, eq).Trim(), key, StringComparison.OrdinalIgnoreCase)) found = i;
+        }
+        if (value == null) { if (found >= 0) lines.RemoveAt(found); }
+        else if (found >= 0) lines[found] = key + "=" + value;
+        else
+        {
+          while (end > start + 1 && lines[end - 1].Trim() == "") end--;
+          lines.Insert(end, key + "=" + value);
+        }
+      }
+      System.IO.File.WriteAllLines(path, lines.ToArray());
     }
 
     public void WriteItems( string strSection, string strItemMask, string[] aValues  )

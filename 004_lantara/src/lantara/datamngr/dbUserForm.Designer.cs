@@ -18,7 +18,7 @@ namespace lantara.datamngr
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(dbUserForm));
             this.butCancel = new System.Windows.Forms.Button();
             this.butOk = new System.Windows.Forms.Button();
-            this.dgvUser = new MyDGV();
+            this.dgvUser = new MultiEditDataGridView();
             this.colName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colPassword = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colAdminDb = new System.Windows.Forms.DataGridViewCheckBoxColumn();
@@ -141,7 +141,7 @@ namespace lantara.datamngr
 
         private System.Windows.Forms.Button butCancel;
         private System.Windows.Forms.Button butOk;
-        private MyDGV dgvUser;
+        private MultiEditDataGridView dgvUser;
         private System.Windows.Forms.DataGridViewTextBoxColumn colName;
         private System.Windows.Forms.DataGridViewTextBoxColumn colPassword;
         private System.Windows.Forms.DataGridViewCheckBoxColumn colAdminDb;

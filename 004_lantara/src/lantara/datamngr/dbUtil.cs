@@ -3003,6 +3003,10 @@ namespace lantara.datamngr
         {
 
             Object val = String2Value(sVal, strType);
+            if (val is DateTime || val is DBNull) // a date is written as the insert path writes it
+            {
+                return GetValueFormat(strType, sVal, new List<CDmColumn>() { new CDmColumn(strType, "DATE") });
+            }
             string ret = val.ToString();
 
             if (val.GetType() == "".GetType())
@@ -3187,9 +3191,9 @@ namespace lantara.datamngr
                 foreach (CDmSettingRow r in listRows)
                 {
                     mapValues["dmTableId"] = idTable.ToString();
-                    mapValues["dmName"] = "'" + r.Name + "'";
-                    mapValues["dmValue"] = "'" + r.Value + "'";
-                    mapValues["dmCategory"] = "'" + r.Category + "'";
+                    mapValues["dmName"] = GetValueFormat(r.Name ?? "");
+                    mapValues["dmValue"] = GetValueFormat(r.Value ?? "");
+                    mapValues["dmCategory"] = GetValueFormat(r.Category ?? "");
                     mapValues["dmPos"] = r.Pos.ToString();
 
                     if (!DmInsertValues(DmTableSystem, mapValues, null))
@@ -4300,6 +4304,14 @@ namespace lantara.datamngr
                                 dRet.Rows.Add(row2);
                             }
                         }
+                        else if (schema == OleDbSchemaGuid.Columns && CurrentSqlType == SqlType.MySql)
+                        {
+                            dRet = OdbcCatalog(connObj, "select * from information_schema.columns where table_schema = DATABASE() and UPPER(table_name) = UPPER(?) order by ordinal_position", tblName);
+                        }
+                        else if ((schema == OleDbSchemaGuid.Tables || schema == OleDbSchemaGuid.Views) && CurrentSqlType == SqlType.MySql)
+                        {
+                            dRet = OdbcCatalog(connObj, "select TABLE_NAME, if(TABLE_TYPE = 'VIEW', 'VIEW', 'TABLE') as TABLE_TYPE from information_schema.tables where table_schema = DATABASE() and TABLE_TYPE = ? order by TABLE_NAME", schema == OleDbSchemaGuid.Views ? "VIEW" : "BASE TABLE");
+                        }
                         else if (schema == OleDbSchemaGuid.Columns)
                         {
                             dRet = connObj.GetSchema(tblName);
@@ -4453,6 +4465,19 @@ namespace lantara.datamngr
 
 
         /// <summary>
+        /// A list from the MySQL server's own catalog, in the shape OdbcConnection.GetSchema gives it
+        /// (Mono's GetSchema has no ODBC metadata and throws for every collection).
+        /// </summary>
+        private static DataTable OdbcCatalog(OdbcConnection connObj, string strSql, string strValue)
+        {
+            OdbcCommand cmd = new OdbcCommand(strSql, connObj);
+            cmd.Parameters.AddWithValue("@p1", strValue);
+            DataTable dt = new DataTable();
+            dt.Load(cmd.ExecuteReader());
+            return dt;
+        }
+
+        /// <summary>
         /// Returns type of the column
         /// </summary>
         public static string GetColumnType(String tblName, String sColName)
@@ -4573,6 +4598,11 @@ namespace lantara.datamngr
             }
             else if (CurrentSqlMethod == SqlMethod.Process){
                 return dbAccess.GetColumns(tblName);
+            }
+
+            if (CurrentSqlMethod == SqlMethod.Odbc && CurrentSqlType == SqlType.MySql)
+            {
+                return GetSchemaTable(OleDbSchemaGuid.Columns, null, null, tblName, null);
             }
 
             if (CurrentSqlMethod != SqlMethod.Odbc)
@@ -4843,7 +4873,7 @@ namespace lantara.datamngr
                     }
                     else if (CurrentSqlType == SqlType.MySql)
                     {
-                        sTable = "SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_TYPE LIKE 'VIEW' ";
+                        sTable = "SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_TYPE LIKE 'VIEW' AND TABLE_SCHEMA = DATABASE()";
                     }
 
                     dtRet = SqlGetData(sTable);

@@ -50,13 +50,13 @@ namespace lantara.datamngr
         private Button butNextTable;
         private Button butNextFile;
         private Button butNextBlock;
-        private MyDGV dgvFile;
+        private MultiEditDataGridView dgvFile;
         private Button butAdd;
         private TextBox tbBlockMask;
         private ListBox lbRight;
         private Label labelBlockMask;
         private Button butRemove;
-        private MyDGV dgvStructure;
+        private MultiEditDataGridView dgvStructure;
         private ProgressBar progressBar;
         private Label labelInfo;
         private Button butMatchHelp;
@@ -2667,7 +2667,7 @@ namespace lantara.datamngr
             this.labelDesignFrom = new System.Windows.Forms.Label();
             this.cbDesignFrom = new System.Windows.Forms.ComboBox();
             this.butNextFile = new System.Windows.Forms.Button();
-            this.dgvFile = new lantara.datamngr.MyDGV();
+            this.dgvFile = new lantara.datamngr.MultiEditDataGridView();
             this.colFolder = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colButFolder = new System.Windows.Forms.DataGridViewImageColumn();
             this.colFileName = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -2686,7 +2686,7 @@ namespace lantara.datamngr
             this.labelHidden = new System.Windows.Forms.Label();
             this.butNextParameter = new System.Windows.Forms.Button();
             this.tabStructure = new System.Windows.Forms.TabPage();
-            this.dgvStructure = new lantara.datamngr.MyDGV();
+            this.dgvStructure = new lantara.datamngr.MultiEditDataGridView();
             this.fldName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.fldRegap = new System.Windows.Forms.DataGridViewComboBoxColumn();
             this.fldValue = new System.Windows.Forms.DataGridViewComboBoxColumn();

@@ -12,8 +12,6 @@ namespace lantara.datamngr
         InternetError
     }
 
-    public delegate void LeaseCallbackHandler(object sender, StatusArgs e);
-
     public enum LoginType
     {
         Login,
@@ -23,25 +21,4 @@ namespace lantara.datamngr
     }
 
     public delegate void PropertySpecEventHandler(object sender, PropertySpecEventArgs e);
-
-    /// <summary>
-    /// These bits combine, so 3 means both system and user.
-    /// </summary>
-    [Flags]
-    public enum TF_Flags : uint
-    {
-        TF_SYSTEM = 1,
-        TF_USER = 2
-    }
-
-    /// <summary>
-    /// These are plain codes and not flags. Zero means expired, so an uninitialised value reads as
-    /// expired.
-    /// </summary>
-    public enum TF_LeaseStatus : uint
-    {
-        TF_CB_EXPIRED = 0,
-        TF_CB_EXPIRED_INET = 1,
-        TF_CB_FEATURES_CHANGED = 2
-    }
 }

@@ -837,9 +837,9 @@ namespace lantara.datamngr
         {
             try
             {
-                // A path with no backslash throws on Substring(0, -1) and gives an empty string.
-                // The result has no trailing backslash.
-                return f.Substring(0, f.LastIndexOf('\\'));
+                // A path with no backslash or slash throws on Substring(0, -1) and gives an empty
+                // string. The result has no trailing separator.
+                return f.Substring(0, f.LastIndexOfAny(new[] { '\\', '/' }));
             }
             catch { }
             return string.Empty;
@@ -849,9 +849,9 @@ namespace lantara.datamngr
             string strFile1 = strFile;
             try
             {
-                // The name is taken after the last backslash and the extension after the last dot
-                // is removed. For example, "C:\a\b.c.dwg" gives "b.c".
-                if (strFile1.Contains('\\')) strFile1 = strFile1.Substring(strFile1.LastIndexOf('\\') + 1);  // FullName to Name
+                // The name is taken after the last backslash or slash and the extension after the
+                // last dot is removed. For example, "C:\a\b.c.dwg" gives "b.c".
+                strFile1 = strFile1.Substring(strFile1.LastIndexOfAny(new[] { '\\', '/' }) + 1);  // FullName to Name
                 if (strFile1.Contains('.')) strFile1 = strFile1.Substring(0, strFile1.LastIndexOf('.'));   // Name
             }
             catch (Exception ex) { gc.DebugErrorLog(ex, "GetFileNameWithoutExtension2 " + strFile); }

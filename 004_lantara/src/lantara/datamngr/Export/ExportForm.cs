@@ -853,7 +853,7 @@ namespace lantara.datamngr.Export
         {
             try
             {
-                if (obj != null)
+                if (obj != null && System.Runtime.InteropServices.Marshal.IsComObject(obj))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
                 }

@@ -1,0 +1,188 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using GridViewExtensions;
+using GridViewExtensions.GridFilterFactories;
+using GridViewExtensions.GridFilters;
+using Xunit;
+
+// The filter row of the main window (jobs G1-G3): column filters combined into the row filter of
+// the bound table, as dmForm binds it.
+public class GridFilterTests
+{
+    static DataTable Table(string name = "parts")
+    {
+        var t = new DataTable(name);
+        t.Columns.Add("name");
+        t.Columns.Add("k]nd");
+        t.Columns.Add("qty", typeof(int));
+        t.Columns.Add("when", typeof(DateTime));
+        t.Rows.Add("alpha", "x", 1, new DateTime(2024, 3, 4, 10, 0, 0));
+        t.Rows.Add("beta", "y", 5, new DateTime(2024, 3, 5, 10, 0, 0));
+        t.Rows.Add("alphabet", "y", 9, new DateTime(2024, 3, 5, 23, 0, 0));
+        t.Rows.Add("gamma", "x", 3, new DateTime(2024, 3, 6, 0, 0, 0));
+        t.Rows.Add("o'hara[1]", "", 2, DBNull.Value);
+        return t;
+    }
+
+    // The way dmForm binds a table: the extender is detached while the source changes.
+    static FilterableDataGrid Bind(DataTable table, IGridFilterFactory factory)
+    {
+        var form = new Form();
+        var grid = new FilterableDataGrid { Dock = DockStyle.Fill };
+        form.Controls.Add(grid);
+        grid.EmbeddedDataGridView.AllowUserToAddRows = false;
+        grid.FilterFactory = factory;
+        grid.DataSource = new BindingSource();
+        grid.Extender.DataGridView = null;
+        grid.DataSource.DataSource = table;
+        grid.Extender.DataGridView = grid.EmbeddedDataGridView;
+        return grid;
+    }
+
+    static Control Box(FilterableDataGrid grid, string column)
+    {
+        return grid.GetGridFilters()[grid.EmbeddedDataGridView.Columns[column]].FilterControl;
+    }
+
+    static string Rows(FilterableDataGrid grid)
+    {
+        return string.Join(",", grid.DataSource.List.Cast<DataRowView>().Select(r => r["name"]));
+    }
+
+    [Fact]
+    public void TextFiltersMatchWildcardsAndJoinByOperator()
+    {
+        var grid = Bind(Table(), new DefaultGridFilterFactory());
+        Control name = Box(grid, "name");
+        Assert.IsType<TextBox>(name);
+
+        name.Text = "alp";
+        Assert.Equal("alpha,alphabet", Rows(grid));
+        name.Text = "*bet";
+        Assert.Equal("alphabet", Rows(grid));
+        name.Text = "b%";
+        Assert.Equal("beta", Rows(grid));
+        name.Text = "a*h*t";
+        Assert.Equal("alphabet", Rows(grid));
+        name.Text = "'hara[1";
+        Assert.Equal("o'hara[1]", Rows(grid));
+
+        name.Text = "alp";
+        Box(grid, "k]nd").Text = "y";
+        Assert.Equal("alphabet", Rows(grid));
+        grid.Operator = LogicalOperators.Or;
+        Assert.Equal("alpha,beta,alphabet", Rows(grid));
+
+        grid.ClearFilters();
+        Assert.Equal(5, grid.DataSource.Count);
+    }
+
+    [Fact]
+    public void NumericAndDateFiltersCompareAndShowBetween()
+    {
+        var factory = new DefaultGridFilterFactory { DefaultShowNumericInBetweenOperator = true };
+        var grid = Bind(Table(), factory);
+        var qty = Assert.IsType<NumericGridFilterControl>(Box(grid, "qty"));
+
+        qty.ComboBox.Text = ">";
+        qty.TextBox1.Text = "3";
+        Assert.Equal("beta,alphabet", Rows(grid));
+        qty.ComboBox.Text = "between";
+        qty.TextBox2.Text = "5";
+        qty.TextBox1.Text = "2";
+        Assert.Equal("beta,gamma,o'hara[1]", Rows(grid));
+        // as the cell-value filter sets it: both bounds the same
+        qty.ComboBox.Text = "=";
+        qty.TextBox1.Text = qty.TextBox2.Text = "9";
+        Assert.Equal("alphabet", Rows(grid));
+        qty.TextBox1.Text = "";
+
+        var when = Assert.IsType<NumericGridFilterControl>(Box(grid, "when"));
+        Assert.DoesNotContain("between", when.ComboBox.Items.Cast<string>());
+        when.TextBox1.Text = new DateTime(2024, 3, 5).ToShortDateString();
+        Assert.Equal("beta,alphabet", Rows(grid));
+        when.ComboBox.Text = ">";
+        Assert.Equal("gamma", Rows(grid));
+    }
+
+    [Fact]
+    public void ListCheckAndFullTextFactories()
+    {
+        var grid = Bind(Table(), new DistinctValuesGridFilterFactory());
+        var kind = Assert.IsType<ComboBox>(Box(grid, "k]nd"));
+        Assert.Equal(new[] { "", "x", "y" }, kind.Items.Cast<string>());
+        kind.Text = "y";
+        Assert.Equal("beta,alphabet", Rows(grid));
+        kind.Text = "";
+        Box(grid, "qty").Text = "5";
+        Assert.Equal("beta", Rows(grid));
+
+        // the default factory lists only columns with few distinct values
+        grid = Bind(Table(), new DefaultGridFilterFactory { CreateDistinctGridFilters = true, MaximumDistinctValues = 3 });
+        Assert.IsType<ComboBox>(Box(grid, "k]nd"));
+        Assert.IsType<TextBox>(Box(grid, "name"));
+
+        grid = Bind(Table(), new NullGridFilterFactory());
+        var empty = Assert.IsType<CheckBox>(Box(grid, "k]nd"));
+        empty.CheckState = CheckState.Unchecked;
+        Assert.Equal("o'hara[1]", Rows(grid));
+        ((CheckBox)Box(grid, "when")).CheckState = CheckState.Checked;
+        Assert.Equal("", Rows(grid));
+        empty.CheckState = CheckState.Checked;
+        Assert.Equal("alpha,beta,alphabet,gamma", Rows(grid));
+
+        var search = new FullTextSearchGridFilterFactoryTextBox();
+        grid = Bind(Table(), search);
+        grid.Operator = LogicalOperators.Or;
+        search.Text = "9";
+        Assert.Equal("alphabet", Rows(grid));
+        search.Text = "y";
+        Assert.Equal("beta,alphabet", Rows(grid));
+        grid.ClearFilters();
+        Assert.Equal("", search.Text);
+        Assert.Equal(5, grid.DataSource.Count);
+    }
+
+    [Fact]
+    public void BaseFilterRefreshModeAndKeptFilters()
+    {
+        var grid = Bind(Table(), new DefaultGridFilterFactory());
+        int changes = 0;
+        grid.AfterFiltersChanged += delegate { changes++; };
+        grid.Operator = LogicalOperators.Or;
+        grid.CurrentTableBaseFilter = "qty > 2";
+        grid.BaseFilterEnabled = true;
+        Assert.Equal("beta,alphabet,gamma", Rows(grid));
+        Box(grid, "name").Text = "alp";
+        Assert.Equal("alphabet", Rows(grid));
+        grid.BaseFilterEnabled = false;
+        Assert.Equal("alpha,alphabet", Rows(grid));
+        Assert.Equal(4, changes);
+
+        grid.AutoRefreshMode = RefreshMode.Off;
+        Box(grid, "name").Text = "gam";
+        Assert.Equal("alpha,alphabet", Rows(grid));
+        grid.RefreshFilters();
+        Assert.Equal("gamma", Rows(grid));
+        Box(grid, "name").Text = "beta";
+        grid.AutoRefreshMode = RefreshMode.OnEnter;
+        Assert.Equal("beta", Rows(grid));
+
+        // a next table: its own base filter; the filter of a same-named column is kept when asked
+        grid.BaseFilterEnabled = true;
+        grid.KeepFilters = true;
+        grid.Extender.DataGridView = null;
+        grid.DataSource.DataSource = Table("other");
+        grid.Extender.DataGridView = grid.EmbeddedDataGridView;
+        Assert.Equal("", grid.CurrentTableBaseFilter);
+        Assert.Equal("beta", Box(grid, "name").Text);
+        Assert.Equal("beta", Rows(grid));
+        grid.KeepFilters = false;
+        grid.Extender.DataGridView = null;
+        grid.Extender.DataGridView = grid.EmbeddedDataGridView;
+        Assert.Equal("", Box(grid, "name").Text);
+        Assert.Equal(5, grid.DataSource.Count);
+    }
+}
