@@ -6,60 +6,10 @@ using System.Linq;
 using System.Windows.Forms;
 using lantara.datamngr;
 using Xunit;
+using static TestKit;
 
 public class DialogTests
 {
-    // A new ini file and XML database; dbUtil lets go of the previous ones first.
-    static string FreshXmlDatabase()
-    {
-        dbUtil.Clear();
-        string dir = Path.Combine(Path.GetTempPath(), "dm-" + Path.GetRandomFileName());
-        Directory.CreateDirectory(dir);
-        Option.IniFileName = Path.Combine(dir, "dataman.ini");
-        string db = Path.Combine(dir, "dmdb.xml");
-        Option.Set("DB_CONNECT", "SqlMethod", "xml");
-        Option.Set("DB_CONNECT", "CurrentCatalog", db);
-        gc.IsExited = false;
-        dbUtil.CurrentSqlType = dbUtil.SqlType.Unknown;
-        dbUtil.CurrentSqlMethod = dbUtil.SqlMethod.Unknown;
-        dm.UserTablePrefix = "";
-        return db;
-    }
-
-    // Works the modal dialogs the code under test opens, as a user would: every tick closes a
-    // message box (counted) or does the next step on the dialog in front.
-    sealed class Ui : IDisposable
-    {
-        readonly Queue<Action<Form>> steps;
-        readonly Timer timer = new Timer { Interval = 50 };
-        bool busy;
-        int ticks;
-        public int Messages;
-
-        public Ui(params Action<Form>[] steps)
-        {
-            this.steps = new Queue<Action<Form>>(steps);
-            timer.Tick += Tick;
-            timer.Start();
-        }
-
-        void Tick(object sender, EventArgs e)
-        {
-            Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
-            if (top == null) return;
-            if (top.GetType().Name == "MessageBoxForm") { Messages++; top.Close(); return; }
-            if (++ticks > 200) { top.Close(); return; }   // a dialog that never ends fails the test
-            if (busy || steps.Count == 0) return;
-            Action<Form> step = steps.Dequeue();
-            top.BeginInvoke((Action)(() => { busy = true; step(top); busy = false; }));
-        }
-
-        public void Dispose() { timer.Dispose(); }
-    }
-
-    static void Type(Form f, string name, string text) { f.Controls.Find(name, true)[0].Text = text; }
-    static void Click(Form f, string name) { ((Button)f.Controls.Find(name, true)[0]).PerformClick(); }
-    static void Check(Form f, string name, bool on) { ((CheckBox)f.Controls.Find(name, true)[0]).Checked = on; }
     static void Pick(Form f, dbConnectForm.ProviderType type, string provider)
     {
         var cb = (ComboBox)f.Controls.Find("cbProvider", true)[0];
@@ -76,7 +26,7 @@ public class DialogTests
                                f => { Type(f, "tbPassword", "secret"); Click(f, "butOk"); }))
         {
             user = dbLoginForm.Login("admin");
-            Assert.Equal(1, ui.Messages);   // the wrong password is refused, the dialog stays
+            Assert.Single(ui.Messages);   // the wrong password is refused, the dialog stays
         }
         Assert.Equal("admin", user.Name);
         Assert.Equal("admin", Option.GetLast("UserName"));
@@ -94,7 +44,7 @@ public class DialogTests
     [Fact]
     public void ProjectIsAddedAndMadeActiveButADuplicatePrefixIsRefused()
     {
-        string db = FreshXmlDatabase();
+        string db = Path.Combine(FreshXmlDatabase(), "dmdb.xml");
         DialogResult result;
         using (var ui = new Ui(
             f => { Type(f, "tbName", "Roads"); Type(f, "tbPrefix", "rd_"); Click(f, "butAdd"); },
@@ -102,7 +52,7 @@ public class DialogTests
             f => Click(f, "butOk")))
         {
             result = new dbProjectForm().ShowDialog();
-            Assert.Equal(1, ui.Messages);
+            Assert.Single(ui.Messages);
         }
         Assert.Equal(DialogResult.OK, result);
         Assert.Equal("rd_", dm.UserTablePrefix);

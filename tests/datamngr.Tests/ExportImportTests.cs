@@ -8,26 +8,12 @@ using lantara.datamngr;
 using lantara.datamngr.dman;
 using lantara.datamngr.Export;
 using Xunit;
+using static TestKit;
 
 // Export ▸ Excel and Import ▸ Excel (jobs E6, E7) through ExportForm, with the window's table in
 // an XML database; the spreadsheet program is the stand-in in stubs/Office.
 public class ExportImportTests
 {
-    static string FreshXmlDatabase()
-    {
-        dbUtil.Clear();
-        string dir = Path.Combine(Path.GetTempPath(), "dm-" + Path.GetRandomFileName());
-        Directory.CreateDirectory(dir);
-        Option.IniFileName = Path.Combine(dir, "dataman.ini");
-        Option.Set("DB_CONNECT", "SqlMethod", "xml");
-        Option.Set("DB_CONNECT", "CurrentCatalog", Path.Combine(dir, "dmdb.xml"));
-        gc.IsExited = false;
-        dbUtil.CurrentSqlType = dbUtil.SqlType.Unknown;
-        dbUtil.CurrentSqlMethod = dbUtil.SqlMethod.Unknown;
-        dm.UserTablePrefix = "";
-        return dir;
-    }
-
     // The dialog on its Excel page, for the given file, run as OK runs it.
     static bool RunExcel(dmForm main, bool bExport, string file)
     {

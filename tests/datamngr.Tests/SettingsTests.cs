@@ -3,7 +3,6 @@ using lantara.datamngr;
 using Xunit;
 
 // The plug-in keeps its state in statics (Option, dbUtil, gc): tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class SettingsTests
 {

@@ -5,8 +5,6 @@ using System.Data.Odbc;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.Geometry;
 using lantara.datamngr;
 using Xunit;
 
@@ -60,74 +58,6 @@ public class SqlTests
         return true;
     }
 
-    // A message box or dialog would wait for a user: each one is closed and its text kept.
-    sealed class Boxes : IDisposable
-    {
-        readonly Timer timer = new Timer { Interval = 50 };
-        public readonly List<string> Shown = new List<string>();
-
-        public Boxes()
-        {
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
-                {
-                    var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    Shown.Add(f.GetType().Name + ": " + (text != null ? text.GetValue(f) : f.Text));
-                    f.Close();
-                }
-            };
-            timer.Start();
-        }
-
-        public void Dispose()
-        {
-            timer.Dispose();
-            Assert.Empty(Shown);
-        }
-    }
-
-    // A drawing with VALVE blocks; each row gives the TAG, DN and DATE attribute texts of one.
-    static string Drawing(params string[][] valves)
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "dm-" + Path.GetRandomFileName());
-        Directory.CreateDirectory(dir);
-        string file = Path.Combine(dir, "plan.dwg");
-        string[] tags = { "TAG", "DN", "DATE" };
-        using (var db = new Database(true, true))
-        {
-            using (Transaction tr = db.TransactionManager.StartTransaction())
-            {
-                var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
-                var def = new BlockTableRecord { Name = "VALVE" };
-                bt.Add(def);
-                tr.AddNewlyCreatedDBObject(def, true);
-                foreach (string tag in tags)
-                {
-                    var ad = new AttributeDefinition { Tag = tag };
-                    def.AppendEntity(ad);
-                    tr.AddNewlyCreatedDBObject(ad, true);
-                }
-                var ms = (BlockTableRecord)tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
-                foreach (string[] valve in valves)
-                {
-                    var br = new BlockReference(Point3d.Origin, def.ObjectId);
-                    ms.AppendEntity(br);
-                    tr.AddNewlyCreatedDBObject(br, true);
-                    for (int i = 0; i < tags.Length; i++)
-                    {
-                        var ar = new AttributeReference { Tag = tags[i], TextString = valve[i] };
-                        br.AttributeCollection.AppendAttribute(ar);
-                        tr.AddNewlyCreatedDBObject(ar, true);
-                    }
-                }
-                tr.Commit();
-            }
-            db.SaveAs(file, DwgVersion.Current);
-        }
-        return file;
-    }
-
     // What the table generator's OK does (dmTableGenForm.butOk_Click): the table's settings rows,
     // its columns around the fixed ones, the table itself, then the fill from the drawings.
     static void GenerateTable(string table, string dwg, params string[][] columns)
@@ -174,10 +104,11 @@ public class SqlTests
         foreach (string t in new[] { "dm_project", "dm_system", "dm_table", "dm_dwg" })
             Sql("create table dm2." + t + " (dmId int)");   // another database the user sees
 
-        using (new Boxes())
+        using (var ui = new Ui())
         {
             Assert.Equal("admin", dbUtil.CurrentUser.Name);   // the start: prepare the database, log in
             Assert.True(dbUtil.IsDmDatabase());
+            Assert.Empty(ui.Messages);
         }
         Assert.Equal(new[] { "dm_dwg", "dm_project", "dm_system", "dm_table" },
             Column(Sql("select TABLE_NAME from information_schema.tables where TABLE_SCHEMA = 'dm' order by 1"), "TABLE_NAME"));
@@ -189,8 +120,8 @@ public class SqlTests
     public void TableFromADrawingFillsListsAndTakesEditedValues()
     {
         if (!Connect()) return;
-        string dwg = Drawing(new[] { "V1", "50", "2024-03-05" }, new[] { "V2", "80", "" });
-        using (new Boxes())
+        string dwg = TestKit.Drawing("VALVE", new[] { "TAG", "DN", "DATE" }, new[] { "V1", "50", "2024-03-05" }, new[] { "V2", "80", "" });
+        using (var ui = new Ui())
         {
             Assert.NotNull(dbUtil.CurrentUser);
             GenerateTable("valves", dwg, new[] { "Tag", "Varchar", "250", "TAG" }, new[] { "Dn", "Integer", "", "DN" },
@@ -209,6 +140,7 @@ public class SqlTests
             Assert.True(dbUtil.DmUpdateValue("valves", "Tag", "V2 'spare'", "dmId=" + id));
             Assert.True(dbUtil.DmUpdateValue("valves", "Dn", "65", "dmId=" + id));
             Assert.True(dbUtil.DmUpdateValue("valves", "Installed", new DateTime(2024, 4, 1).ToString(), "dmId=" + id));
+            Assert.Empty(ui.Messages);
         }
         DataTable row = Sql("select Tag, Dn, Installed from valves where Tag like 'V2%'");
         Assert.Equal("V2 'spare'", row.Rows[0]["Tag"]);
@@ -221,7 +153,7 @@ public class SqlTests
     {
         if (!Connect()) return;
         string sql = "SELECT dwgName, dwgPath FROM dm_dwg WHERE dwgName <> 'it''s not' ORDER BY dwgName";
-        using (new Boxes())
+        using (var ui = new Ui())
         {
             Assert.NotNull(dbUtil.CurrentUser);
             Assert.True(dbUtil.DmGetDwgId("/home/u/dwg/plan.dwg") > 0);
@@ -232,6 +164,7 @@ public class SqlTests
             Assert.Equal(sql, dbUtil.DmGetQuerySql("Plans"));
             DataTable dt = dbUtil.SqlGetDataFromQuery("Plans");
             Assert.Equal(new[] { "/home/u/dwg/plan.dwg" }, Column(dt, "dwgPath"));
+            Assert.Empty(ui.Messages);
         }
     }
 }
