@@ -90,9 +90,11 @@ namespace lantara.datamngr
                     using(new MyCultureOverride())
                     {
                 gc.DmForm = new dman.dmForm();
+                    // Mono raises Shown inside Show, where a cancelled start already closes the
+                    // window, so the icon is set before it is shown.
+                    gc.DmForm.Icon = Properties.Resources.dm;
                         Autodesk.AutoCAD.ApplicationServices.Application.ShowModelessDialog(gc.DmForm);
                     }
-                    gc.DmForm.Icon = Properties.Resources.dm;
 
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
         }

@@ -323,14 +323,15 @@ namespace lantara.datamngr
         {
             try
             {
-                if (!StoreSettings())
+                // Mono closes a modal form as soon as an OK button's DialogResult is set, so OK is
+                // set here only when the input is valid.
+                if (StoreSettings())
                 {
-                    DialogResult = DialogResult.None;
+                    DialogResult = DialogResult.OK;
                 }
             }
             catch (Exception ex)
             {
-                DialogResult = DialogResult.None;
                 gc.DebugError(ex, "dbConnectForm");
             }
         }
@@ -545,7 +546,6 @@ namespace lantara.datamngr
             // 
             // butOk
             // 
-            this.butOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.butOk.Image = global::lantara.datamngr.Properties.Resources.imageOk;
             this.butOk.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.butOk.Location = new System.Drawing.Point(282, 280);

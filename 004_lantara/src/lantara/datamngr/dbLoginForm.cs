@@ -139,14 +139,15 @@ namespace lantara.datamngr
         {
             try
             {
-                if (!(m_type == LoginType.ChangePassword ? CheckNewPassword() : CheckLogin()))
+                // Mono closes a modal form as soon as an OK button's DialogResult is set, so OK is
+                // set here only when the input is valid.
+                if ((m_type == LoginType.ChangePassword ? CheckNewPassword() : CheckLogin()))
                 {
-                    DialogResult = DialogResult.None;
+                    DialogResult = DialogResult.OK;
                 }
             }
             catch (Exception ex)
             {
-                DialogResult = DialogResult.None;
                 gc.DebugError(ex, "dbLoginForm");
             }
         }
@@ -259,7 +260,6 @@ namespace lantara.datamngr
             // 
             // butOk
             // 
-            this.butOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.butOk.Image = global::lantara.datamngr.Properties.Resources.imageOk;
             this.butOk.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.butOk.Location = new System.Drawing.Point(134, 130);

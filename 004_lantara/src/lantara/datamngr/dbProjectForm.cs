@@ -211,14 +211,15 @@ namespace lantara.datamngr
         {
             try
             {
-                if (!ActivateProject())
+                // Mono closes a modal form as soon as an OK button's DialogResult is set, so OK is
+                // set here only when the input is valid.
+                if (ActivateProject())
                 {
-                    DialogResult = DialogResult.None;
+                    DialogResult = DialogResult.OK;
                 }
             }
             catch (Exception ex)
             {
-                DialogResult = DialogResult.None;
                 gc.DebugError(ex, "dbProjectForm");
             }
         }
@@ -359,7 +360,6 @@ namespace lantara.datamngr
             // 
             // butOk
             // 
-            this.butOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.butOk.Image = global::lantara.datamngr.Properties.Resources.imageOk;
             this.butOk.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.butOk.Location = new System.Drawing.Point(282, 236);
