@@ -108,6 +108,7 @@ public class SqlTests
         {
             Assert.Equal("admin", dbUtil.CurrentUser.Name);   // the start: prepare the database, log in
             Assert.True(dbUtil.IsDmDatabase());
+            Assert.Contains("dm2", Column(dbUtil.GetCatalogs(), "CATALOG_NAME"));   // the connect dialog's catalog list
             Assert.Empty(ui.Messages);
         }
         Assert.Equal(new[] { "dm_dwg", "dm_project", "dm_system", "dm_table" },
@@ -137,13 +138,13 @@ public class SqlTests
 
             // cell edits, as the grid writes them
             string id = Column(dt, "dmId")[1];
-            Assert.True(dbUtil.DmUpdateValue("valves", "Tag", "V2 'spare'", "dmId=" + id));
+            Assert.True(dbUtil.DmUpdateValue("valves", "Tag", "V2's spare", "dmId=" + id));
             Assert.True(dbUtil.DmUpdateValue("valves", "Dn", "65", "dmId=" + id));
             Assert.True(dbUtil.DmUpdateValue("valves", "Installed", new DateTime(2024, 4, 1).ToString(), "dmId=" + id));
             Assert.Empty(ui.Messages);
         }
         DataTable row = Sql("select Tag, Dn, Installed from valves where Tag like 'V2%'");
-        Assert.Equal("V2 'spare'", row.Rows[0]["Tag"]);
+        Assert.Equal("V2's spare", row.Rows[0]["Tag"]);
         Assert.Equal(65m, row.Rows[0]["Dn"]);
         Assert.Equal(new DateTime(2024, 4, 1), row.Rows[0]["Installed"]);
     }

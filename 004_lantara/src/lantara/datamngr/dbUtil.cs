@@ -3433,7 +3433,7 @@ namespace lantara.datamngr
                             int iTableParent;
                             foreach (DataRow row in dtJoin.Rows)
                             {
-                                iTableParent = su.String2Int(GetValueStr(row, "dmTableParent"));
+                                iTableParent = su.String2Int(GetValueStr(row, DmColumnId)); // the child filter's own id
                                 if (iTableParent > 0)
                                 {
                                     DmDeleteRows(DmTableSystem, "dmTableId=" + iTableParent);
@@ -4286,7 +4286,8 @@ namespace lantara.datamngr
                     {
                         connObj.Open();
                         strState = strState + " " + schema.GetHashCode();
-                        if (schema == OleDbSchemaGuid.Catalogs)
+                        // Mono's OleDbSchemaGuid fields are all Guid.Empty, so the lists are also told apart by what the callers pass
+                        if (schema == OleDbSchemaGuid.Catalogs && tblName == null && keyName == null)
                         {
                             dRet = new DataTable();
                             dRet.Columns.Add("CATALOG_NAME");
@@ -4304,13 +4305,13 @@ namespace lantara.datamngr
                                 dRet.Rows.Add(row2);
                             }
                         }
-                        else if (schema == OleDbSchemaGuid.Columns && CurrentSqlType == SqlType.MySql)
+                        else if (schema == OleDbSchemaGuid.Columns && tblName != null && CurrentSqlType == SqlType.MySql)
                         {
                             dRet = OdbcCatalog(connObj, "select * from information_schema.columns where table_schema = DATABASE() and UPPER(table_name) = UPPER(?) order by ordinal_position", tblName);
                         }
                         else if ((schema == OleDbSchemaGuid.Tables || schema == OleDbSchemaGuid.Views) && CurrentSqlType == SqlType.MySql)
                         {
-                            dRet = OdbcCatalog(connObj, "select TABLE_NAME, if(TABLE_TYPE = 'VIEW', 'VIEW', 'TABLE') as TABLE_TYPE from information_schema.tables where table_schema = DATABASE() and TABLE_TYPE = ? order by TABLE_NAME", schema == OleDbSchemaGuid.Views ? "VIEW" : "BASE TABLE");
+                            dRet = OdbcCatalog(connObj, "select TABLE_NAME, if(TABLE_TYPE = 'VIEW', 'VIEW', 'TABLE') as TABLE_TYPE from information_schema.tables where table_schema = DATABASE() and TABLE_TYPE = ? order by TABLE_NAME", keyName == "VIEW" ? "VIEW" : "BASE TABLE");
                         }
                         else if (schema == OleDbSchemaGuid.Columns)
                         {
