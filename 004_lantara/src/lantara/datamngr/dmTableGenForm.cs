@@ -845,7 +845,8 @@ namespace lantara.datamngr
                             continue;
                         if (row.Tag == null || row.Tag.GetType() != typeof(List<string>))
                         {
-                            SetValue(row, colCount.Name, 0 );
+                            if (GetValueInt(row, colCount.Name) != 0) // Mono raises CellValueChanged on equal values too
+                                SetValue(row, colCount.Name, 0 );
                             row.Cells[colCount.Name].Style.ForeColor = Color.Pink;
                             bCountOk = false;
                             continue;
@@ -2287,6 +2288,10 @@ namespace lantara.datamngr
         {
             if (tabsPanel.SelectedTab == tabStructure)
                 VisibleRegapp();
+            // Mono drops and re-adds the grid's new row when dgvFile first gets its handle (the
+            // tab's first showing); RowsRemoved then counts a half-built grid, so count again.
+            if (tabsPanel.SelectedTab == tabFile)
+                SetUpNextFileButton();
         }
 
         /// <summary>

@@ -572,6 +572,8 @@ namespace lantara.datamngr.dman
         }
         private void dgv_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
+            // Mono raises only this event for a header click, not CellMouseClick as .NET does.
+            if (Type.GetType("Mono.Runtime") != null) dgv_CellMouseClick(sender, e);
         }
         private bool GridModeGroup
         {

@@ -1,0 +1,183 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using lantara.datamngr;
+using lantara.datamngr.dman;
+using Xunit;
+using static TestKit;
+
+// The table jobs D1-D4 through the main window and the table generator it offers on a new
+// database: three VALVE references in a drawing built through the stand-in become pr_valves.
+public class TableTests
+{
+    static void Pump(Func<bool> until, int seconds = 20)
+    {
+        DateTime end = DateTime.Now.AddSeconds(seconds);
+        while (!until() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
+    }
+
+    static object Call(object o, string name, params object[] args)
+    {
+        return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null,
+            args.Select(a => a.GetType()).ToArray(), null).Invoke(o, args);
+    }
+
+    static T Field<T>(object o, string name)
+    {
+        return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+    }
+
+    // Answers the Yes/No box with Yes (Ui would only close it, and su.YesNo asks again) and
+    // cancels the table generator.
+    static void WithYes(Action act)
+    {
+        using (var t = new System.Windows.Forms.Timer { Interval = 50 })
+        {
+            t.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                box?.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes")?.PerformClick();
+                Application.OpenForms.OfType<dmTableGenForm>().FirstOrDefault(f => f.Visible)?.Close();
+            };
+            t.Start();
+            act();
+        }
+    }
+
+    // The generator's pages as the user goes through them: name, drawing folder and file, the
+    // block chosen by name, all attributes and properties as columns, OK.
+    static Action<Form> Generate(string table, string folder, string block)
+    {
+        return f =>
+        {
+            Type(f, "tbTableName", table);
+            Click(f, "butNextTable");
+            var files = (DataGridView)f.Controls.Find("dgvFile", true)[0];
+            int r = files.Rows.Cast<DataGridViewRow>().FirstOrDefault(x => !x.IsNewRow)?.Index ?? files.Rows.Add();
+            files.Rows[r].Cells["colFolder"].Value = folder;
+            files.Rows[r].Cells["colFileName"].Value = "plan";
+            Call(f, "RecountFiles", r);
+            Click(f, "butNextFile");
+            Type(f, "tbBlockMask", block);
+            Click(f, "butAdd");
+            Click(f, "butNextBlock");
+            Click(f, "butNextParameter");
+            Click(f, "butOk");
+        };
+    }
+
+    // cyrolix_datam on a new database: the project "pr_", then the generator it offers makes pr_valves.
+    static dmForm OpenWithValves()
+    {
+        gc.DmForm?.Close();
+        string dwg = Drawing("VALVE", new[] { "TAG", "DN" }, new[] { "V1", "50" }, new[] { "V2", "80" }, new[] { "V3", "25" });
+        FreshXmlDatabase();
+        bool done = false;
+        using (new Ui(f => { Type(f, "tbName", "Plant"); Type(f, "tbPrefix", "pr_"); Click(f, "butAdd"); Click(f, "butOk"); },
+                      f => { Generate("pr_valves", System.IO.Path.GetDirectoryName(dwg), "VALVE")(f); done = true; }))
+        {
+            new Program().dataManOpen();
+            Pump(() => done && gc.DmForm != null && Field<DataTable>(gc.DmForm, "m_dt") != null);
+        }
+        return gc.DmForm;
+    }
+
+    // Tree ▸ Rename, the name typed into the node's edit box, Enter.
+    static void Rename(dmForm main, string name)
+    {
+        var tree = Field<TreeView>(main, "treeView");
+        Call(main, "menuTreeRename_Click", main, EventArgs.Empty);
+        tree.Controls.OfType<TextBox>().Single().Text = name;
+        tree.SelectedNode.EndEdit(false);
+    }
+
+    static DataRow[] Rows(string table, string where = "")
+    {
+        return dbUtil.DmGetData(table, where, "dmId")?.Rows.Cast<DataRow>().ToArray() ?? new DataRow[0];
+    }
+
+    [Fact]
+    public void TheGeneratorOfferedOnANewDatabaseCreatesTheTableAndFillsItFromTheBlocks()
+    {
+        dmForm main = OpenWithValves();
+        Assert.Equal(new[] { "V1", "V2", "V3" }, Rows("pr_valves").Select(r => r["TAG"].ToString()));
+        Assert.Equal(new[] { "50", "80", "25" }, Rows("pr_valves").Select(r => r["DN"].ToString()));
+        Assert.All(Rows("pr_valves"), r => Assert.Equal("VALVE", r["BlockName"].ToString()));
+
+        // Each column keeps the formula of the attribute or property it was made from.
+        var formulas = Rows(dbUtil.DmTableSystem, "dmCategory='struc' AND dmName='formula'").Select(r => r["dmValue"].ToString()).ToList();
+        string tag = formulas.Single(s => CAttrib.Formula2TagName(s) == "TAG");
+        Assert.Equal(EntType.BlockAttribute, CAttrib.Formula2EntType(tag));
+        Assert.Equal(EntType.Entity, CAttrib.Formula2EntType(formulas.Single(s => CAttrib.Formula2TagName(s) == "Block.Layer")));
+        Assert.Equal("pr_valves", Field<TreeView>(main, "treeView").SelectedNode.Text);
+
+        // The toolbar's generator refuses a second table of the same name on its first page.
+        using (var ui = new Ui(f => { Type(f, "tbTableName", "pr_valves"); Click(f, "butNextTable"); Click(f, "butCancel"); }))
+        {
+            Call(main, "tsButCreateTable_Click", main, EventArgs.Empty);
+            Assert.Contains(ui.Messages, m => m.Contains("pr_valves"));
+        }
+        main.Close();
+    }
+
+    [Fact]
+    public void TheTreeShowsTheTableAndItsViewAndHeaderClicksSortTheGrid()
+    {
+        dmForm main = OpenWithValves();
+        var tree = Field<TreeView>(main, "treeView");
+        Field<TextBox>(main, "tbView").Text = "dn_view";
+        Call(main, "butCreateView_Click", main, EventArgs.Empty);
+        TreeNode table = tree.Nodes[0].Nodes.Cast<TreeNode>().Single();
+        Assert.Equal("dn_view", table.Nodes.Cast<TreeNode>().Single().Text);
+
+        tree.SelectedNode = table.Nodes[0];
+        Assert.Equal(3, Field<DataTable>(main, "m_dt").Rows.Count);
+        tree.SelectedNode = table;
+        var dgv = Field<DataGridView>(main, "dgv");
+        var head = new DataGridViewCellMouseEventArgs(dgv.Columns["TAG"].Index, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+        Call(main, "dgv_ColumnHeaderMouseClick", dgv, head);   // Mono raises only this for a header click
+        Call(main, "dgv_ColumnHeaderMouseClick", dgv, head);
+        Assert.Equal("TAG DESC", Field<DataTable>(main, "m_dt").DefaultView.Sort);
+        Assert.Equal("V3", dgv.Rows[0].Cells["TAG"].Value);
+        main.Close();
+    }
+
+    [Fact]
+    public void RenamingChecksTheNameAndRenamesTheTableAndItsRegistryRow()
+    {
+        dmForm main = OpenWithValves();
+        var tree = Field<TreeView>(main, "treeView");
+        Rename(main, "pr valves 2");   // refused: the cleaned name is only offered in the status bar
+        Assert.Contains("pr_valves_2", Field<ToolStripStatusLabel>(main, "tsStatus").Text);
+        Assert.Equal("pr_valves", tree.SelectedNode.Text);
+        Assert.True(dbUtil.ExistsTable("pr_valves"));
+
+        Rename(main, "pr_pipes");
+        Assert.Equal("pr_pipes", tree.SelectedNode.Text);
+        Assert.False(dbUtil.ExistsTable("pr_valves"));
+        Assert.Equal(3, Rows("pr_pipes").Length);
+        Assert.Equal("pr_pipes", Rows(dbUtil.DmTableTable, "dmTableType=1").Single()["dmName"]);
+        main.Close();
+    }
+
+    [Fact]
+    public void RemovingATableDropsItWithItsViewsAndAllTheirSettings()
+    {
+        dmForm main = OpenWithValves();
+        var tree = Field<TreeView>(main, "treeView");
+        Field<TextBox>(main, "tbView").Text = "dn_view";
+        Call(main, "butCreateView_Click", main, EventArgs.Empty);
+        int view = dbUtil.DmTableGetId("dn_view", dbUtil.TableType.Filter, dbUtil.DmTableBaseGetId("pr_valves"));
+        Assert.NotEmpty(Rows(dbUtil.DmTableSystem, "dmTableId=" + view));
+
+        tree.SelectedNode = tree.Nodes[0].Nodes[0];
+        WithYes(() => Call(main, "menuTreeRemove_Click", main, EventArgs.Empty));   // the emptied database offers the generator again
+        Assert.False(dbUtil.ExistsTable("pr_valves"));
+        Assert.Empty(Rows(dbUtil.DmTableTable));
+        Assert.Empty(Rows(dbUtil.DmTableSystem, "dmTableId>0"));
+        main.Close();
+    }
+}
