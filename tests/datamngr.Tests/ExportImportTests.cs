@@ -14,52 +14,242 @@ using static TestKit;
 // an XML database; the spreadsheet program is the stand-in in stubs/Office.
 public class ExportImportTests
 {
-    // The dialog on its Excel page, for the given file, run as OK runs it.
-    static bool RunExcel(dmForm main, bool bExport, string file)
-    {
-        using (var form = new ExportForm(main, bExport))
-        {
-            var cbType = (ComboBox)form.Controls.Find("cbType", true)[0];
-            cbType.SelectedItem = cbType.Items.Cast<ComboItem>().First(i => ((TabPage)i.Value).Name == "tabExcel");
-            form.Controls.Find("tbFile", true)[0].Text = file;
-            form.Controls.Find("cbExcelSheet", true)[0].Text = "parts";
-            var run = typeof(ExportForm).GetMethod(bExport ? "ExportXls" : "ImportXls", BindingFlags.NonPublic | BindingFlags.Instance);
-            return (bool)run.Invoke(form, null);
-        }
-    }
-
     static string[] Names(DataTable t)
     {
         return t.Rows.Cast<DataRow>().Select(r => r["name"] + "=" + r["qty"]).ToArray();
     }
 
-    [Fact]
-    public void AnExcelExportOfATableImportsBackIntoTheTableAndTheDatabase()
+    // The window on a table "parts" of an XML database, rows bolt (handle 42) and nut (43) of
+    // one drawing; dir is the temporary folder.
+    static dmForm Parts(out string dir, out int dwg)
     {
-        string dir = FreshXmlDatabase();
+        dir = FreshXmlDatabase();
         Assert.True(dbUtil.CreateTable("parts", new List<CDmColumn> {
             new CDmColumn("dmId", "INTEGER"), new CDmColumn("dmDwgId", "INTEGER"), new CDmColumn("dmHandle", "LONG"),
             new CDmColumn("name", "TEXT"), new CDmColumn("qty", "DOUBLE") }));
-        int dwg = dbUtil.DmGetDwgId(@"C:\dwg\plan.dwg");
+        dwg = dbUtil.DmGetDwgId(@"C:\dwg\plan.dwg");
         DataTable stored = dbUtil.CurrentDataSet.Tables["parts"];
         stored.Rows.Add(null, dwg, 42, "bolt <M8>", 4);
         stored.Rows.Add(null, dwg, 43, "nut", 12.5);
-
         gc.FamilitApp = Familit.DATAMAN;
         var main = new dmForm();
-        DataTable shown = dbUtil.DmGetData("parts", "", "");
-        typeof(dmForm).GetField("m_dt", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, shown);
+        typeof(dmForm).GetField("m_dt", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, dbUtil.DmGetData("parts", "", ""));
+        return main;
+    }
 
+    // The dialog on the page of the given format (tabExcel, tabFormular, tabText, tabXml) for a file.
+    static ExportForm Page(dmForm main, bool bExport, string page, string file)
+    {
+        var form = new ExportForm(main, bExport);
+        var cbType = (ComboBox)form.Controls.Find("cbType", true)[0];
+        cbType.SelectedItem = cbType.Items.Cast<ComboItem>().First(i => ((TabPage)i.Value).Name == page);
+        form.Controls.Find("tbFile", true)[0].Text = file;
+        return form;
+    }
+
+    // OK as clicked on the dialog (PerformClick needs a shown form).
+    static void Ok(Form form)
+    {
+        form.GetType().GetMethod("butOk_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, System.EventArgs.Empty });
+    }
+
+    static bool Run(ExportForm form, string method)
+    {
+        return (bool)typeof(ExportForm).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+    }
+
+    static DataTable Shown(dmForm main) { return main.CurrentDataTable; }
+
+    [Fact]
+    public void AnExcelExportOfATableImportsBackIntoTheTableAndTheDatabase()
+    {
+        var main = Parts(out string dir, out int dwg);
         string file = Path.Combine(dir, "parts.xls");
-        Assert.True(RunExcel(main, true, file));
+        using (var form = Page(main, true, "tabExcel", file))
+        {
+            Type(form, "cbExcelSheet", "parts");
+            Assert.True(Run(form, "ExportXls"));
+        }
 
         // Both the window's rows and the stored ones change before the file is read back.
-        foreach (DataTable t in new[] { shown, stored })
+        foreach (DataTable t in new[] { Shown(main), dbUtil.CurrentDataSet.Tables["parts"] })
             foreach (DataRow r in t.Rows) { r["name"] = "x"; r["qty"] = 0; }
-        Assert.True(RunExcel(main, false, file));
+        using (var form = Page(main, false, "tabExcel", file))
+        {
+            Type(form, "cbExcelSheet", "parts");
+            Assert.True(Run(form, "ImportXls"));
+        }
 
         var expected = new[] { "bolt <M8>=4", "nut=12.5" };
-        Assert.Equal(expected, Names(shown));
+        Assert.Equal(expected, Names(Shown(main)));
         Assert.Equal(expected, Names(dbUtil.CurrentDataSet.Tables["parts"]));
+    }
+
+    // Export ▸ Text (CSV) through OK: ";" when no delimiter is given, the word TAB for a tab; a
+    // header line; every line ends with the delimiter; a value holding the delimiter is quoted.
+    [Fact]
+    public void CsvExportWritesTheChosenDelimiterAndQuotesValuesHoldingIt()
+    {
+        var main = Parts(out string dir, out int dwg);
+        Shown(main).Rows[1]["name"] = "nut;M8";
+        string file = Path.Combine(dir, "parts.csv");
+        foreach (string delim in new[] { "", "tab" })
+            using (var ui = new Ui())
+            using (var form = Page(main, true, "tabText", file))
+            {
+                File.Delete(file);
+                Type(form, "cbTextDelimiter", delim);
+                Ok(form);
+                string d = delim == "" ? ";" : "\t";
+                string[] lines = File.ReadAllLines(file);
+                Assert.Equal(string.Join(d, "dmId", "dmDwgId", "dmHandle", "name", "qty") + d, lines[0]);
+                Assert.EndsWith(string.Join(d, dwg, 42, "bolt <M8>", 4) + d, lines[1]);
+                Assert.EndsWith(d == ";" ? ";\"nut;M8\";12.5;" : "\tnut;M8\t12.5\t", lines[2]);
+            }
+    }
+
+    // Import ▸ Text (CSV): a row is matched on drawing id and handle, whatever its order or dmId;
+    // a row the table lacks is skipped unless "add rows" is on; a file without the handle column
+    // is refused.
+    [Fact]
+    public void CsvImportMatchesRowsOnDrawingAndHandle()
+    {
+        var main = Parts(out string dir, out int dwg);
+        string file = Path.Combine(dir, "in.csv");
+        File.WriteAllLines(file, new[] { "dmId;dmDwgId;dmHandle;name;qty;", "1;" + dwg + ";43;nut M10;8;", ";" + dwg + ";99;washer;1;", ";7;42;other drawing;0;" });
+        using (var form = Page(main, false, "tabText", file))
+            Assert.True(Run(form, "ImportCsv"));
+        Assert.Equal(new[] { "bolt <M8>=4", "nut M10=8" }, Names(dbUtil.DmGetData("parts", "", "dmHandle")));
+
+        File.WriteAllLines(file, new[] { "dmDwgId;dmHandle;name;qty;", dwg + ";99;washer;1;" });
+        using (var form = Page(main, false, "tabText", file))
+        {
+            Check(form, "chbInsert", true);
+            Assert.True(Run(form, "ImportCsv"));
+        }
+        Assert.Equal(new[] { "bolt <M8>=4", "nut M10=8", "washer=1" }, Names(dbUtil.DmGetData("parts", "", "dmHandle")));
+
+        File.WriteAllLines(file, new[] { "dmDwgId;name;", dwg + ";x;" });
+        using (var ui = new Ui())
+        using (var form = Page(main, false, "tabText", file))
+        {
+            Assert.False(Run(form, "ImportCsv"));
+            Assert.Contains(file, ui.Messages.Single());
+        }
+    }
+
+    // Export ▸ XML through OK, then Import ▸ XML of the edited file.
+    [Fact]
+    public void AnXmlExportImportsBackWithTheEditedValue()
+    {
+        var main = Parts(out string dir, out int dwg);
+        string file = Path.Combine(dir, "parts.xml");
+        using (var ui = new Ui())
+        using (var form = Page(main, true, "tabXml", file))
+            Ok(form);
+        File.WriteAllText(file, File.ReadAllText(file).Replace(">nut<", ">nut M10<"));
+        using (var form = Page(main, false, "tabXml", file))
+            Assert.True(Run(form, "ImportXml"));
+        Assert.Equal(new[] { "bolt <M8>=4", "nut M10=12.5" }, Names(dbUtil.DmGetData("parts", "", "dmHandle")));
+    }
+
+    // The layout grid of the Excel template page: each cell names a table column, its grid
+    // column the sheet column; each record takes as many sheet rows as the layout has, from the
+    // start row on, in a copy of the template that keeps the template's other cells.
+    static void Layout(ExportForm form, string name, string start, params string[][] rows)
+    {
+        ((ComboBox)form.Controls.Find("cbFormularName", true)[0]).Text = name;
+        Type(form, "tbFormularStartRow", start);
+        var grid = (DataGridView)form.Controls.Find("dgv", true)[0];
+        grid.Rows.Clear();
+        foreach (string[] row in rows)
+        {
+            int r = grid.Rows.Add();
+            for (int i = 0; i < row.Length; i++) grid.Rows[r].Cells[i].Value = row[i];
+        }
+    }
+
+    static object Cell(string file, string sheet, int row, object col)
+    {
+        var xl = new Microsoft.Office.Interop.Excel.Application();
+        var book = xl.Workbooks.Open(file, 0, true, 5, "", "", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
+        object o = ((Microsoft.Office.Interop.Excel.Range)ExportForm.GetSheet(book, sheet).Cells[row, col]).Value2;
+        xl.Quit();
+        return o;
+    }
+
+    [Fact]
+    public void TheTemplateExportFillsTheCellsItsLayoutNames()
+    {
+        var main = Parts(out string dir, out int dwg);
+        string template = Path.Combine(dir, "card.xls"), file = Path.Combine(dir, "out.xls");
+        var xl = new Microsoft.Office.Interop.Excel.Application();
+        var book = xl.Workbooks.Add(null);
+        var sheet = (Microsoft.Office.Interop.Excel.Worksheet)book.Sheets[1];
+        sheet.Name = "card";
+        sheet.Cells[1, 1] = "Parts card";
+        book.SaveAs(template, -4143, null, null, null, null, Microsoft.Office.Interop.Excel.XlSaveAsAccessMode.xlExclusive, null, null, null, null, null);
+        xl.Quit();
+
+        using (var ui = new Ui())
+        using (var form = Page(main, true, "tabFormular", file))
+        {
+            Type(form, "tbFormularTemplate", template);
+            var cbSheet = (ComboBox)form.Controls.Find("cbFormularSheet", true)[0];
+            cbSheet.Items.Add("card");
+            cbSheet.SelectedItem = "card";
+            Layout(form, "card", "3", new[] { "name", "qty" }, new[] { "", "dmHandle" });
+            Ok(form);
+        }
+        Assert.Equal("Parts card", Cell(file, "card", 1, 1));
+        Assert.Equal(new object[] { "bolt <M8>", 4.0, null, 42.0, "nut", 12.5, null, 43.0 },
+            new[] { 3, 4, 5, 6 }.SelectMany(r => new[] { Cell(file, "card", r, "A"), Cell(file, "card", r, "B") }).ToArray());
+        Assert.Equal(new List<string> { "card" }, dbUtil.DmGetFormNames());
+    }
+
+    static void Handler(Form form, string name)
+    {
+        form.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, System.EventArgs.Empty });
+    }
+
+    // The user at the file dialog: types the name and presses Save or Open.
+    static System.Action<Form> FileDialog(string file)
+    {
+        return f =>
+        {
+            var all = new List<Control> { f };
+            for (int i = 0; i < all.Count; i++) all.AddRange(all[i].Controls.Cast<Control>());
+            all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+            all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
+        };
+    }
+
+    [Fact]
+    public void TemplatesAreSavedRemovedAndCarriedThroughAnMcfFile()
+    {
+        var main = Parts(out string dir, out int dwg);
+        string mcf = Path.Combine(dir, "card.mcf");
+        using (var form = Page(main, true, "tabFormular", Path.Combine(dir, "out.xls")))
+        {
+            Layout(form, "card", "3", new[] { "name", "qty" });
+            Handler(form, "butFormularSave_Click");
+            Assert.Contains("A:name", dbUtil.DmGetForm("card").Rows.Cast<DataRow>().Select(r => r["dmValue"]));
+            using (new Ui(FileDialog(mcf)))
+                Handler(form, "butFormularExport_Click");
+            Assert.Contains("cell_B_1=qty", File.ReadAllLines(mcf));
+
+            ((ComboBox)form.Controls.Find("cbFormularName", true)[0]).SelectedItem = "card";
+            Handler(form, "butFormularRemove_Click");
+            Assert.Empty(dbUtil.DmGetFormNames());
+            Assert.Null(dbUtil.DmGetForm("card"));
+        }
+        using (var form = Page(main, true, "tabFormular", Path.Combine(dir, "out.xls")))
+        {
+            using (new Ui(FileDialog(mcf)))
+                Handler(form, "butFormularImport_Click");
+            Assert.Equal(new List<string> { "card" }, dbUtil.DmGetFormNames());
+            Assert.Equal("3", form.Controls.Find("tbFormularStartRow", true)[0].Text);
+            Assert.Equal("qty", ((DataGridView)form.Controls.Find("dgv", true)[0]).Rows[0].Cells["B"].Value);
+        }
     }
 }

@@ -12,22 +12,6 @@ public class SettingsTests
     }
 
     [Fact]
-    public void OptionValuesSurviveANewReadOfTheIniFile()
-    {
-        string file = TempIni();
-        Option.IniFileName = file;
-        Option.SetLast("UserName", "anna");
-        Option.Set("DB_CONNECT", "SqlMethod", "odbc");
-        Option.Set("DB_CONNECT", "SqlMethod", "xml");   // overwritten, not repeated
-
-        var again = new IniFile(file);
-        Assert.Equal("anna", again.ReadEntry("laststatus", "USERNAME"));
-        Assert.Equal("xml", again.ReadEntry("DB_CONNECT", "SqlMethod"));
-        Assert.Equal("", again.ReadEntry("DB_CONNECT", "Missing"));
-        Assert.Single(File.ReadAllLines(file), l => l.StartsWith("SqlMethod="));
-    }
-
-    [Fact]
     public void WriteItemsReplacesTheOldSectionItems()
     {
         var ini = new IniFile(TempIni());

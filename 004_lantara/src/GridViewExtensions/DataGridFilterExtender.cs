@@ -37,6 +37,8 @@ namespace GridViewExtensions
 		{
 			m_panel = panel;
 			m_panel.Resize += delegate { LayoutFilters(); };
+			// Mono keeps the old place of a control moved while its parent is hidden.
+			m_panel.VisibleChanged += delegate { LayoutFilters(); };
 		}
 
 		/// <summary>
@@ -298,6 +300,8 @@ namespace GridViewExtensions
 			m_grid.Scroll += new ScrollEventHandler(OnGridScroll);
 			m_grid.RowHeadersWidthChanged += new EventHandler(OnGridLayoutChanged);
 			m_grid.SizeChanged += new EventHandler(OnGridLayoutChanged);
+			// Mono raises no ColumnStateChanged when a column is hidden or shown; it repaints.
+			m_grid.Invalidated += new InvalidateEventHandler(OnGridInvalidated);
 			SyncFilters();
 			ApplyUnlessOff();
 		}
@@ -316,6 +320,7 @@ namespace GridViewExtensions
 			m_grid.Scroll -= new ScrollEventHandler(OnGridScroll);
 			m_grid.RowHeadersWidthChanged -= new EventHandler(OnGridLayoutChanged);
 			m_grid.SizeChanged -= new EventHandler(OnGridLayoutChanged);
+			m_grid.Invalidated -= new InvalidateEventHandler(OnGridInvalidated);
 			try
 			{
 				// The filter would stay on the view and fail on a next data source without its columns.
@@ -625,6 +630,11 @@ namespace GridViewExtensions
 		}
 
 		private void OnGridLayoutChanged(object sender, EventArgs e)
+		{
+			LayoutFilters();
+		}
+
+		private void OnGridInvalidated(object sender, InvalidateEventArgs e)
 		{
 			LayoutFilters();
 		}

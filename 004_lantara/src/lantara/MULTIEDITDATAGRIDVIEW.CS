@@ -108,7 +108,10 @@ namespace lantara
                             m_AutoFillRowStartIndex2 = -1;
                         }
                     }
-                    base.OnMouseDown(e);
+                    // Mono's grid selects the clicked cell alone on any button; Windows keeps the
+                    // selection on a right click, which the cell menu acts on.
+                    if (e.Button != MouseButtons.Right || Type.GetType("Mono.Runtime") == null)
+                        base.OnMouseDown(e);
                 }
                 catch (Exception exc)
                 {

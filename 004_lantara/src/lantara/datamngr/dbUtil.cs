@@ -3244,6 +3244,7 @@ namespace lantara.datamngr
                     {
                         row.Delete();
                     }
+                    ds.Tables[sTable].AcceptChanges();
                     dsSave();
                     return ll;
                 }

@@ -171,14 +171,13 @@ namespace lantara.datamngr
     }
 
     /// <summary>
-    /// Tri-state cache: -1 means not read yet. The first get goes through the setter with false,
-    /// and this writes 0 to the INI.
+    /// Tri-state cache: -1 means not read yet. The first get reads the grid option from the INI.
     /// </summary>
     static int m_IsEditableNonAttributeValue = -1;
     static public bool IsEditableNonAttributeValue {
       get {
         if( m_IsEditableNonAttributeValue != 0 && m_IsEditableNonAttributeValue != 1 )
-          dm.IsEditableNonAttributeValue = false;
+          dm.IsEditableNonAttributeValue = Option.GetGridBool( "IsEditableNonAttributeValue" );
         return (m_IsEditableNonAttributeValue == 1);
       }
       set {

@@ -425,6 +425,7 @@ namespace lantara.datamngr.dman {
 				return;
 			}
 			m_dt=dt;
+			DecimalPlacesChanged();
 			dgvNavigator.Enabled=dt!=null;
 			try {
 				// enable UserEditMode

@@ -636,9 +636,14 @@ namespace lantara.datamngr.dman
         /// </summary>
         private void tsmiDuplicityTest_Click(object sender, EventArgs e)
         {
-            bInternal = true;
-            tsmiFilterDuplicity.ShowDropDown();
-            bInternal = false;
+            // Mono closes the menus after the click handler, so they are shown again afterwards.
+            BeginInvoke((Action)delegate
+            {
+                bInternal = true;
+                tsbutFilter.ShowDropDown();
+                tsmiFilterDuplicity.ShowDropDown();
+                bInternal = false;
+            });
         }
 
         private void tsmiDuplicityGo_Click(object sender, EventArgs e)

@@ -313,9 +313,10 @@ namespace lantara.datamngr.dman
           if (tsmiGroup != null)
             tsmiGroup.Checked = chk;
         }
-        // The drop-down is reopened so the user sees the new check state.
-        tsButGroup.ShowDropDown();
+        // The drop-down is reopened so the user sees the new check state (after the click, as
+        // Mono closes the menu after the click handler).
         bInternal = false;
+        BeginInvoke((Action)delegate { bInternal = true; tsButGroup.ShowDropDown(); bInternal = false; });
       }
       catch (Exception ex)
       {
@@ -343,8 +344,9 @@ namespace lantara.datamngr.dman
           tsButGroup.DropDownItems.Insert(GroupStart, tsmiGroup);
         }
         // A null sender means an internal call, so the drop-down is not opened again.
+        // Mono closes the menu after the click handler, so it is shown again afterwards.
         if (sender != null)
-          tsButGroup.ShowDropDown();
+          BeginInvoke((Action)delegate { bInternal = true; tsButGroup.ShowDropDown(); bInternal = false; });
       }
       catch (Exception ex)
       {

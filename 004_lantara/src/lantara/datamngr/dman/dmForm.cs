@@ -256,6 +256,9 @@ namespace lantara.datamngr.dman
                 dgv.CellValueChanged += new DataGridViewCellEventHandler(dataGrid_CellValueChanged);
                 dgvTree.CellValueChanged += new DataGridViewCellEventHandler(dataGrid_CellValueChanged);
                 dgvTree.CellClick += new DataGridViewCellEventHandler(dgvTree_CellClick);
+                // Mono raises no CellClick for a header click (Windows does, with row index -1).
+                if (Type.GetType("Mono.Runtime") != null)
+                    dgvTree.ColumnHeaderMouseClick += (s, e) => dgvTree_CellClick(s, new DataGridViewCellEventArgs(e.ColumnIndex, -1));
                 dgv.DataBindingComplete += new DataGridViewBindingCompleteEventHandler(dgv_DataBindingComplete);
                 dgv.Sorted += new EventHandler(dgv_Sorted);
                 dgv.CellMouseClick += new DataGridViewCellMouseEventHandler(dgv_CellMouseClick);

@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using lantara.datamngr;
+using lantara.datamngr.dman;
+using lantara.datamngr.List;
+using Xunit;
+using static TestKit;
+
+// The settings jobs H1-H4 through the window's handlers and the dialogs they open, on a new
+// ini file and XML database.
+public class SettingsExchangeTests
+{
+    static void Handler(object o, string name)
+    {
+        o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { null, EventArgs.Empty });
+    }
+
+    static T Field<T>(object o, string name)
+    {
+        return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+    }
+
+    // What a new start of the program reads again from the ini file.
+    static void Restart()
+    {
+        typeof(dm).GetField("m_IsEditableNonAttributeValue", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
+        typeof(gc).GetField("m_iDecimalPlaces", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
+    }
+
+    static dmForm Window()
+    {
+        FreshXmlDatabase();
+        Restart();
+        gc.FamilitApp = Familit.DATAMAN;
+        var main = new dmForm();
+        gc.DmForm = main;
+        return main;
+    }
+
+    // H1: the grid options dialog of the table toolbar; OK saves them, the grid takes them, and
+    // a new start shows them again.
+    [Fact]
+    public void GridOptionsAreSavedAppliedAndReadAgain()
+    {
+        dmForm main = Window();
+        using (new Ui(f =>
+        {
+            Check(f, "chbAllowEdit", true);
+            Check(f, "chbCellSelect", true);
+            Check(f, "chbAllowCopyPaste", true);
+            Check(f, "chbEditableNonAttributeValue", true);
+            ((RadioButton)f.Controls.Find("rbZoomInsertPoint", true)[0]).Checked = true;
+            Type(f, "tbZoomSize", "5");
+            Type(f, "tbDecimalPlaces", "2");
+            Click(f, "butOk");
+        }))
+            Handler(main, "tsButTableOptions_Click");
+        Assert.Equal(DataGridViewSelectionMode.CellSelect, Field<DataGridView>(main, "dgv").SelectionMode);
+
+        Restart();
+        using (var f = new OptionsForm("grid"))
+        {
+            Assert.True(((CheckBox)f.Controls.Find("chbCellSelect", true)[0]).Checked);
+            Assert.True(((CheckBox)f.Controls.Find("chbAllowCopyPaste", true)[0]).Checked);
+            Assert.True(((CheckBox)f.Controls.Find("chbEditableNonAttributeValue", true)[0]).Checked);
+            Assert.True(((RadioButton)f.Controls.Find("rbZoomInsertPoint", true)[0]).Checked);
+            Assert.Equal("5", f.Controls.Find("tbZoomSize", true)[0].Text);
+            Assert.Equal("2", f.Controls.Find("tbDecimalPlaces", true)[0].Text);
+        }
+        gc.DmForm = null;
+    }
+
+    // H2: Tools ▸ Options: the general page saves the confirmations and the DWG version.
+    [Fact]
+    public void GeneralOptionsAreSavedAndShownAgain()
+    {
+        dmForm main = Window();
+        using (new Ui(f =>
+        {
+            Check(f, "chbConfirmWriteToDwgOnImport", false);
+            var cb = (ComboBox)f.Controls.Find("cbDwgVersion", true)[0];
+            cb.SelectedItem = cb.Items.Cast<ComboItem>().Single(i => i.ToString() == "DWG 2007");
+            Click(f, "butOk");
+        }))
+            Handler(main, "tsmiToolsOptions_Click");
+        Assert.True(Option.GetLastBool("NoConfirmWriteToDwg"));
+        Assert.Equal(Autodesk.AutoCAD.DatabaseServices.DwgVersion.AC1021, Option.DwgVersion);
+        using (var f = new OptionsForm("main"))
+        {
+            Assert.False(((CheckBox)f.Controls.Find("chbConfirmWriteToDwgOnImport", true)[0]).Checked);
+            Assert.Equal("DWG 2007", ((ComboBox)f.Controls.Find("cbDwgVersion", true)[0]).SelectedItem.ToString());
+        }
+        gc.DmForm = null;
+    }
+
+    // H3: Tools ▸ Default values: a row's list is edited in the list dialog, OK stores it, the
+    // dialog shows it again, and a grid cell of the attribute is offered the list.
+    [Fact]
+    public void DefaultListsAreStoredAndOfferedForTheAttribute()
+    {
+        dmForm main = Window();
+        using (new Ui(f =>
+        {
+            var grid = (DataGridView)f.Controls.Find("dgv", true)[0];
+            int r = grid.Rows.Add();
+            grid.Rows[r].Cells["colTable"].Value = "*";
+            grid.Rows[r].Cells["colBlock"].Value = "VALVE";
+            grid.Rows[r].Cells["colAttribute"].Value = "DN";
+            grid.CurrentCell = grid.Rows[r].Cells["colBut"];
+            // The list dialog opens after this step, for the next one.
+            f.BeginInvoke((Action)(() => Handler2(f, "dgv_CellClick", new DataGridViewCellEventArgs(grid.Columns["colBut"].Index, r))));
+        }, f =>
+        {
+            var list = (DataGridView)f.Controls.Find("dgv", true)[0];
+            foreach (string v in new[] { "80", "25", "50" }) list.Rows[list.Rows.Add()].Cells[0].Value = v;
+            Click(f, "butSort");
+            Click(f, "butOk");
+        }, f => Click(f, "butOk")))
+            Handler(main, "tsmiToolsDefaultValues_Click");
+
+        DataRow stored = dbUtil.DmGetDefaultValues().Rows.Cast<DataRow>().Single();
+        Assert.Equal("*;VALVE;DN;False", stored["dmName"]);
+        Assert.Equal("25;50;80", stored["dmValue"]);
+        using (var f = new DefaultListForm())
+            Assert.Equal("25;50;80;", ((DataGridView)f.Controls.Find("dgv", true)[0]).Rows[0].Cells["colList"].Value);
+
+        var grid2 = new DataGridView();
+        grid2.Columns.Add("DN", "DN");
+        grid2.Columns[0].Tag = "21¸3¸DN¸0¸0¸ ";
+        grid2.Rows.Add("50");
+        bool editable = true;
+        Assert.Equal(new List<string> { "25", "50", "80" }, DefaultValues.GetList(main.DefaultValuesList, grid2.Rows[0].Cells[0], ref editable));
+        Assert.False(editable);
+        gc.DmForm = null;
+    }
+
+    static void Handler2(object o, string name, object args)
+    {
+        o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { null, args });
+    }
+
+    // H4: Tools ▸ Drawing list: the description is edited, a path fragment replaced (also in the
+    // stored drawing paths), Repair drops the drawing no table refers to, OK writes the register.
+    [Fact]
+    public void TheDrawingRegisterIsEditedReplacedAndRepaired()
+    {
+        dmForm main = Window();
+        Assert.True(dbUtil.CreateTable("parts", new List<CDmColumn> {
+            new CDmColumn("dmId", "INTEGER"), new CDmColumn("dmDwgId", "INTEGER"), new CDmColumn("dmHandle", "LONG") }));
+        dbUtil.DmTableBaseGetId("parts");   // registered in the project, as the generator does
+        dbUtil.CurrentDataSet.Tables[dm.ProjectTableName].Rows.Add(null, "Plant", "", "", 1);
+        int used = dbUtil.DmGetDwgId("/old/site/plan.dwg");
+        int unused = dbUtil.DmGetDwgId("/old/site/other.dwg");
+        dbUtil.CurrentDataSet.Tables["parts"].Rows.Add(null, used, 42);
+        dbUtil.CurrentDataSet.Tables[dbUtil.DmTableSystem].Rows.Add(null, 1, "path", "0/old/site/plan", "file", 1);
+
+        using (new Ui(f =>
+        {
+            var grid = (DataGridView)f.Controls.Find("dgv", true)[0];
+            grid.Rows[0].Cells["colDesc"].Value = "main plan";
+            grid.CurrentCell = grid.Rows[0].Cells["colPath"];
+            f.BeginInvoke((Action)(() => Click(f, "butReplace")));
+        }, f =>
+        {
+            Type(f, "tb1", "/old/");
+            Type(f, "tb2", "/new/");
+            Click(f, "butOk");
+        }, f =>
+        {
+            Click(f, "butRepair");
+            Click(f, "butOk");
+        }))
+            Handler(main, "tsmiToolsDwgList_Click");
+
+        DataRow dwg = dbUtil.SqlGetDataFromTable(dbUtil.DmTableDwg).Rows.Cast<DataRow>().Single();
+        Assert.Equal(used.ToString(), dwg[dbUtil.DmColumnId].ToString());
+        Assert.Equal("/new/site/plan.dwg", dwg["dwgPath"]);
+        Assert.Equal("main plan", dwg["dmDesc"]);
+        Assert.Equal("0/new/site/plan", dbUtil.DmGetSystemData("dmCategory = 'file' AND dmName = 'path'").Rows[0]["dmValue"]);
+        gc.DmForm = null;
+    }
+}
