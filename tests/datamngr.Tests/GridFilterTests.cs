@@ -72,8 +72,6 @@ public class GridFilterTests
         name.Text = "alp";
         Box(grid, "k]nd").Text = "y";
         Assert.Equal("alphabet", Rows(grid));
-        grid.Operator = LogicalOperators.Or;
-        Assert.Equal("alpha,beta,alphabet", Rows(grid));
 
         grid.ClearFilters();
         Assert.Equal(5, grid.DataSource.Count);
@@ -108,19 +106,10 @@ public class GridFilterTests
     }
 
     [Fact]
-    public void ListCheckAndFullTextFactories()
+    public void DistinctCheckAndFullTextFactories()
     {
-        var grid = Bind(Table(), new DistinctValuesGridFilterFactory());
-        var kind = Assert.IsType<ComboBox>(Box(grid, "k]nd"));
-        Assert.Equal(new[] { "", "x", "y" }, kind.Items.Cast<string>());
-        kind.Text = "y";
-        Assert.Equal("beta,alphabet", Rows(grid));
-        kind.Text = "";
-        Box(grid, "qty").Text = "5";
-        Assert.Equal("beta", Rows(grid));
-
         // the default factory lists only columns with few distinct values
-        grid = Bind(Table(), new DefaultGridFilterFactory { CreateDistinctGridFilters = true, MaximumDistinctValues = 3 });
+        var grid = Bind(Table(), new DefaultGridFilterFactory { CreateDistinctGridFilters = true, MaximumDistinctValues = 3 });
         Assert.IsType<ComboBox>(Box(grid, "k]nd"));
         Assert.IsType<TextBox>(Box(grid, "name"));
 

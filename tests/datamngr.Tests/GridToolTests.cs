@@ -221,28 +221,27 @@ public class GridToolTests
         Type(find, "tbReplace", "V20");
         using (var yes = new System.Windows.Forms.Timer { Interval = 50 })
         {
-            // The question whether to write into the drawing is answered Yes.
+            // The questions whether to save into the drawing are answered Yes.
             yes.Tick += (o, e) => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")?
                 .Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes")?.PerformClick();
             yes.Start();
             Click(find, "butReplaceAll");
+            Assert.Equal("V1,V20,V3,V4", Tags(main));
+            Assert.Equal(new[] { "V1", "V20", "V3", "V4" }, dbUtil.DmGetData("pr_valves", "", "dmId").Rows.Cast<DataRow>().Select(r => r["TAG"].ToString()));
+            find.Close();
+            main.Close();
         }
-        Assert.Equal("V1,V20,V3,V4", Tags(main));
-        Assert.Equal(new[] { "V1", "V20", "V3", "V4" }, dbUtil.DmGetData("pr_valves", "", "dmId").Rows.Cast<DataRow>().Select(r => r["TAG"].ToString()));
-
-        Database db = acad.ExtDwgDatabaseGet(dwg);
-        bool own = db == null;
-        if (own) { db = new Database(false, true); db.ReadDwgFile(dwg, FileShare.ReadWrite, false, ""); }
-        using (Transaction tr = db.TransactionManager.StartTransaction())
+        using (var db = new Database(false, true))
         {
-            var ms = (BlockTableRecord)tr.GetObject(((BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead))[BlockTableRecord.ModelSpace], OpenMode.ForRead);
-            var tags = ms.Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead)).OfType<BlockReference>()
-                .SelectMany(b => b.AttributeCollection.Cast<ObjectId>().Select(a => (AttributeReference)tr.GetObject(a, OpenMode.ForRead)))
-                .Where(a => a.Tag == "TAG").Select(a => a.TextString);
-            Assert.Contains("V20", tags);
+            db.ReadDwgFile(dwg, FileShare.ReadWrite, false, "");
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(((BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead))[BlockTableRecord.ModelSpace], OpenMode.ForRead);
+                var tags = ms.Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead)).OfType<BlockReference>()
+                    .SelectMany(r => r.AttributeCollection.Cast<ObjectId>().Select(a => (AttributeReference)tr.GetObject(a, OpenMode.ForRead)))
+                    .Where(a => a.Tag == "TAG").Select(a => a.TextString);
+                Assert.Contains("V20", tags);
+            }
         }
-        if (own) db.Dispose();
-        find.Close();
-        main.Close();
     }
 }
