@@ -147,14 +147,14 @@ namespace lantara.datamngr
             /// <summary>
             /// The lookup key is built from the grid's Text, the descriptor's Category and its
             /// DisplayName, so registration must use those same three strings or the list is not
-            /// found. When OwnerGrid yields null or something other than a PropertyGrid, the grid
+            /// found. When OwnerGrid is missing (Mono), yields null or something other than a PropertyGrid, the grid
             /// part falls back to "PropertyGrid".
             /// </summary>
             public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
             {
               gc.DebugMsg("UITypeComboBox EditValue ");
               string strPropertyGridName = "PropertyGrid";
-              Object objOwner = context.GetType().GetProperty("OwnerGrid").GetValue(context, null);
+              Object objOwner = context.GetType().GetProperty("OwnerGrid")?.GetValue(context, null);
               if (objOwner != null)
               {
                 if (objOwner is PropertyGrid)
