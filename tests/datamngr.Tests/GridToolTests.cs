@@ -17,23 +17,6 @@ using static TestKit;
 // new database makes from VALVE references in a drawing built through the stand-in.
 public class GridToolTests
 {
-    static void Pump(Func<bool> until, int seconds = 20)
-    {
-        DateTime end = DateTime.Now.AddSeconds(seconds);
-        while (!until() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
-    }
-
-    static object Call(object o, string name, params object[] args)
-    {
-        return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null,
-            args.Select(a => a.GetType()).ToArray(), null).Invoke(o, args);
-    }
-
-    static T Field<T>(object o, string name)
-    {
-        return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-    }
-
     // cyrolix_datam on a new database: the project "pr_", then the generator it offers makes
     // pr_valves from the drawing's VALVE blocks (attributes TAG, DN, KIND).
     static string dwg;

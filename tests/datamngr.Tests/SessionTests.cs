@@ -15,21 +15,9 @@ using static TestKit;
 // with the XML database in a temporary folder.
 public class SessionTests
 {
-    // Runs the window's message loop until the condition holds (at most the given seconds).
-    static void Pump(Func<bool> until, int seconds = 20)
-    {
-        DateTime end = DateTime.Now.AddSeconds(seconds);
-        while (!until() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
-    }
-
     static void Handler(dmForm main, string name, object sender = null)
     {
         typeof(dmForm).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new[] { sender, EventArgs.Empty });
-    }
-
-    static T Field<T>(dmForm main, string name)
-    {
-        return (T)typeof(dmForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
     }
 
     // The table generator, offered whenever the tree is filled from a database without tables.

@@ -20,11 +20,6 @@ public class SettingsExchangeTests
         o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { null, EventArgs.Empty });
     }
 
-    static T Field<T>(object o, string name)
-    {
-        return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-    }
-
     // What a new start of the program reads again from the ini file.
     static void Restart()
     {

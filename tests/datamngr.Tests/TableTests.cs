@@ -13,23 +13,6 @@ using static TestKit;
 // database: three VALVE references in a drawing built through the stand-in become pr_valves.
 public class TableTests
 {
-    static void Pump(Func<bool> until, int seconds = 20)
-    {
-        DateTime end = DateTime.Now.AddSeconds(seconds);
-        while (!until() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
-    }
-
-    static object Call(object o, string name, params object[] args)
-    {
-        return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null,
-            args.Select(a => a.GetType()).ToArray(), null).Invoke(o, args);
-    }
-
-    static T Field<T>(object o, string name)
-    {
-        return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-    }
-
     // Answers the Yes/No box with Yes (Ui would only close it, and su.YesNo asks again) and
     // cancels the table generator.
     static void WithYes(Action act)
