@@ -23,34 +23,9 @@ public class GridToolTests
 
     static dmForm Open()
     {
-        gc.DmForm?.Close();
         dwg = Drawing("VALVE", new[] { "TAG", "DN", "KIND" },
             new[] { "V1", "50", "gate" }, new[] { "V2", "80", "ball" }, new[] { "V3", "50", "gate" }, new[] { "V4", "25", "ball" });
-        FreshXmlDatabase();
-        bool done = false;
-        using (new Ui(f => { Type(f, "tbName", "Plant"); Type(f, "tbPrefix", "pr_"); Click(f, "butAdd"); Click(f, "butOk"); },
-                      f =>
-                      {
-                          Type(f, "tbTableName", "pr_valves");
-                          Click(f, "butNextTable");
-                          var files = (DataGridView)f.Controls.Find("dgvFile", true)[0];
-                          int r = files.Rows.Cast<DataGridViewRow>().FirstOrDefault(x => !x.IsNewRow)?.Index ?? files.Rows.Add();
-                          files.Rows[r].Cells["colFolder"].Value = System.IO.Path.GetDirectoryName(dwg);
-                          files.Rows[r].Cells["colFileName"].Value = "plan";
-                          Call(f, "RecountFiles", r);
-                          Click(f, "butNextFile");
-                          Type(f, "tbBlockMask", "VALVE");
-                          Click(f, "butAdd");
-                          Click(f, "butNextBlock");
-                          Click(f, "butNextParameter");
-                          Click(f, "butOk");
-                          done = true;
-                      }))
-        {
-            new Program().dataManOpen();
-            Pump(() => done && gc.DmForm != null && Field<DataTable>(gc.DmForm, "m_dt") != null);
-        }
-        return gc.DmForm;
+        return OpenWithTable(Path.GetDirectoryName(dwg), "plan");
     }
 
     static FilterableDataGrid Grid(dmForm main) { return Field<FilterableDataGrid>(main, "dataGrid"); }

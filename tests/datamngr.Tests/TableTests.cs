@@ -30,42 +30,11 @@ public class TableTests
         }
     }
 
-    // The generator's pages as the user goes through them: name, drawing folder and file, the
-    // block chosen by name, all attributes and properties as columns, OK.
-    static Action<Form> Generate(string table, string folder, string block)
-    {
-        return f =>
-        {
-            Type(f, "tbTableName", table);
-            Click(f, "butNextTable");
-            var files = (DataGridView)f.Controls.Find("dgvFile", true)[0];
-            int r = files.Rows.Cast<DataGridViewRow>().FirstOrDefault(x => !x.IsNewRow)?.Index ?? files.Rows.Add();
-            files.Rows[r].Cells["colFolder"].Value = folder;
-            files.Rows[r].Cells["colFileName"].Value = "plan";
-            Call(f, "RecountFiles", r);
-            Click(f, "butNextFile");
-            Type(f, "tbBlockMask", block);
-            Click(f, "butAdd");
-            Click(f, "butNextBlock");
-            Click(f, "butNextParameter");
-            Click(f, "butOk");
-        };
-    }
-
     // cyrolix_datam on a new database: the project "pr_", then the generator it offers makes pr_valves.
     static dmForm OpenWithValves()
     {
-        gc.DmForm?.Close();
         string dwg = Drawing("VALVE", new[] { "TAG", "DN" }, new[] { "V1", "50" }, new[] { "V2", "80" }, new[] { "V3", "25" });
-        FreshXmlDatabase();
-        bool done = false;
-        using (new Ui(f => { Type(f, "tbName", "Plant"); Type(f, "tbPrefix", "pr_"); Click(f, "butAdd"); Click(f, "butOk"); },
-                      f => { Generate("pr_valves", System.IO.Path.GetDirectoryName(dwg), "VALVE")(f); done = true; }))
-        {
-            new Program().dataManOpen();
-            Pump(() => done && gc.DmForm != null && Field<DataTable>(gc.DmForm, "m_dt") != null);
-        }
-        return gc.DmForm;
+        return OpenWithTable(System.IO.Path.GetDirectoryName(dwg), "plan");
     }
 
     // Tree ▸ Rename, the name typed into the node's edit box, Enter.
