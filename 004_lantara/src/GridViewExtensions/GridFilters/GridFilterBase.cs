@@ -124,24 +124,10 @@ namespace GridViewExtensions.GridFilters
 			return sb.ToString();
 		}
 
+		// the project's number types, but neither enumerations nor Nullable<T>
 		internal static bool IsNumeric(Type type)
 		{
-			switch (Type.GetTypeCode(type))
-			{
-				case TypeCode.Byte:
-				case TypeCode.SByte:
-				case TypeCode.Int16:
-				case TypeCode.UInt16:
-				case TypeCode.Int32:
-				case TypeCode.UInt32:
-				case TypeCode.Int64:
-				case TypeCode.UInt64:
-				case TypeCode.Single:
-				case TypeCode.Double:
-				case TypeCode.Decimal:
-					return !type.IsEnum;
-			}
-			return false;
+			return !type.IsEnum && Nullable.GetUnderlyingType(type) == null && lantara.datamngr.su.IsNumeric(type);
 		}
 
 		/// <summary>
