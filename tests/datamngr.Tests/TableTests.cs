@@ -13,18 +13,13 @@ using static TestKit;
 // database: three VALVE references in a drawing built through the stand-in become pr_valves.
 public class TableTests
 {
-    // Answers the Yes/No box with Yes (Ui would only close it, and su.YesNo asks again) and
-    // cancels the table generator.
+    // Answers the questions Yes (Ui) and cancels the table generator.
     static void WithYes(Action act)
     {
+        using (new Ui())
         using (var t = new System.Windows.Forms.Timer { Interval = 50 })
         {
-            t.Tick += (s, e) =>
-            {
-                Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
-                box?.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes")?.PerformClick();
-                Application.OpenForms.OfType<dmTableGenForm>().FirstOrDefault(f => f.Visible)?.Close();
-            };
+            t.Tick += (s, e) => Application.OpenForms.OfType<dmTableGenForm>().FirstOrDefault(f => f.Visible)?.Close();
             t.Start();
             act();
         }
