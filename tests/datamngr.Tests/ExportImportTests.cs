@@ -144,9 +144,13 @@ public class ExportImportTests
     {
         var main = Parts(out string dir, out int dwg);
         string file = Path.Combine(dir, "parts.xml");
-        using (var ui = new Ui())
-        using (var form = Page(main, true, "tabXml", file))
-            Ok(form);
+        for (int i = 0; i < 2; i++) // a second export from the same window writes the table again
+        {
+            using (var ui = new Ui())
+            using (var form = Page(main, true, "tabXml", file))
+                Ok(form);
+            Assert.Contains(">nut<", File.ReadAllText(file));
+        }
         File.WriteAllText(file, File.ReadAllText(file).Replace(">nut<", ">nut M10<"));
         using (var form = Page(main, false, "tabXml", file))
             Assert.True(Run(form, "ImportXml"));

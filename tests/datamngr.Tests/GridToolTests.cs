@@ -84,6 +84,7 @@ public class GridToolTests
         dmForm main = Open();
         Box(main, "KIND").Text = "ball";
         Field<TextBox>(main, "tbView").Text = "balls";
+        Field<TextBox>(main, "tbDescription").Text = "a, b = c's";
         using (new Ui())
             Call(main, "butCreateView_Click", main, EventArgs.Empty);
         var tree = Field<TreeView>(main, "treeView");
@@ -93,6 +94,7 @@ public class GridToolTests
         tree.SelectedNode = table.Nodes.Cast<TreeNode>().Single(n => n.Text == "balls");
         Assert.Equal("V2,V4", Tags(main));
         Assert.Equal("ball", Box(main, "KIND").Text);
+        Assert.Equal("a, b = c's", Field<TextBox>(main, "tbDescription").Text);
 
         // Column header menu: hide KIND, save the layout; the table opens with KIND hidden.
         tree.SelectedNode = table;

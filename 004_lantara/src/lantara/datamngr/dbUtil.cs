@@ -1891,16 +1891,19 @@ namespace lantara.datamngr
                         return false;
                     }
 
-                    string[] sValues = strValues.Split(",".ToCharArray());
+                    // name='value' pairs as SQL takes them: split on commas outside quotes, each on its first '=', '' read as '
+                    string[] sValues = System.Text.RegularExpressions.Regex.Split(strValues, ",(?=(?:[^']*'[^']*')*[^']*$)");
                     string[] bb;
                     foreach (DataRow row in rows)
                     {
                         for (int i = 0; i < sValues.Length; i++)
                         {
-                            bb = sValues[i].Split("=".ToCharArray());
+                            bb = sValues[i].Split("=".ToCharArray(), 2);
                             if (bb.Length > 1)
                             {
-                                row[PrepareColName(bb[0])] = bb[1].Trim("'".ToCharArray());
+                                string v = bb[1].Trim();
+                                if (v.Length > 1 && v[0] == '\'' && v[v.Length - 1] == '\'') v = v.Substring(1, v.Length - 2).Replace("''", "'");
+                                row[PrepareColName(bb[0])] = v;
                             }
                         }
                     }

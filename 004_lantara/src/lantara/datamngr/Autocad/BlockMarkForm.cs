@@ -103,7 +103,7 @@ namespace lantara.datamngr.Autocad
                 if (!string.IsNullOrEmpty(Option.Get(m_strSection, "Type")))
                 {
                     cbType.SelectedIndex = Option.GetInt(m_strSection, "Type");
-                    SetColorBut(256, PropEnt.StringToColor("256", Option.Get(m_strSection, "Color")));
+                    SetColorBut(256, PropEnt.StringToColor(Option.Get(m_strSection, "Color"), Option.Get(m_strSection, "Color")));
                     str2 = Option.Get(m_strSection, "Layer");
                     tbThickness.Text = Option.Get(m_strSection, "Thickness");
                     tbSize.Text = Option.Get(m_strSection, "Size");

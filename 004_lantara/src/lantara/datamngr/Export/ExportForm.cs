@@ -1543,8 +1543,12 @@ namespace lantara.datamngr.Export
                 ds.DataSetName = "dmExport";
                 DataTable dt = GetDataTable();
                 ds.Tables.Add(dt);
-                ds.WriteXml(xmlWriter, chbXmlSchema.Checked ?
-                    XmlWriteMode.WriteSchema : XmlWriteMode.IgnoreSchema);
+                try
+                {
+                    ds.WriteXml(xmlWriter, chbXmlSchema.Checked ?
+                        XmlWriteMode.WriteSchema : XmlWriteMode.IgnoreSchema);
+                }
+                finally { ds.Tables.Remove(dt); }
             }
             catch (System.Exception ex)
             {
