@@ -91,6 +91,13 @@ public class SessionTests
     public void DbConnectSwitchesToAnotherXmlFileAndAProjectInIt()
     {
         string other = Path.Combine(FreshXmlDatabase(), "other.xml");
+        // cyrolix_datam_connect as a session's first command shows the dialog translated
+        foreach (string name in new[] { "m_Assembly", "m_resources" })
+            typeof(gc).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        string title = null;
+        using (new Ui(f => { title = f.Text; Click(f, "butCancel"); }))
+            new Program().dataManConnect();
+        Assert.Equal("Connect to database", title);
         dmForm main = Open();
         using (new Ui(f => { Type(f, "tbFile", other); Click(f, "butOk"); }, AddProject("ot_"), Cancel))
             Handler(main, "tsmiDbConnect_Click");
@@ -123,7 +130,13 @@ public class SessionTests
             Handler(main, "RecentMenuItem_Click", recent);
         Assert.Equal(first, dbUtil.CurrentCatalog);
         Assert.Equal("pr_", dm.UserTablePrefix);
-        main.Close();
+
+        // Db ▸ New database with its project dialog cancelled ends the start as a first start does
+        string fresh = Path.Combine(Path.GetDirectoryName(other), "new.xml");
+        using (new Ui(f => { f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fresh; f.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick(); }, Cancel))
+            Handler(main, "tsmiDbNew_Click", Field<ToolStripMenuItem>(main, "tsmiDbNew"));
+        Assert.True(gc.IsExited);
+        Assert.Null(gc.DmForm);
     }
 
     [Fact]

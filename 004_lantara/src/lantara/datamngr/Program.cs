@@ -45,6 +45,7 @@ namespace lantara.datamngr
     [CommandMethod("cyrolix_datam_connect")] 
     public void dataManConnect()
     {
+      gc.Initialize();
       dbConnectForm f = new dbConnectForm();
       f.ShowDialog();
     }

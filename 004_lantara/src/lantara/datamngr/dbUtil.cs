@@ -675,6 +675,7 @@ namespace lantara.datamngr
                 {
                     CreateDB("");
                 }
+                dm.UserTablePrefix = null; // read again from the new or opened database
                 return true;
             }
             catch (Exception ex)
