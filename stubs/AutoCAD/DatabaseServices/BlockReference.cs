@@ -173,7 +173,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         readonly BlockReference owner;
         internal DynamicBlockReferencePropertyCollection(BlockReference owner) { this.owner = owner; }
-        public int Count { get { return owner.dynamicProperties.Count; } }
         internal DynamicBlockReferenceProperty this[int index] { get { return new DynamicBlockReferenceProperty(owner, index); } }
         public IEnumerator<DynamicBlockReferenceProperty> GetEnumerator()
         {

@@ -45,11 +45,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId RegAppTableId { get { return Id(regAppTable); } }
         public ObjectId ViewTableId { get { return Id(viewTable); } }
         public ObjectId LayoutDictionaryId { get { return Id(layoutDictionary); } }
-        /// <summary>Model space (the stand-in always works in model space).</summary>
-        public ObjectId CurrentSpaceId
-        {
-            get { var bt = Find(BlockTableId) as BlockTable; return bt == null ? ObjectId.Null : bt.Find(BlockTableRecord.ModelSpace); }
-        }
         public Point3d Insbase { get { return insbase; } }
         public DwgVersion OriginalFileVersion { get { return originalVersion; } }
         public DwgVersion OriginalFileSavedByVersion { get { return originalVersion; } }

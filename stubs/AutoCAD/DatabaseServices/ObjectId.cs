@@ -16,8 +16,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public override string ToString() { return value.ToString("X"); }
         public override bool Equals(object o) { return o is Handle && ((Handle)o).value == value; }
         public override int GetHashCode() { return value.GetHashCode(); }
-        public static bool operator ==(Handle a, Handle b) { return a.value == b.value; }
-        public static bool operator !=(Handle a, Handle b) { return a.value != b.value; }
     }
 
     /// <summary>

@@ -69,44 +69,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             yield return b;
         }
 
-        public double Length
-        {
-            get
-            {
-                double len = 0;
-                for (int i = 0; i < Segments; i++)
-                {
-                    double c = At(i).DistanceTo(At((i + 1) % vertices.Count)), b = vertices[i].Bulge;
-                    if (b == 0) { len += c; continue; }
-                    double theta = 4 * Math.Atan(b);
-                    len += Math.Abs(theta * c / (2 * Math.Sin(theta / 2)));
-                }
-                return len;
-            }
-        }
-
-        /// <summary>The area enclosed (the outline is taken as closed).</summary>
-        public double Area
-        {
-            get
-            {
-                double a = 0;
-                int n = vertices.Count;
-                for (int i = 0; i < n; i++)
-                {
-                    Vertex p = vertices[i], q = vertices[(i + 1) % n];
-                    a += p.X * q.Y - q.X * p.Y;
-                    if (p.Bulge != 0 && (closed || i < n - 1))
-                    {
-                        double c = Math.Sqrt((q.X - p.X) * (q.X - p.X) + (q.Y - p.Y) * (q.Y - p.Y));
-                        double theta = 4 * Math.Atan(p.Bulge), r = c / (2 * Math.Sin(theta / 2));
-                        a += r * r * (theta - Math.Sin(theta));   // twice the arc segment, signed
-                    }
-                }
-                return Math.Abs(a / 2);
-            }
-        }
-
         public override Extents3d GeometricExtents
         {
             get

@@ -132,8 +132,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public static string ModelSpace { get { return "*Model_Space"; } }
         public static string PaperSpace { get { return "*Paper_Space"; } }
 
-        public Point3d Origin { get { return origin; } set { origin = value; } }
-
         public ObjectId AppendEntity(Entity entity)
         {
             if (db == null) throw new AcadException("eNoDatabase");
@@ -191,7 +189,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         Layout() { }
         internal Layout(string name, ObjectId btr) { layoutName = name; blockTableRecord = btr; }
         public string LayoutName { get { return layoutName; } set { layoutName = value ?? ""; } }
-        public ObjectId BlockTableRecordId { get { return blockTableRecord; } }
     }
 
     public struct DBDictionaryEntry
@@ -199,7 +196,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         readonly string key;
         readonly ObjectId value;
         public DBDictionaryEntry(string key, ObjectId value) { this.key = key; this.value = value; }
-        public string Key { get { return key; } }
         public ObjectId Value { get { return value; } }
         public static implicit operator DictionaryEntry(DBDictionaryEntry e) { return new DictionaryEntry(e.key, e.value); }
     }

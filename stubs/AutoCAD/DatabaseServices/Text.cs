@@ -48,7 +48,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Thickness { get { return thickness; } set { thickness = value; } }
         public bool IsMirroredInX { get { return mirroredInX; } set { mirroredInX = value; } }
         public bool IsMirroredInY { get { return mirroredInY; } set { mirroredInY = value; } }
-        public Vector3d Normal { get { return normal; } set { normal = value.GetNormal(); } }
         public TextHorizontalMode HorizontalMode { get { return horizontalMode; } }
         public TextVerticalMode VerticalMode { get { return verticalMode; } }
 
@@ -206,7 +205,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         string contents = "";
         public MText() { }
-        public string Contents { get { return contents; } set { contents = value ?? ""; } }
+        internal string Contents { get { return contents; } set { contents = value ?? ""; } }
         /// <summary>The plain text: paragraph breaks (\P) become new lines.</summary>
         public string Text { get { return contents.Replace("\\P", Environment.NewLine); } }
     }

@@ -54,8 +54,6 @@ namespace Autodesk.AutoCAD.Geometry
         }
         internal Vector3d TransformBy(Matrix3d m) { return m.Apply(this); }
 
-        public static Vector3d operator +(Vector3d a, Vector3d b) { return new Vector3d(a.x + b.x, a.y + b.y, a.z + b.z); }
-        public static Vector3d operator -(Vector3d a, Vector3d b) { return new Vector3d(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3d operator -(Vector3d a) { return new Vector3d(-a.x, -a.y, -a.z); }
         public static Vector3d operator *(Vector3d v, double d) { return new Vector3d(v.x * d, v.y * d, v.z * d); }
         public static Vector3d operator *(double d, Vector3d v) { return v * d; }
