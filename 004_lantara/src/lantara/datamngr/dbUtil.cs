@@ -4875,7 +4875,7 @@ namespace lantara.datamngr
                     }
                     else if (CurrentSqlType == SqlType.MySql)
                     {
-                        sTable = "SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_TYPE LIKE 'VIEW' AND TABLE_SCHEMA = DATABASE()";
+                        sTable = "SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_TYPE LIKE 'VIEW' ";
                     }
 
                     dtRet = SqlGetData(sTable);
