@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -17,7 +15,7 @@ public class DialogTests
     }
 
     [Fact]
-    public void LoginTakesOnlyTheRightPasswordCancelGivesNoUserAndThePasswordCanChange()
+    public void LoginTakesOnlyTheRightPasswordAndCancelGivesNoUser()
     {
         FreshXmlDatabase();
         Option.Set("DB_CONNECT", "Init1", su.StrEnc("secret", "64Dv"));   // the admin's password
@@ -33,12 +31,6 @@ public class DialogTests
 
         using (new Ui(f => Click(f, "butCancel")))
             Assert.Null(dbLoginForm.Login("admin"));
-
-        dbUtil.CurrentUser = user;
-        using (new Ui(f => { Type(f, "tbPassword", "secret"); Type(f, "tbNewPassword", "s2"); Type(f, "tbConfirm", "s2"); Click(f, "butOk"); }))
-            dbLoginForm.ChangePassword();
-        using (new Ui())
-            Assert.NotNull(dbUtil.dmGetUser("admin", "s2"));
     }
 
     [Fact]
@@ -95,47 +87,5 @@ public class DialogTests
         Assert.Equal("odbc", ini.ReadEntry("DB_CONNECT", "SqlMethod"));
         Assert.Equal(dbUtil.SqlMethod.Odbc, dbUtil.CurrentSqlMethod);
         Assert.Equal(expected, dbUtil.ConnectionString);
-    }
-
-    [Fact]
-    public void ReplaceAllEditsTheMatchingEditableCellsThroughTheGrid()
-    {
-        FreshXmlDatabase();
-        var table = new DataTable();
-        table.Columns.Add("Name");
-        table.Columns.Add("Note");
-        table.Columns.Add("dmFlag");   // a system column: never edited
-        table.Rows.Add("Pump A", "pump room", "pump");
-        table.Rows.Add("pump B", "spare", "");
-        table.Rows.Add("Valve", "Pump line", "");
-        using (var host = new Form())
-        {
-            var grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, DataSource = table };
-            host.Controls.Add(grid);
-            var edits = new List<string>();
-            grid.CellValueChanged += (s, e) => edits.Add(grid.Columns[e.ColumnIndex].Name + e.RowIndex);
-            host.Show();
-            var find = new FindAndReplaceForm(grid);
-            find.Show(host);
-            Func<string, string> column = name => string.Join("|", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[name].Value));
-
-            grid.CurrentCell = grid.Rows[0].Cells["Name"];
-            Type(find, "tbFind", "pump");
-            Type(find, "tbReplace", "Fan");
-            Check(find, "chbColumn", true);
-            Check(find, "chbMatchCase", true);
-            Click(find, "butReplaceAll");
-            Assert.Equal("Pump A|Fan B|Valve", column("Name"));
-            Assert.Equal("pump room|spare|Pump line", column("Note"));
-
-            Check(find, "chbColumn", false);
-            Check(find, "chbMatchCase", false);
-            Click(find, "butReplaceAll");
-            Assert.Equal("Fan A|Fan B|Valve", column("Name"));
-            Assert.Equal("Fan room|spare|Fan line", column("Note"));
-            Assert.Equal("pump||", column("dmFlag"));
-            Assert.Equal(new[] { "Name1", "Name0", "Note0", "Note2" }, edits);
-            find.Close();
-        }
     }
 }

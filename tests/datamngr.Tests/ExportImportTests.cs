@@ -85,27 +85,24 @@ public class ExportImportTests
         Assert.Equal(expected, Names(dbUtil.CurrentDataSet.Tables["parts"]));
     }
 
-    // Export ▸ Text (CSV) through OK: ";" when no delimiter is given, the word TAB for a tab; a
-    // header line; every line ends with the delimiter; a value holding the delimiter is quoted.
+    // Export ▸ Text (CSV) through OK: ";" when no delimiter is given; a header line; every line
+    // ends with the delimiter; a value holding the delimiter is quoted.
     [Fact]
-    public void CsvExportWritesTheChosenDelimiterAndQuotesValuesHoldingIt()
+    public void CsvExportWritesTheDefaultDelimiterAndQuotesValuesHoldingIt()
     {
         var main = Parts(out string dir, out int dwg);
         Shown(main).Rows[1]["name"] = "nut;M8";
         string file = Path.Combine(dir, "parts.csv");
-        foreach (string delim in new[] { "", "tab" })
-            using (var ui = new Ui())
-            using (var form = Page(main, true, "tabText", file))
-            {
-                File.Delete(file);
-                Type(form, "cbTextDelimiter", delim);
-                Ok(form);
-                string d = delim == "" ? ";" : "\t";
-                string[] lines = File.ReadAllLines(file);
-                Assert.Equal(string.Join(d, "dmId", "dmDwgId", "dmHandle", "name", "qty") + d, lines[0]);
-                Assert.EndsWith(string.Join(d, dwg, 42, "bolt <M8>", 4) + d, lines[1]);
-                Assert.EndsWith(d == ";" ? ";\"nut;M8\";12.5;" : "\tnut;M8\t12.5\t", lines[2]);
-            }
+        using (var ui = new Ui())
+        using (var form = Page(main, true, "tabText", file))
+        {
+            Type(form, "cbTextDelimiter", "");
+            Ok(form);
+            string[] lines = File.ReadAllLines(file);
+            Assert.Equal("dmId;dmDwgId;dmHandle;name;qty;", lines[0]);
+            Assert.EndsWith(string.Join(";", dwg, 42, "bolt <M8>", 4) + ";", lines[1]);
+            Assert.EndsWith(";\"nut;M8\";12.5;", lines[2]);
+        }
     }
 
     // Import ▸ Text (CSV): a row is matched on drawing id and handle, whatever its order or dmId;

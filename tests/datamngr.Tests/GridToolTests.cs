@@ -177,12 +177,8 @@ public class GridToolTests
         FindAndReplaceForm find = Application.OpenForms.OfType<FindAndReplaceForm>().Single();
         Type(find, "tbFind", "V2");
         Type(find, "tbReplace", "V20");
-        using (var yes = new System.Windows.Forms.Timer { Interval = 50 })
+        using (new Ui())   // the questions whether to save into the drawing are answered Yes
         {
-            // The questions whether to save into the drawing are answered Yes.
-            yes.Tick += (o, e) => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")?
-                .Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes")?.PerformClick();
-            yes.Start();
             Click(find, "butReplaceAll");
             Assert.Equal("V1,V20,V3,V4", Tags(main));
             Assert.Equal(new[] { "V1", "V20", "V3", "V4" }, dbUtil.DmGetData("pr_valves", "", "dmId").Rows.Cast<DataRow>().Select(r => r["TAG"].ToString()));

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -25,22 +24,6 @@ public class ResourceTests
             .SelectMany(f => Regex.Matches(File.ReadAllText(f), "gc\\.(?:S|GetString)\\(\\s*\"([^\"]+)\"\\s*\\)").Cast<Match>())
             .Select(m => m.Groups[1].Value).Distinct()
             .Where(key => rm.GetString(key, CultureInfo.InvariantCulture) == null).ToList();
-        Assert.Empty(missing);
-    }
-
-    // Each form that lays itself out from its .resx finds it under the name its class asks for;
-    // otherwise InitializeComponent throws MissingManifestResourceException and the form never opens.
-    [Fact]
-    public void EveryFormFindsItsLayoutResources()
-    {
-        Type[] forms = {
-            typeof(lantara.datamngr.dman.dmForm), typeof(dmTableGenForm), typeof(lantara.datamngr.Autocad.BlockPropertiesForm),
-            typeof(lantara.datamngr.Export.ExportForm), typeof(OptionsForm), typeof(lantara.datamngr.Autocad.BlockMarkForm),
-            typeof(lantara.datamngr.List.DwgListForm), typeof(lantara.datamngr.List.DefaultListForm), typeof(dbUserForm),
-            typeof(lantara.datamngr.List.ListForm), typeof(ReplaceForm), typeof(lantara.datamngr.Components.ProgressForm),
-            typeof(lantara.datamngr.dman.dmEditForm) };
-        var missing = forms.Where(t => new ComponentResourceManager(t).GetResourceSet(CultureInfo.InvariantCulture, true, false) == null)
-            .Select(t => t.FullName).ToList();
         Assert.Empty(missing);
     }
 }

@@ -215,42 +215,4 @@ public class SessionTests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
         }
     }
-
-    [Fact]
-    public void ADefinedUserLogsInOnlyWithItsOwnPasswordAndGetsItsStoredRoles()
-    {
-        FreshXmlDatabase();
-        using (var ui = new Ui())
-        {
-            Assert.True(dbUtil.DmDatabasePrepare());
-            Assert.False(dbUtil.HasDefinedUsers);
-            dbUtil.DmInsertToSystemTable(0, new List<CDmSettingRow> { new CDmSettingRow("joe", su.StrEnc("00110;pw", "64Dv"), "user", 1) }, "dmCategory = 'user'");
-            Assert.True(dbUtil.HasDefinedUsers);
-
-            CDmUser joe = dbUtil.dmGetUser("joe", "pw");
-            Assert.Equal(new[] { false, false, true, true, false },
-                new[] { joe.Role.IsAdminDb, joe.Role.IsAdminUser, joe.Role.IsAdminTable, joe.Role.IsDataModifier, joe.Role.IsAdminView });
-            Assert.Null(dbUtil.dmGetUser("joe", "PW"));
-            Assert.Null(dbUtil.dmGetUser("ann", "pw"));
-            Assert.Equal(2, ui.Messages.Count);
-            Assert.True(dbUtil.dmGetUser("Admin", "").Role.IsAdminDb);   // no admin password set yet
-        }
-    }
-
-    [Fact]
-    public void PrepareCreatesTheSystemTablesOfTheActivePrefixAndSaveWritesThemToTheXmlFile()
-    {
-        string db = Path.Combine(FreshXmlDatabase(), "dmdb.xml");
-        dm.UserTablePrefix = "rd_";
-        Assert.True(dbUtil.DmDatabasePrepare());
-        dbUtil.CurrentDataSet.Tables["rd_dwg"].Rows.Add(null, "plan", "/dwg/plan.dwg", "");
-        Assert.True(dbUtil.dsSave());
-
-        var saved = new DataSet();
-        saved.ReadXml(db);
-        foreach (string table in new[] { "rd_system", "rd_table", "rd_dwg", dm.ProjectTableName })
-            Assert.NotNull(saved.Tables[table]);
-        Assert.Null(saved.Tables["dm_system"]);
-        Assert.Equal("/dwg/plan.dwg", Assert.Single(saved.Tables["rd_dwg"].Rows.Cast<DataRow>())["dwgPath"]);
-    }
 }

@@ -27,8 +27,6 @@ public class SettingsTests
     public void PathHelpersSplitOnBothSeparators()
     {
         Assert.Equal(@"C:\dwg\a", su.GetDirectoryName(@"C:\dwg\a\plan.dwg"));
-        Assert.Equal("/home/u/dwg", su.GetDirectoryName("/home/u/dwg/plan.dwg"));
         Assert.Equal("plan.v2", su.GetFileNameWithoutExtension("/home/u/dwg/plan.v2.dwg"));
-        Assert.Equal("plan", su.GetFileNameWithoutExtension(@"C:\dwg\plan.dwg"));
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Data.Odbc;
 using System.IO;
@@ -7,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using lantara.datamngr;
 using Xunit;
+using static TestKit;
 
 // The SQL path: ODBC to a MariaDB server, SqlType mysql. `.ci/mariadb` starts one and prints the
 // connection string for DM_TEST_ODBC; without that variable these tests return at once.
@@ -14,14 +14,18 @@ public class SqlTests
 {
     static readonly string Odbc = Environment.GetEnvironmentVariable("DM_TEST_ODBC");
 
-    // Straight to the server, beside the code under test: clears databases and reads what was written.
-    static DataTable Sql(string sql)
+    // Straight to the server, beside the code under test: clears databases and reads what was
+    // written; each ? takes the next value.
+    static DataTable Sql(string sql, params object[] values)
     {
         using (var conn = new OdbcConnection(Odbc))
         {
             conn.Open();
+            var command = new OdbcCommand(sql, conn);
+            foreach (object value in values)
+                command.Parameters.Add(new OdbcParameter { Value = value });
             var dt = new DataTable();
-            dt.Load(new OdbcCommand(sql, conn).ExecuteReader());
+            dt.Load(command.ExecuteReader());
             return dt;
         }
     }
@@ -33,7 +37,7 @@ public class SqlTests
 
     static void DropTables(string database)
     {
-        foreach (string t in Column(Sql("select TABLE_NAME from information_schema.tables where TABLE_SCHEMA = '" + database + "'"), "TABLE_NAME"))
+        foreach (string t in Column(Sql("select TABLE_NAME from information_schema.tables where TABLE_SCHEMA = ?", database), "TABLE_NAME"))
             Sql("drop table `" + database + "`.`" + t + "`");
     }
 
@@ -56,45 +60,6 @@ public class SqlTests
         dbUtil.CurrentSqlMethod = dbUtil.SqlMethod.Unknown;
         dm.UserTablePrefix = "";
         return true;
-    }
-
-    // What the table generator's OK does (dmTableGenForm.butOk_Click): the table's settings rows,
-    // its columns around the fixed ones, the table itself, then the fill from the drawings.
-    static void GenerateTable(string table, string dwg, params string[][] columns)
-    {
-        int baseId = dbUtil.DmTableBaseGetId(table);
-        Assert.True(baseId > 0);
-        // file row as GetSystemTableSettings stores it: subfolder flag, folder, backslash, mask;
-        // for MySQL the backslashes doubled
-        string path = ("0" + Path.GetDirectoryName(dwg) + "\\" + Path.GetFileNameWithoutExtension(dwg)).Replace("\\", "\\\\");
-        var rows = new List<CDmSettingRow>
-        {
-            new CDmSettingRow("path", path, "file", 1),
-            new CDmSettingRow("design", "0", "resource", 0),
-            new CDmSettingRow("source", "1.0.0.0", "resource", 0),
-            new CDmSettingRow("mask", "VALVE", "block", 1),
-        };
-        var cols = new List<CDmColumn> { new CDmColumn(dbUtil.DmColumnId, "INTEGER") };
-        int i = 0;
-        foreach (string[] c in columns)   // name, type, width, attribute tag
-        {
-            cols.Add(new CDmColumn(c[0], c[1].ToUpper(), c[2]));
-            i++;
-            rows.Add(new CDmSettingRow("name", c[0], "struc", i));
-            rows.Add(new CDmSettingRow("desc", "the valve's " + c[0], "struc", i));
-            rows.Add(new CDmSettingRow("formula", c[3], "struc", i));
-            rows.Add(new CDmSettingRow("type", c[1], "struc", i));
-            rows.Add(new CDmSettingRow("width", c[2], "struc", i));
-            rows.Add(new CDmSettingRow("readonly", "", "struc", i));
-            rows.Add(new CDmSettingRow(c[0], "", "column", i));
-        }
-        cols.Add(new CDmColumn(dbUtil.DmColumnDwgId, "INTEGER"));
-        cols.Add(new CDmColumn(dbUtil.DmColumnHandle, "LONG"));
-        cols.Add(new CDmColumn(dbUtil.DmColumnFlag, "VARCHAR", 250));
-        Assert.True(dbUtil.DmInsertToSystemTable(baseId, rows, "dmCategory<>'query'") >= 0);
-        dbUtil.SqlTableDrop(table);
-        Assert.True(dbUtil.CreateTable(table, cols));
-        dbUtil.DmTableFill(table, null);
     }
 
     [Fact]
@@ -121,32 +86,47 @@ public class SqlTests
     public void TableFromADrawingFillsListsAndTakesEditedValues()
     {
         if (!Connect()) return;
-        string dwg = TestKit.Drawing("VALVE", new[] { "TAG", "DN", "DATE" }, new[] { "V1", "50", "2024-03-05" }, new[] { "V2", "80", "" });
+        string dwg = Drawing("VALVE", new[] { "TAG", "DN", "INSTALLED" }, new[] { "V1", "50", "2024-03-05" }, new[] { "V2", "80", "" });
+        // cyrolix_datam on the empty database: the project "dm_", then the generator it offers
+        // makes dm_valves, with DN an Integer and INSTALLED a Date column
+        Action<DataGridView> types = grid =>
+        {
+            foreach (DataGridViewRow r in grid.Rows)
+            {
+                string name = r.IsNewRow ? "" : (string)r.Cells["fldName"].Value;
+                if (name == "DN") r.Cells["fldType"].Value = "Integer";
+                if (name == "INSTALLED") r.Cells["fldType"].Value = "Date";
+            }
+        };
+        bool done = false;
+        using (new Ui(f => { Type(f, "tbName", "Plant"); Type(f, "tbPrefix", "dm_"); Click(f, "butAdd"); Click(f, "butOk"); },
+                      f => { Generate("dm_valves", Path.GetDirectoryName(dwg), "plan", "VALVE", types)(f); done = true; }))
+        {
+            new Program().dataManOpen();
+            Pump(() => done && gc.DmForm != null);
+        }
         using (var ui = new Ui())
         {
-            Assert.NotNull(dbUtil.CurrentUser);
-            GenerateTable("valves", dwg, new[] { "Tag", "Varchar", "250", "TAG" }, new[] { "Dn", "Integer", "", "DN" },
-                new[] { "Installed", "Date", "", "DATE" });
-
-            DataTable dt = dbUtil.SqlGetDataFromTable("valves");   // what the grid shows: rows joined to their drawing
-            Assert.Equal(new[] { "V1", "V2" }, Column(dt, "Tag"));
-            Assert.Equal(new[] { "50", "80" }, Column(dt, "Dn"));
+            DataTable dt = dbUtil.SqlGetDataFromTable("dm_valves");   // what the grid shows: rows joined to their drawing
+            Assert.Equal(new[] { "V1", "V2" }, Column(dt, "TAG"));
+            Assert.Equal(new[] { "50", "80" }, Column(dt, "DN"));
             Assert.Equal(new[] { dwg, dwg }, Column(dt, "dwgPath"));
-            Assert.Equal("the valve's Tag", dbUtil.DmGetDescription("valves", "Tag"));
-            Assert.Equal(new[] { "valves" }, dbUtil.GetTableList());   // the tables a default-value list can name
-            Assert.Equal(new[] { "valves" }, dbUtil.DmGetTablesList(dbUtil.TableType.BaseTable));   // the tree
+            Assert.Equal("TAG (BlockAttribute->String)", dbUtil.DmGetDescription("dm_valves", "TAG"));
+            Assert.Equal(new[] { "dm_valves" }, dbUtil.GetTableList());   // the tables a default-value list can name
+            Assert.Equal(new[] { "dm_valves" }, dbUtil.DmGetTablesList(dbUtil.TableType.BaseTable));   // the tree
 
             // cell edits, as the grid writes them
             string id = Column(dt, "dmId")[1];
-            Assert.True(dbUtil.DmUpdateValue("valves", "Tag", "V2's spare", "dmId=" + id));
-            Assert.True(dbUtil.DmUpdateValue("valves", "Dn", "65", "dmId=" + id));
-            Assert.True(dbUtil.DmUpdateValue("valves", "Installed", new DateTime(2024, 4, 1).ToString(), "dmId=" + id));
+            Assert.True(dbUtil.DmUpdateValue("dm_valves", "TAG", "V2's spare", "dmId=" + id));
+            Assert.True(dbUtil.DmUpdateValue("dm_valves", "DN", "65", "dmId=" + id));
+            Assert.True(dbUtil.DmUpdateValue("dm_valves", "INSTALLED", new DateTime(2024, 4, 1).ToString(), "dmId=" + id));
             Assert.Empty(ui.Messages);
         }
-        DataTable row = Sql("select Tag, Dn, Installed from valves where Tag like 'V2%'");
-        Assert.Equal("V2's spare", row.Rows[0]["Tag"]);
-        Assert.Equal(65m, row.Rows[0]["Dn"]);
-        Assert.Equal(new DateTime(2024, 4, 1), row.Rows[0]["Installed"]);
+        gc.DmForm.Close();
+        DataTable row = Sql("select TAG, DN, INSTALLED from dm_valves where TAG like 'V2%'");
+        Assert.Equal("V2's spare", row.Rows[0]["TAG"]);
+        Assert.Equal(65m, row.Rows[0]["DN"]);
+        Assert.Equal(new DateTime(2024, 4, 1), row.Rows[0]["INSTALLED"]);
     }
 
     [Fact]

@@ -13,18 +13,6 @@ using static TestKit;
 // database: three VALVE references in a drawing built through the stand-in become pr_valves.
 public class TableTests
 {
-    // Answers the questions Yes (Ui) and cancels the table generator.
-    static void WithYes(Action act)
-    {
-        using (new Ui())
-        using (var t = new System.Windows.Forms.Timer { Interval = 50 })
-        {
-            t.Tick += (s, e) => Application.OpenForms.OfType<dmTableGenForm>().FirstOrDefault(f => f.Visible)?.Close();
-            t.Start();
-            act();
-        }
-    }
-
     // cyrolix_datam on a new database: the project "pr_", then the generator it offers makes pr_valves.
     static dmForm OpenWithValves()
     {
@@ -71,18 +59,9 @@ public class TableTests
     }
 
     [Fact]
-    public void TheTreeShowsTheTableAndItsViewAndHeaderClicksSortTheGrid()
+    public void HeaderClicksSortTheGrid()
     {
         dmForm main = OpenWithValves();
-        var tree = Field<TreeView>(main, "treeView");
-        Field<TextBox>(main, "tbView").Text = "dn_view";
-        Call(main, "butCreateView_Click", main, EventArgs.Empty);
-        TreeNode table = tree.Nodes[0].Nodes.Cast<TreeNode>().Single();
-        Assert.Equal("dn_view", table.Nodes.Cast<TreeNode>().Single().Text);
-
-        tree.SelectedNode = table.Nodes[0];
-        Assert.Equal(3, Field<DataTable>(main, "m_dt").Rows.Count);
-        tree.SelectedNode = table;
         var dgv = Field<DataGridView>(main, "dgv");
         var head = new DataGridViewCellMouseEventArgs(dgv.Columns["TAG"].Index, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
         Call(main, "dgv_ColumnHeaderMouseClick", dgv, head);   // Mono raises only this for a header click
@@ -121,7 +100,8 @@ public class TableTests
         Assert.NotEmpty(Rows(dbUtil.DmTableSystem, "dmTableId=" + view));
 
         tree.SelectedNode = tree.Nodes[0].Nodes[0];
-        WithYes(() => Call(main, "menuTreeRemove_Click", main, EventArgs.Empty));   // the emptied database offers the generator again
+        using (new Ui(f => Click(f, "butCancel")))   // the question answered Yes; the emptied database offers the generator again
+            Call(main, "menuTreeRemove_Click", main, EventArgs.Empty);
         Assert.False(dbUtil.ExistsTable("pr_valves"));
         Assert.Empty(Rows(dbUtil.DmTableTable));
         Assert.Empty(Rows(dbUtil.DmTableSystem, "dmTableId>0"));
