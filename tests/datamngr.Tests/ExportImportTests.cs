@@ -74,11 +74,13 @@ public class ExportImportTests
         // Both the window's rows and the stored ones change before the file is read back.
         foreach (DataTable t in new[] { Shown(main), dbUtil.CurrentDataSet.Tables["parts"] })
             foreach (DataRow r in t.Rows) { r["name"] = "x"; r["qty"] = 0; }
+        // OK with no sheet name is refused and leaves the dialog open for the name.
+        bool open = false, imported = false;
         using (var form = Page(main, false, "tabExcel", file))
-        {
-            Type(form, "cbExcelSheet", "parts");
-            Assert.True(Run(form, "ImportXls"));
-        }
+        using (new Ui(f => Click(f, "butOk"), f => { open = true; Type(f, "cbExcelSheet", "parts"); imported = Run((ExportForm)f, "ImportXls"); Click(f, "butCancel"); }))
+            form.ShowDialog();
+        Assert.True(open);
+        Assert.True(imported);
 
         var expected = new[] { "bolt <M8>=4", "nut=12.5" };
         Assert.Equal(expected, Names(Shown(main)));

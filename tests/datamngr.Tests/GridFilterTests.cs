@@ -18,8 +18,9 @@ public class GridFilterTests
         t.Columns.Add("k]nd");
         t.Columns.Add("qty", typeof(int));
         t.Columns.Add("when", typeof(DateTime));
-        t.Rows.Add("alpha", "x", 1, new DateTime(2024, 3, 4, 10, 0, 0));
-        t.Rows.Add("beta", "y", 5, new DateTime(2024, 3, 5, 10, 0, 0));
+        t.Columns.Add("done", typeof(bool));
+        t.Rows.Add("alpha", "x", 1, new DateTime(2024, 3, 4, 10, 0, 0), true);
+        t.Rows.Add("beta", "y", 5, new DateTime(2024, 3, 5, 10, 0, 0), false);
         t.Rows.Add("alphabet", "y", 9, new DateTime(2024, 3, 5, 23, 0, 0));
         t.Rows.Add("gamma", "x", 3, new DateTime(2024, 3, 6, 0, 0, 0));
         t.Rows.Add("o'hara[1]", "", 2, DBNull.Value);
@@ -89,6 +90,9 @@ public class GridFilterTests
         // the default factory lists only columns with few distinct values
         var grid = Bind(Table(), new DefaultGridFilterFactory { CreateDistinctGridFilters = true, MaximumDistinctValues = 3 });
         Assert.IsType<TextBox>(Box(grid, "name"));
+        // a Boolean column's check box: unchecked also keeps the rows with no value
+        ((CheckBox)Box(grid, "done")).CheckState = CheckState.Unchecked;
+        Assert.Equal("beta,alphabet,gamma,o'hara[1]", Rows(grid));
 
         grid = Bind(Table(), new NullGridFilterFactory());
         ((CheckBox)Box(grid, "k]nd")).CheckState = CheckState.Unchecked;

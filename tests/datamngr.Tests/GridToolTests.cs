@@ -96,14 +96,19 @@ public class GridToolTests
         Assert.Equal("ball", Box(main, "KIND").Text);
         Assert.Equal("a, b = c's", Field<TextBox>(main, "tbDescription").Text);
 
-        // Column header menu: hide KIND, save the layout; the table opens with KIND hidden.
+        // Column header menu: hide KIND, save the layout with TAG dragged to the end; the table
+        // opens with KIND hidden and the columns in the saved order.
         tree.SelectedNode = table;
         DataGridView dgv = Grid(main).EmbeddedDataGridView;
         Call(main, "HeaderMenuItem_Click", new ToolStripMenuItem { Tag = "hide" + dgv.Columns["KIND"].Index }, EventArgs.Empty);
+        dgv.Columns["TAG"].DisplayIndex = dgv.Columns.Count - 1;
+        Func<string> order = () => string.Join(",", dgv.Columns.Cast<DataGridViewColumn>().OrderBy(c => c.DisplayIndex).Select(c => c.Name));
+        string saved = order();
         using (new Ui())
             Call(main, "HeaderMenuItem_Click", new ToolStripMenuItem { Tag = "save" }, EventArgs.Empty);
         tree.SelectedNode = table.Nodes[0];
         tree.SelectedNode = table;
+        Assert.Equal(saved, order());
         Assert.False(dgv.Columns["KIND"].Visible);
         Assert.True(dgv.Columns["DN"].Visible);
         main.Close();

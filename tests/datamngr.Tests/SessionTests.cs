@@ -179,12 +179,16 @@ public class SessionTests
     {
         FreshXmlDatabase();
         dmForm main = Open();
+        string typed = null;
         using (new Ui(f =>
         {
-            ((DataGridView)f.Controls.Find("dgvUser", true)[0]).Rows.Add("joe", "pw", false, false, false, true, true);
+            var grid = (DataGridView)f.Controls.Find("dgvUser", true)[0];
+            TypeRow(grid, "joe", "pw", false, false, false, true, true);
+            typed = (string)grid[0, grid.NewRowIndex - 1].Value;
             Click(f, "butOk");
         }))
             Handler(main, "tsmiUserList_Click");
+        Assert.Equal("joe", typed);   // the name typed into the new row is kept
         using (new Ui(f => { Type(f, "tbName", "joe"); Type(f, "tbPassword", "pw"); Click(f, "butOk"); }, Cancel))
             Handler(main, "tsLabelLogout_Click");
         Assert.Equal("joe", dbUtil.CurrentUser.Name);

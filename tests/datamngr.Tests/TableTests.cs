@@ -49,6 +49,10 @@ public class TableTests
         Assert.Equal(EntType.Entity, CAttrib.Formula2EntType(formulas.Single(s => CAttrib.Formula2TagName(s) == "Block.Layer")));
         Assert.Equal("pr_valves", Field<TreeView>(main, "treeView").SelectedNode.Text);
 
+        // The drawings' folder and file mask are stored joined as a path of this platform.
+        string plan = Rows(dbUtil.DmTableDwg).Single()["dwgPath"].ToString();
+        Assert.Equal("0" + System.IO.Path.Combine(System.IO.Path.GetDirectoryName(plan), "plan"), Rows(dbUtil.DmTableSystem, "dmCategory='file' AND dmName='path'").Single()["dmValue"]);
+
         // The toolbar's generator refuses a second table of the same name on its first page.
         using (var ui = new Ui(f => { Type(f, "tbTableName", "pr_valves"); Click(f, "butNextTable"); Click(f, "butCancel"); }))
         {

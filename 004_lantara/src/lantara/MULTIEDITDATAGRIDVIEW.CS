@@ -346,6 +346,15 @@ namespace lantara
 
                 base.OnDragDrop(drgevent);
             }
+            // Mono commits the first value typed into the new row while it is still the new row,
+            // whose cells read empty; the handlers get the change once the row is added, as on Windows.
+            protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
+            {
+                if (e.RowIndex >= 0 && e.RowIndex == NewRowIndex && IsHandleCreated)
+                    BeginInvoke((Action)(() => base.OnCellValueChanged(e)));
+                else
+                    base.OnCellValueChanged(e);
+            }
             protected override void OnCellPainting(DataGridViewCellPaintingEventArgs e)
             {
                 if (!m_AutoFillMultipleCells)

@@ -6,7 +6,7 @@ namespace GridViewExtensions.GridFilters
 {
 	/// <summary>
 	/// A three-state check box filter; indeterminate filters nothing. For a bool column checked
-	/// keeps true and unchecked keeps false. As a value test (any column) checked keeps the rows
+	/// keeps true and unchecked keeps false or no value. As a value test (any column) checked keeps the rows
 	/// with a value and unchecked the empty ones (null or empty text).
 	/// </summary>
 	internal class CheckGridFilter : GridFilterBase
@@ -44,7 +44,7 @@ namespace GridViewExtensions.GridFilters
 			{
 				return "Len(IsNull(Convert(" + ColumnToken(columnName) + ", 'System.String'), '')) " + (isChecked ? "> 0" : "= 0");
 			}
-			return ColumnToken(columnName) + " = " + (isChecked ? "true" : "false");
+			return "IsNull(" + ColumnToken(columnName) + ", false) = " + (isChecked ? "true" : "false");
 		}
 
 		/// <summary>

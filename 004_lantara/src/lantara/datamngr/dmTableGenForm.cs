@@ -1087,6 +1087,8 @@ namespace lantara.datamngr
                 }
                 SetBlockVisibility();
                 dgvBlock.Sort(colBlockName, ListSortDirection.Ascending);
+                // the mask holds the rows selected after the fill (Mono selects the first row before its name is set)
+                dgvBlock_SelectionChanged(sender, e);
                 
                 // The column width saved in butNextBlock_Click is restored, with 100 as the lower
                 // limit.
@@ -1837,11 +1839,11 @@ namespace lantara.datamngr
                             strFolder = "1";
                         else
                             strFolder = "0";
-                        // Stored as subfolder flag, folder, backslash, file mask, for example "0"
-                        // + "C:\a" + "\" + "b" gives "0C:\a\b". LoadDataFrom splits the same form.
-                        // For MySQL the backslashes are doubled.
+                        // Stored as subfolder flag, folder, the platform's separator, file mask, for
+                        // example "0" + "C:\a" + "\" + "b" gives "0C:\a\b". LoadDataFrom splits the
+                        // same form. For MySQL the backslashes are doubled.
                         strFolder += row.Cells[colFolder.Name].Value.ToString();
-                        if (!strFolder.EndsWith("\\")) strFolder += "\\";
+                        if (!strFolder.EndsWith(Path.DirectorySeparatorChar.ToString())) strFolder += Path.DirectorySeparatorChar;
                         strFolder += row.Cells[colFileName.Name].Value.ToString();
                         if (dbUtil.CurrentSqlType == dbUtil.SqlType.MySql)
                             strFolder = strFolder.Replace("\\", "\\\\");

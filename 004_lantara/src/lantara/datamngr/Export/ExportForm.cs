@@ -470,8 +470,8 @@ namespace lantara.datamngr.Export
         private void butOk_Click(object sender, System.EventArgs e)
         {
             Option.SaveWindowStatus(this, "ExportForm");
-            // The OK button's DialogResult is cleared first. Every early return then leaves the
-            // dialog open, and only a successful run sets OK again.
+            // The OK button sets no DialogResult (Mono closes a modal form as soon as one is set), so
+            // every early return leaves the dialog open, and only a successful run sets OK.
             DialogResult = DialogResult.None;
             if (tbFile.Text.Length < 2) return;
             if (!SaveStatus()) return;
@@ -2077,7 +2077,6 @@ namespace lantara.datamngr.Export
             // butOk
             // 
             resources.ApplyResources(this.butOk, "butOk");
-            this.butOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.butOk.Image = global::lantara.datamngr.Properties.Resources.imageOk;
             this.butOk.Name = "butOk";
             this.butOk.UseVisualStyleBackColor = true;

@@ -382,6 +382,21 @@ namespace lantara.datamngr.dman {
 			}
 		}
 
+		// Windows moves the column to the position and shifts the others. Mono sorts the columns by
+		// the new value and puts the lower column index first on a tie, so a column can land one
+		// place off; there the order Windows gives is built and the columns from the first change
+		// on are moved to the end one by one.
+		static void SetDisplayIndex(DataGridViewColumn column,int pos) {
+			if(Type.GetType("Mono.Runtime")==null) { column.DisplayIndex=pos; return; }
+			List<DataGridViewColumn> order=new List<DataGridViewColumn>();
+			foreach(DataGridViewColumn c in column.DataGridView.Columns) order.Add(c);
+			order.Sort((a,b) => a.DisplayIndex.CompareTo(b.DisplayIndex));
+			int from=Math.Min(pos,column.DisplayIndex);
+			order.Remove(column);
+			order.Insert(pos,column);
+			for(int i=from;i<order.Count;i++) order[i].DisplayIndex=order.Count;
+		}
+
 		private void _SetDataTable(DataTable dt) {
 			GridViewExtensions.RefreshMode modeRefresh=dataGrid.AutoRefreshMode;
 			m_strSort="";
@@ -582,7 +597,7 @@ namespace lantara.datamngr.dman {
 					string filter=opts[2];
 					DataGridViewColumn column=dgv.Columns[strTable];
 					// A saved position at or beyond the current column count is ignored.
-					if(pos<dgv.Columns.Count) column.DisplayIndex=pos;
+					if(pos<dgv.Columns.Count) SetDisplayIndex(column,pos);
 					column.Visible=!su.String2Bool(opts[0]);
 					if(len>0) column.Width=len;
 					IGridFilter gf=filterCol[column];

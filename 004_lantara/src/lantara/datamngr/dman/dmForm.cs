@@ -275,6 +275,9 @@ namespace lantara.datamngr.dman
                 dgvTree.MouseUp += new MouseEventHandler(dataGrid_MouseUp);
                 dgv.MouseDown += new MouseEventHandler(dataGrid_MouseDown);
                 dgv.RowHeaderMouseDoubleClick += new DataGridViewCellMouseEventHandler(dataGrid_RowHeaderMouseDoubleClick);
+                // Mono raises no RowHeaderMouseDoubleClick; the double-click comes as the grid's MouseDoubleClick.
+                if (Type.GetType("Mono.Runtime") != null)
+                    dgv.MouseDoubleClick += (s, e) => { DataGridView.HitTestInfo hit = dgv.HitTest(e.X, e.Y); if (hit.Type == DataGridViewHitTestType.RowHeader) dataGrid_RowHeaderMouseDoubleClick(s, new DataGridViewCellMouseEventArgs(-1, hit.RowIndex, e.X, e.Y, e)); };
                 dgv.DataError += new DataGridViewDataErrorEventHandler(dataGrid_DataError);
                 dgv.ColumnWidthChanged += new DataGridViewColumnEventHandler(dataGrid_ColumnWidthChanged);
                 dgv.CellFormatting += new DataGridViewCellFormattingEventHandler(dgv_CellFormatting);
