@@ -636,14 +636,7 @@ namespace lantara.datamngr.dman
         /// </summary>
         private void tsmiDuplicityTest_Click(object sender, EventArgs e)
         {
-            // Mono closes the menus after the click handler, so they are shown again afterwards.
-            BeginInvoke((Action)delegate
-            {
-                bInternal = true;
-                tsbutFilter.ShowDropDown();
-                tsmiFilterDuplicity.ShowDropDown();
-                bInternal = false;
-            });
+            ShowDropDownAgain(tsbutFilter, tsmiFilterDuplicity);
         }
 
         private void tsmiDuplicityGo_Click(object sender, EventArgs e)

@@ -313,10 +313,9 @@ namespace lantara.datamngr.dman
           if (tsmiGroup != null)
             tsmiGroup.Checked = chk;
         }
-        // The drop-down is reopened so the user sees the new check state (after the click, as
-        // Mono closes the menu after the click handler).
+        // The drop-down is reopened so the user sees the new check state.
         bInternal = false;
-        BeginInvoke((Action)delegate { bInternal = true; tsButGroup.ShowDropDown(); bInternal = false; });
+        ShowDropDownAgain(tsButGroup);
       }
       catch (Exception ex)
       {
@@ -324,6 +323,19 @@ namespace lantara.datamngr.dman
       }
     }
     
+    // Mono closes the menus after the click handler, so a drop-down that stays open is shown again
+    // afterwards; bInternal keeps the opening handlers from rebuilding the items meanwhile.
+    private void ShowDropDownAgain(params ToolStripDropDownItem[] items)
+    {
+      BeginInvoke((Action)delegate
+      {
+        bInternal = true;
+        foreach (ToolStripDropDownItem item in items)
+          item.ShowDropDown();
+        bInternal = false;
+      });
+    }
+
     private void tsButGroup_Click(object sender, EventArgs e)
     {
       bInternal = true;
@@ -344,9 +356,8 @@ namespace lantara.datamngr.dman
           tsButGroup.DropDownItems.Insert(GroupStart, tsmiGroup);
         }
         // A null sender means an internal call, so the drop-down is not opened again.
-        // Mono closes the menu after the click handler, so it is shown again afterwards.
         if (sender != null)
-          BeginInvoke((Action)delegate { bInternal = true; tsButGroup.ShowDropDown(); bInternal = false; });
+          ShowDropDownAgain(tsButGroup);
       }
       catch (Exception ex)
       {
