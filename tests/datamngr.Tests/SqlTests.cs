@@ -98,13 +98,7 @@ public class SqlTests
                 if (name == "INSTALLED") r.Cells["fldType"].Value = "Date";
             }
         };
-        bool done = false;
-        using (new Ui(f => { Type(f, "tbName", "Plant"); Type(f, "tbPrefix", "dm_"); Click(f, "butAdd"); Click(f, "butOk"); },
-                      f => { Generate("dm_valves", Path.GetDirectoryName(dwg), "plan", "VALVE", types)(f); done = true; }))
-        {
-            new Program().dataManOpen();
-            Pump(() => done && gc.DmForm != null);
-        }
+        OpenGenerating("dm_", Generate("dm_valves", Path.GetDirectoryName(dwg), "plan", "VALVE", types));
         using (var ui = new Ui())
         {
             DataTable dt = dbUtil.SqlGetDataFromTable("dm_valves");   // what the grid shows: rows joined to their drawing
