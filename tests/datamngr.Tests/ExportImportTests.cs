@@ -215,18 +215,6 @@ public class ExportImportTests
         form.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, System.EventArgs.Empty });
     }
 
-    // The user at the file dialog: types the name and presses Save or Open.
-    static System.Action<Form> FileDialog(string file)
-    {
-        return f =>
-        {
-            var all = new List<Control> { f };
-            for (int i = 0; i < all.Count; i++) all.AddRange(all[i].Controls.Cast<Control>());
-            all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-            all.OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
-        };
-    }
-
     [Fact]
     public void TemplatesAreSavedRemovedAndCarriedThroughAnMcfFile()
     {

@@ -133,7 +133,7 @@ public class SessionTests
 
         // Db ▸ New database with its project dialog cancelled ends the start as a first start does
         string fresh = Path.Combine(Path.GetDirectoryName(other), "new.xml");
-        using (new Ui(f => { f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fresh; f.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick(); }, Cancel))
+        using (new Ui(FileDialog(fresh), Cancel))
             Handler(main, "tsmiDbNew_Click", Field<ToolStripMenuItem>(main, "tsmiDbNew"));
         Assert.True(gc.IsExited);
         Assert.Null(gc.DmForm);
