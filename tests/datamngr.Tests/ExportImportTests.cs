@@ -50,7 +50,7 @@ public class ExportImportTests
     // OK as clicked on the dialog (PerformClick needs a shown form).
     static void Ok(Form form)
     {
-        form.GetType().GetMethod("butOk_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, System.EventArgs.Empty });
+        Handler(form, "butOk_Click");
     }
 
     static bool Run(ExportForm form, string method)
@@ -208,11 +208,6 @@ public class ExportImportTests
         Assert.Equal(new object[] { "bolt <M8>", 4.0, null, 42.0, "nut", 12.5, null, 43.0 },
             new[] { 3, 4, 5, 6 }.SelectMany(r => new[] { Cell(file, "card", r, "A"), Cell(file, "card", r, "B") }).ToArray());
         Assert.Equal(new List<string> { "card" }, dbUtil.DmGetFormNames());
-    }
-
-    static void Handler(Form form, string name)
-    {
-        form.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, System.EventArgs.Empty });
     }
 
     [Fact]

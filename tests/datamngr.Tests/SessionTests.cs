@@ -15,11 +15,6 @@ using static TestKit;
 // with the XML database in a temporary folder.
 public class SessionTests
 {
-    static void Handler(dmForm main, string name, object sender = null)
-    {
-        typeof(dmForm).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new[] { sender, EventArgs.Empty });
-    }
-
     // The table generator, offered whenever the tree is filled from a database without tables.
     static readonly Action<Form> Cancel = f => Click(f, "butCancel");
 

@@ -15,11 +15,6 @@ using static TestKit;
 // ini file and XML database.
 public class SettingsExchangeTests
 {
-    static void Handler(object o, string name)
-    {
-        o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { null, EventArgs.Empty });
-    }
-
     // What a new start of the program reads again from the ini file.
     static void Restart()
     {
@@ -108,7 +103,7 @@ public class SettingsExchangeTests
             grid.Rows[r].Cells["colAttribute"].Value = "DN";
             grid.CurrentCell = grid.Rows[r].Cells["colBut"];
             // The list dialog opens after this step, for the next one.
-            f.BeginInvoke((Action)(() => Handler2(f, "dgv_CellClick", new DataGridViewCellEventArgs(grid.Columns["colBut"].Index, r))));
+            f.BeginInvoke((Action)(() => Handler(f, "dgv_CellClick", null, new DataGridViewCellEventArgs(grid.Columns["colBut"].Index, r))));
         }, f =>
         {
             var list = (DataGridView)f.Controls.Find("dgv", true)[0];
@@ -132,11 +127,6 @@ public class SettingsExchangeTests
         Assert.Equal(new List<string> { "25", "50", "80" }, DefaultValues.GetList(main.DefaultValuesList, grid2.Rows[0].Cells[0], ref editable));
         Assert.False(editable);
         gc.DmForm = null;
-    }
-
-    static void Handler2(object o, string name, object args)
-    {
-        o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { null, args });
     }
 
     // H4: Tools ▸ Drawing list: the description is edited, a path fragment replaced (also in the
