@@ -301,7 +301,8 @@ namespace GridViewExtensions
 			m_grid.RowHeadersWidthChanged += new EventHandler(OnGridLayoutChanged);
 			m_grid.SizeChanged += new EventHandler(OnGridLayoutChanged);
 			// Mono raises no ColumnStateChanged when a column is hidden or shown; it repaints.
-			m_grid.Invalidated += new InvalidateEventHandler(OnGridInvalidated);
+			if (Type.GetType("Mono.Runtime") != null)
+				m_grid.Invalidated += new InvalidateEventHandler(OnGridInvalidated);
 			SyncFilters();
 			ApplyUnlessOff();
 		}
