@@ -220,8 +220,11 @@ public class ExportImportTests
             Layout(form, "card", "3", new[] { "name", "qty" });
             Handler(form, "butFormularSave_Click");
             Assert.Contains("A:name", dbUtil.DmGetForm("card").Rows.Cast<DataRow>().Select(r => r["dmValue"]));
-            using (new Ui(FileDialog(mcf)))
+            using (var ui = new Ui(FileDialog(mcf)))
+            {
                 Handler(form, "butFormularExport_Click");
+                Assert.True(File.Exists(mcf), string.Join("; ", ui.Messages));
+            }
             Assert.Contains("cell_B_1=qty", File.ReadAllLines(mcf));
 
             ((ComboBox)form.Controls.Find("cbFormularName", true)[0]).SelectedItem = "card";
