@@ -60,6 +60,20 @@ public class GridToolTests
         Call(main, "tsmiFilterOperator_Click", Item(main, "tsmiFilterOperatorOR"), EventArgs.Empty);
         Assert.Equal("V1,V2,V3", Tags(main));
 
+        // A click on the scroll bar's track, then the arrows back into the first column: each filter
+        // box stays over its column.
+        DataGridView dgv = Grid(main).EmbeddedDataGridView;
+        var bar = (ScrollBar)typeof(DataGridView).GetProperty("HorizontalScrollBar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dgv);
+        Protected(bar, "OnScroll", new ScrollEventArgs(ScrollEventType.LargeIncrement, 0, 250, ScrollOrientation.HorizontalScroll));
+        Protected(bar, "OnScroll", new ScrollEventArgs(ScrollEventType.SmallDecrement, 105, 95, ScrollOrientation.HorizontalScroll));
+        foreach (DataGridViewColumn column in dgv.Columns)
+        {
+            Control box = Box(main, column.Name);
+            if (box == null || !box.Visible) continue;
+            foreach (int x in new[] { box.Left + 2, box.Right - 3 })
+                Assert.Equal(column.Index, dgv.HitTest(dgv.PointToClient(box.Parent.PointToScreen(new System.Drawing.Point(x, 0))).X, 5).ColumnIndex);
+        }
+
         // The list filter, and its option that turns the lists into the text filters again.
         Call(main, "tsmiFilter_Click", Item(main, "tsmiFilterList"), EventArgs.Empty);
         Assert.Equal(new[] { "", "ball", "gate" }, ((ComboBox)Box(main, "KIND")).Items.Cast<object>().Select(o => o.ToString()));
@@ -67,7 +81,6 @@ public class GridToolTests
         Assert.IsType<TextBox>(Box(main, "KIND"));
 
         // Grid menu ▸ Filter by cell values (cell selection): the text filter takes the cell's value.
-        DataGridView dgv = Grid(main).EmbeddedDataGridView;
         dgv.SelectionMode = DataGridViewSelectionMode.CellSelect;
         dgv.ClearSelection();
         dgv["KIND", 1].Selected = true;
@@ -96,14 +109,24 @@ public class GridToolTests
         Assert.Equal("ball", Box(main, "KIND").Text);
         Assert.Equal("a, b = c's", Field<TextBox>(main, "tbDescription").Text);
 
-        // Column header menu: hide KIND, save the layout with TAG dragged to the end; the table
-        // opens with KIND hidden and the columns in the saved order.
+        // Column header menu: hide KIND, save the layout with Layout's header dragged onto InsertX's,
+        // which moves it there and does not sort; the table opens with KIND hidden and the columns
+        // in the saved order.
         tree.SelectedNode = table;
         DataGridView dgv = Grid(main).EmbeddedDataGridView;
         Call(main, "HeaderMenuItem_Click", new ToolStripMenuItem { Tag = "hide" + dgv.Columns["KIND"].Index }, EventArgs.Empty);
-        dgv.Columns["TAG"].DisplayIndex = dgv.Columns.Count - 1;
+        Func<string, MouseEventArgs> header = name =>
+        {
+            var r = dgv.GetColumnDisplayRectangle(dgv.Columns[name].Index, false);
+            return new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, dgv.ColumnHeadersHeight / 2, 0);
+        };
+        Protected(dgv, "OnMouseDown", header("Layout"));
+        Protected(dgv, "OnMouseClick", header("InsertX"));
+        Protected(dgv, "OnMouseUp", header("InsertX"));
         Func<string> order = () => string.Join(",", dgv.Columns.Cast<DataGridViewColumn>().OrderBy(c => c.DisplayIndex).Select(c => c.Name));
         string saved = order();
+        Assert.Contains("InsertX,Layout,", saved);
+        Assert.Equal("", Field<DataTable>(main, "m_dt").DefaultView.Sort);
         using (new Ui())
             Call(main, "HeaderMenuItem_Click", new ToolStripMenuItem { Tag = "save" }, EventArgs.Empty);
         tree.SelectedNode = table.Nodes[0];

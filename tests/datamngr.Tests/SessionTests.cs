@@ -132,6 +132,7 @@ public class SessionTests
             Handler(main, "tsmiDbNew_Click", Field<ToolStripMenuItem>(main, "tsmiDbNew"));
         Assert.True(gc.IsExited);
         Assert.Null(gc.DmForm);
+        Assert.DoesNotContain("\"pr_", File.ReadAllText(fresh));   // no table of the project open before
     }
 
     [Fact]
@@ -172,8 +173,8 @@ public class SessionTests
     [Fact]
     public void AUserAddedToTheUserListLogsInWithOnlyTheMenusOfItsRoles()
     {
-        FreshXmlDatabase();
-        dmForm main = Open();
+        string dwg = Drawing("VALVE", new[] { "TAG" }, new[] { "V1" });
+        dmForm main = OpenWithTable(Path.GetDirectoryName(dwg), "plan");
         string typed = null;
         using (new Ui(f =>
         {
@@ -190,6 +191,11 @@ public class SessionTests
         Assert.False(Field<ToolStripItem>(main, "tsButDb").Enabled);
         Assert.False(Field<ToolStripItem>(main, "tsButCreateTable").Enabled);
         Assert.False(Field<ToolStripItem>(main, "tsmiUserList").Enabled);
+        var tree = Field<TreeView>(main, "treeView");
+        Handler(main, "treeView_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Right, 1, 0, 0));
+        Assert.False(Field<ToolStripItem>(main, "menuTreeAdd").Available);
+        Assert.False(Field<ToolStripItem>(main, "menuTreeEdit").Available);
+        Field<ContextMenuStrip>(main, "contextMenuTree").Close();
         main.Close();
     }
 

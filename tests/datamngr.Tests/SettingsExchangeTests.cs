@@ -89,11 +89,13 @@ public class SettingsExchangeTests
     }
 
     // H3: Tools ▸ Default values: a row's list is edited in the list dialog, OK stores it, the
-    // dialog shows it again, and a grid cell of the attribute is offered the list.
+    // dialog shows it again, and a grid cell of the attribute is offered the list; a value picked
+    // from it reaches the row when another row is clicked.
     [Fact]
     public void DefaultListsAreStoredAndOfferedForTheAttribute()
     {
-        dmForm main = Window();
+        string dwg = Drawing("VALVE", new[] { "TAG", "DN" }, new[] { "V1", "50" }, new[] { "V2", "80" });
+        dmForm main = OpenWithTable(Path.GetDirectoryName(dwg), "plan");
         using (new Ui(f =>
         {
             var grid = (DataGridView)f.Controls.Find("dgv", true)[0];
@@ -119,14 +121,22 @@ public class SettingsExchangeTests
         using (var f = new DefaultListForm())
             Assert.Equal("25;50;80;", ((DataGridView)f.Controls.Find("dgv", true)[0]).Rows[0].Cells["colList"].Value);
 
-        var grid2 = new DataGridView();
-        grid2.Columns.Add("DN", "DN");
-        grid2.Columns[0].Tag = "21¸3¸DN¸0¸0¸ ";
-        grid2.Rows.Add("50");
-        bool editable = true;
-        Assert.Equal(new List<string> { "25", "50", "80" }, DefaultValues.GetList(main.DefaultValuesList, grid2.Rows[0].Cells[0], ref editable));
-        Assert.False(editable);
-        gc.DmForm = null;
+        var dgv = Field<DataGridView>(main, "dgv");
+        var list = Field<ComboBox>(main, "cbGridCell");
+        dgv.CurrentCell = dgv["DN", 0];
+        dgv.BeginEdit(false);
+        Assert.True(list.Visible);
+        Assert.Equal(new[] { "25", "50", "80" }, list.Items.Cast<string>());
+        Assert.Equal(ComboBoxStyle.DropDownList, list.DropDownStyle);
+        list.SelectedItem = "25";
+        var other = dgv.GetCellDisplayRectangle(dgv.Columns["TAG"].Index, 1, false);
+        var click = new MouseEventArgs(MouseButtons.Left, 1, other.X + 5, other.Y + 5, 0);
+        foreach (string step in new[] { "OnMouseDown", "OnMouseClick", "OnMouseUp" })
+            typeof(DataGridView).GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dgv, new object[] { click });
+        Assert.Equal("25", dgv["DN", 0].Value);
+        Assert.Equal("25", dbUtil.DmGetData("pr_valves", "", "dmId").Rows[0]["DN"]);
+        using (new Ui())   // the changed drawing is saved as the window closes
+            main.Close();
     }
 
     // H4: Tools ▸ Drawing list: the description is edited, a path fragment replaced (also in the

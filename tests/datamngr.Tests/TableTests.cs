@@ -48,6 +48,7 @@ public class TableTests
         Assert.Equal(EntType.BlockAttribute, CAttrib.Formula2EntType(tag));
         Assert.Equal(EntType.Entity, CAttrib.Formula2EntType(formulas.Single(s => CAttrib.Formula2TagName(s) == "Block.Layer")));
         Assert.Equal("pr_valves", Field<TreeView>(main, "treeView").SelectedNode.Text);
+        Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is lantara.datamngr.Components.ProgressForm);
 
         // The drawings' folder and file mask are stored joined as a path of this platform.
         string plan = Rows(dbUtil.DmTableDwg).Single()["dwgPath"].ToString();

@@ -473,6 +473,20 @@ namespace GridViewExtensions
 			int x = m_grid.Left - m_panel.Left + Math.Max(0, (m_grid.Width - m_grid.ClientSize.Width) / 2) + (m_grid.RowHeadersVisible ? m_grid.RowHeadersWidth : 0);
 			int frozenEnd = x;
 			int height = 0;
+			int offset = m_grid.HorizontalScrollingOffset;
+			// Mono scrolls by whole columns: it draws from the column scrolled to and reports the scroll
+			// bar's value as the offset, so there the offset is the width of the columns it leaves out.
+			if (Type.GetType("Mono.Runtime") != null)
+			{
+				offset = 0;
+				foreach (DataGridViewColumn column in m_grid.Columns)
+				{
+					if (column.Visible && m_grid.GetColumnDisplayRectangle(column.Index, false).Width == 0)
+					{
+						offset += column.Width + column.DividerWidth;
+					}
+				}
+			}
 			m_panel.SuspendLayout();
 			foreach (DataGridViewColumn column in columns)
 			{
@@ -486,7 +500,7 @@ namespace GridViewExtensions
 					}
 					continue;
 				}
-				int left = column.Frozen ? x : x - m_grid.HorizontalScrollingOffset;
+				int left = column.Frozen ? x : x - offset;
 				int right = left + column.Width;
 				x += column.Width + column.DividerWidth;
 				if (column.Frozen)

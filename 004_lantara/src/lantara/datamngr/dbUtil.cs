@@ -669,6 +669,7 @@ namespace lantara.datamngr
                     dbAccess.CloseDB();
                 }
 
+                dm.UserTablePrefix = ""; // no project's prefix while the file is switched: a new file gets what a first start gives it
                 CurrentCatalog = dlg.FileName;
 
                 if (bNew && isAccess)

@@ -68,7 +68,7 @@ namespace lantara.datamngr
 
         public static void ProgressCreate(Form win)
         {
-            if (m_progress != null) m_progress.Close();
+            if (m_progress != null) ProgressDestroy();
             m_progress = new ProgressForm();
             m_progress.Show(win);
             m_progress.Label1 = "";
@@ -83,6 +83,8 @@ namespace lantara.datamngr
                 if (m_progress != null)
                 {
                     m_progress.Close();
+                    // Mono ignores Close while another form is the active modal one (the generator), and the window stays on the screen
+                    if (Type.GetType("Mono.Runtime") != null && m_progress != null && !m_progress.IsDisposed) m_progress.Dispose();
                     m_progress = null;
                 }
             }

@@ -37,6 +37,8 @@ namespace lantara.datamngr.dman
 
         private void dataGrid_MouseDown(object sender, MouseEventArgs e)
 		{
+			DataGridView.HitTestInfo hit = dgv.HitTest(e.X, e.Y);
+			m_iHeaderDown = hit.Type == DataGridViewHitTestType.ColumnHeader ? hit.ColumnIndex : -1;
 		}
 
 		private void dataGrid_MouseUp(object sender, MouseEventArgs e)

@@ -162,6 +162,7 @@ namespace lantara.datamngr.dman
         private ToolStripSeparator toolStripSeparator19;
         private ToolStripMenuItem tsmiDuplicityAll;
         private ComboBox cbGridCell = new ComboBox();
+        private int m_iHeaderDown = -1;
         private List<DefaultValues> m_defaultValues = new List<DefaultValues>();
         private ToolStripMenuItem tsmiDuplicityNone;
         private ToolStripSeparator toolStripMenuItem2;
@@ -578,8 +579,12 @@ namespace lantara.datamngr.dman
         }
         private void dgv_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            // Mono raises only this event for a header click, not CellMouseClick as .NET does.
-            if (Type.GetType("Mono.Runtime") != null) dgv_CellMouseClick(sender, e);
+            // Mono raises only this event for a header click, not CellMouseClick as .NET does, and drags
+            // no header: a header released over another one is moved there (dataGrid_MouseDown keeps it).
+            if (Type.GetType("Mono.Runtime") == null) return;
+            if (m_iHeaderDown < 0 || m_iHeaderDown == e.ColumnIndex) { dgv_CellMouseClick(sender, e); return; }
+            SetDisplayIndex(dgv.Columns[m_iHeaderDown], dgv.Columns[e.ColumnIndex].DisplayIndex);
+            dgv.Invalidate();   // Mono does not repaint for a new DisplayIndex
         }
         private bool GridModeGroup
         {
@@ -606,13 +611,15 @@ namespace lantara.datamngr.dman
             NodeType nt = this.CurrentNodeType;
             tsmiAppendView.Visible = (nt == NodeType.Views || nt == NodeType.View);
             tsmiAppendQuery.Visible = (nt == NodeType.Queries || nt == NodeType.Query);
-            menuTreeAdd.Visible = (nt == NodeType.Table || nt == NodeType.Tables);
-            menuTreeEdit.Visible = (nt == NodeType.Table);
+            menuTreeAdd.Visible = (nt == NodeType.Table || nt == NodeType.Tables) && dbUtil.CurrentUser.Role.IsAdminTable;
+            menuTreeEdit.Visible = (nt == NodeType.Table) && dbUtil.CurrentUser.Role.IsAdminTable;
         }
         private void dgv_SelectionChanged(object sender, EventArgs e)
         {
             if (cbGridCell.Visible)
             {
+                // Mono selects the clicked row before the list loses the focus: the picked value is written here.
+                if (Type.GetType("Mono.Runtime") != null) cbGridCell_LostFocus(cbGridCell, e);
                 cbGridCell.Hide();
             }
         }
