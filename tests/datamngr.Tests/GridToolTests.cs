@@ -44,11 +44,6 @@ public class GridToolTests
 
     static ToolStripMenuItem Item(dmForm main, string name) { return Field<ToolStripMenuItem>(main, name); }
 
-    static void Protected(Control c, string name, object args)
-    {
-        c.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new[] { args });
-    }
-
     [Fact]
     public void G1_TheColumnFiltersTheOperatorTheListOptionsAndTheCellValueFilterTheRows()
     {

@@ -132,7 +132,7 @@ public class SettingsExchangeTests
         var other = dgv.GetCellDisplayRectangle(dgv.Columns["TAG"].Index, 1, false);
         var click = new MouseEventArgs(MouseButtons.Left, 1, other.X + 5, other.Y + 5, 0);
         foreach (string step in new[] { "OnMouseDown", "OnMouseClick", "OnMouseUp" })
-            typeof(DataGridView).GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dgv, new object[] { click });
+            Protected(dgv, step, click);
         Assert.Equal("25", dgv["DN", 0].Value);
         Assert.Equal("25", dbUtil.DmGetData("pr_valves", "", "dmId").Rows[0]["DN"]);
         using (new Ui())   // the changed drawing is saved as the window closes
