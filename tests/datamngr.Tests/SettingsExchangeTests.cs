@@ -88,21 +88,30 @@ public class SettingsExchangeTests
         gc.DmForm = null;
     }
 
-    // H3: Tools ▸ Default values: a row's list is edited in the list dialog, OK stores it, the
-    // dialog shows it again, and a grid cell of the attribute is offered the list; a value picked
-    // from it reaches the row when another row is clicked.
+    // H3: Tools ▸ Default values: a row's attribute is picked from the dialog's list with the
+    // mouse, its list is edited in the list dialog, OK stores it, the dialog shows it again, and a
+    // grid cell of the attribute is offered the list; a value picked from a list reaches the row
+    // when another row is clicked.
     [Fact]
     public void DefaultListsAreStoredAndOfferedForTheAttribute()
     {
         string dwg = Drawing("VALVE", new[] { "TAG", "DN" }, new[] { "V1", "50" }, new[] { "V2", "80" });
         dmForm main = OpenWithTable(Path.GetDirectoryName(dwg), "plan");
+        Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.Open(dwg, false);   // its blocks are offered
         using (new Ui(f =>
         {
             var grid = (DataGridView)f.Controls.Find("dgv", true)[0];
             int r = grid.Rows.Add();
             grid.Rows[r].Cells["colTable"].Value = "*";
             grid.Rows[r].Cells["colBlock"].Value = "VALVE";
-            grid.Rows[r].Cells["colAttribute"].Value = "DN";
+            grid.Rows[r].Cells["colAttribute"].Value = "TAG";
+            // DN picked from the attribute list with the mouse; the list loses the focus to the grid,
+            // where another row is clicked
+            grid.CurrentCell = grid.Rows[r].Cells["colAttribute"];
+            grid.BeginEdit(false);
+            Field<ComboBox>(f, "cbGridCell").SelectedItem = "DN";
+            Handler(f, "cbGridCell_LostFocus");
+            ClickCell(grid, grid.Columns["colTable"].Index, grid.NewRowIndex);
             grid.CurrentCell = grid.Rows[r].Cells["colBut"];
             // The list dialog opens after this step, for the next one.
             f.BeginInvoke((Action)(() => Handler(f, "dgv_CellClick", null, new DataGridViewCellEventArgs(grid.Columns["colBut"].Index, r))));
@@ -129,12 +138,15 @@ public class SettingsExchangeTests
         Assert.Equal(new[] { "25", "50", "80" }, list.Items.Cast<string>());
         Assert.Equal(ComboBoxStyle.DropDownList, list.DropDownStyle);
         list.SelectedItem = "25";
-        var other = dgv.GetCellDisplayRectangle(dgv.Columns["TAG"].Index, 1, false);
-        var click = new MouseEventArgs(MouseButtons.Left, 1, other.X + 5, other.Y + 5, 0);
-        foreach (string step in new[] { "OnMouseDown", "OnMouseClick", "OnMouseUp" })
-            Protected(dgv, step, click);
+        Handler(main, "cbGridCell_LostFocus");   // to the grid, where another row is clicked
+        ClickCell(dgv, dgv.Columns["TAG"].Index, 1);
         Assert.Equal("25", dgv["DN", 0].Value);
         Assert.Equal("25", dbUtil.DmGetData("pr_valves", "", "dmId").Rows[0]["DN"]);
+        dgv.CurrentCell = dgv["DN", 1];   // text typed after F2 goes to the grid's own editor under the list
+        dgv.BeginEdit(false);
+        dgv.EditingControl.Text = "50";
+        ClickCell(dgv, dgv.Columns["TAG"].Index, 0);
+        Assert.Equal("50", dgv["DN", 1].Value);
         using (new Ui())   // the changed drawing is saved as the window closes
             main.Close();
     }

@@ -1441,6 +1441,8 @@ namespace lantara.datamngr.Autocad
                 return;
             }
 
+            // Mono would end the grid's own edit under the list after this and write its old text back.
+            if (Type.GetType("Mono.Runtime") != null) dgv.CancelEdit();
             // For colour cells this assignment goes through dgv_CellValueChanged, which sets the
             // Tag.
             c.Value = cbGridCell.Text;

@@ -504,6 +504,8 @@ namespace lantara.datamngr.List
         if (cbGridCell.Text.Equals(cell.Value.ToString())) return;
       }
 
+      // Mono would end the grid's own edit under the list after this and write its old text back.
+      if (Type.GetType("Mono.Runtime") != null) dgv.CancelEdit();
       int iRow = cell.OwningRow.Index;
       // The placeholder row cannot keep a value, so a real row is added first.
       if (cell.OwningRow.IsNewRow) iRow = dgv.Rows.Add();

@@ -312,8 +312,6 @@ namespace lantara.datamngr.dman
                 }
                 cbGridCell.SelectedValue = dgv.CurrentCell.Value;
                 cbGridCell.Show();
-                // Mono would commit the cell's own editor under the list, with the old value, when another row is clicked.
-                e.Cancel = Type.GetType("Mono.Runtime") != null;
             }
         }
 

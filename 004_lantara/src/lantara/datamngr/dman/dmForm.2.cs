@@ -254,6 +254,8 @@ namespace lantara.datamngr.dman {
 				object newVal=su.String2Value(cbGridCell.Text,cell.ValueType);
 				gc.DebugMsg("  cell.Value="+cell.Value+" valtype="+cell.ValueType+" cell.OwningColumn.ValueType="+cell.OwningColumn.ValueType+
 					" => "+newVal+" valtype="+newVal.GetType());
+				// Mono would end the grid's own edit under the list after this and write its old text back.
+				if(Type.GetType("Mono.Runtime")!=null) cell.DataGridView.CancelEdit();
 				SetValueGrid(cell.DataGridView,cell.RowIndex,cell.OwningColumn.Name,newVal);
 				gc.DebugMsg(" pred dataGrid_CellValueChanged internal="+bInternal);
 				// The value is set from code, so the change handler is called directly to run the

@@ -618,8 +618,6 @@ namespace lantara.datamngr.dman
         {
             if (cbGridCell.Visible)
             {
-                // Mono selects the clicked row before the list loses the focus: the picked value is written here.
-                if (Type.GetType("Mono.Runtime") != null) cbGridCell_LostFocus(cbGridCell, e);
                 cbGridCell.Hide();
             }
         }
