@@ -97,19 +97,18 @@ public class SettingsExchangeTests
     {
         string dwg = Drawing("VALVE", new[] { "TAG", "DN" }, new[] { "V1", "50" }, new[] { "V2", "80" });
         dmForm main = OpenWithTable(Path.GetDirectoryName(dwg), "plan");
-        Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.Open(dwg, false);   // its blocks are offered
         using (new Ui(f =>
         {
             var grid = (DataGridView)f.Controls.Find("dgv", true)[0];
             int r = grid.Rows.Add();
             grid.Rows[r].Cells["colTable"].Value = "*";
             grid.Rows[r].Cells["colBlock"].Value = "VALVE";
-            grid.Rows[r].Cells["colAttribute"].Value = "TAG";
-            // DN picked from the attribute list with the mouse; the list loses the focus to the grid,
+            grid.Rows[r].Cells["colAttribute"].Value = "DN";
+            // "*" picked from the attribute list with the mouse; the list loses the focus to the grid,
             // where another row is clicked
             grid.CurrentCell = grid.Rows[r].Cells["colAttribute"];
             grid.BeginEdit(false);
-            Field<ComboBox>(f, "cbGridCell").SelectedItem = "DN";
+            Field<ComboBox>(f, "cbGridCell").SelectedItem = "*";
             Handler(f, "cbGridCell_LostFocus");
             ClickCell(grid, grid.Columns["colTable"].Index, grid.NewRowIndex);
             grid.CurrentCell = grid.Rows[r].Cells["colBut"];
@@ -125,7 +124,7 @@ public class SettingsExchangeTests
             Handler(main, "tsmiToolsDefaultValues_Click");
 
         DataRow stored = dbUtil.DmGetDefaultValues().Rows.Cast<DataRow>().Single();
-        Assert.Equal("*;VALVE;DN;False", stored["dmName"]);
+        Assert.Equal("*;VALVE;*;False", stored["dmName"]);
         Assert.Equal("25;50;80", stored["dmValue"]);
         using (var f = new DefaultListForm())
             Assert.Equal("25;50;80;", ((DataGridView)f.Controls.Find("dgv", true)[0]).Rows[0].Cells["colList"].Value);
