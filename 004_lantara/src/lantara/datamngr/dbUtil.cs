@@ -2355,7 +2355,7 @@ namespace lantara.datamngr
 
             try
             {
-                gc.DebugMsg("DmTableFill 1 GetTotalMemory( true )=" + GC.GetTotalMemory(true) + "   GetTotalMemory( false )=" + GC.GetTotalMemory(false));
+                gc.DebugMsg("DmTableFill 1 GetTotalMemory( true )=" + GC.GetTotalMemory(Type.GetType("Mono.Runtime") == null) + "   GetTotalMemory( false )=" + GC.GetTotalMemory(false));
 
                 CScanDbInfo dbInfo = DmGetScanDbInfo(strTable);
 
@@ -2510,7 +2510,7 @@ namespace lantara.datamngr
                 return;
             }
 
-            gc.DebugMsg("DmTableFill 2 GetTotalMemory( true )=" + GC.GetTotalMemory(true) + "   GetTotalMemory( false )=" + GC.GetTotalMemory(false));
+            gc.DebugMsg("DmTableFill 2 GetTotalMemory( true )=" + GC.GetTotalMemory(Type.GetType("Mono.Runtime") == null) + "   GetTotalMemory( false )=" + GC.GetTotalMemory(false));
 
             acad.ExtDwgClear();
             dsSave();
@@ -2519,7 +2519,7 @@ namespace lantara.datamngr
 
             Cursor.Current = savedC;
 
-            gc.DebugMsg("DmTableFill 3 GetTotalMemory( true )=" + GC.GetTotalMemory(true) + "   GetTotalMemory( false )=" + GC.GetTotalMemory(false));
+            gc.DebugMsg("DmTableFill 3 GetTotalMemory( true )=" + GC.GetTotalMemory(Type.GetType("Mono.Runtime") == null) + "   GetTotalMemory( false )=" + GC.GetTotalMemory(false));
             RestoreTableWithUserColumns(strTable, dtUser);
         }
 

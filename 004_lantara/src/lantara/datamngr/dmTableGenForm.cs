@@ -1003,7 +1003,7 @@ namespace lantara.datamngr
                 List<string> files = GetFiles();
                 gc.DebugMsg("butNextResource_Click aFiles=" + files.Count +
                     "  LayerMask=" + scanInfo.LayerMask+ " IsLayerFilter="+scanInfo.IsLayerFilter );
-                gc.DebugMsg(" GetTotalMemory( true )="+System.GC.GetTotalMemory( true )
+                gc.DebugMsg(" GetTotalMemory( true )="+System.GC.GetTotalMemory(Type.GetType("Mono.Runtime") == null)
                     +"   GetTotalMemory( false )="+ System.GC.GetTotalMemory( false )); 
                 List<EntType> entTypesAvail = new List<EntType>();
                 gc.Progress.TotalFiles = files.Count;
@@ -1282,7 +1282,7 @@ namespace lantara.datamngr
                 gc.Progress.TotalFiles = files.Count;
                 gc.DebugMsg("butNextBlock_Click START LOADING...scanInfo.strBlockMask=" + scanInfo.strBlockMask
                    + " FILES=" + files.Count);
-                gc.DebugMsg(" GetTotalMemory( true )=" + System.GC.GetTotalMemory(true)
+                gc.DebugMsg(" GetTotalMemory( true )=" + System.GC.GetTotalMemory(Type.GetType("Mono.Runtime") == null)
                    + "   GetTotalMemory( false )=" + System.GC.GetTotalMemory(false));
                 // The regapp choices are rebuilt from the scanned files, with an empty first item
                 // for "no regapp".

@@ -472,7 +472,7 @@ namespace lantara.datamngr
 
             gc.DebugMsg(System.DateTime.Now.ToString("dd.MM.yyyy") + " DM:" + gc.GetVersion(".") + " IniFileName:" + Option.IniFileName);
 
-            gc.DebugMsg(" GetTotalMemory( true )=" + System.GC.GetTotalMemory(true) + "   GetTotalMemory( false )=" + System.GC.GetTotalMemory(false));
+            gc.DebugMsg(" GetTotalMemory( true )=" + System.GC.GetTotalMemory(Type.GetType("Mono.Runtime") == null) + "   GetTotalMemory( false )=" + System.GC.GetTotalMemory(false));
             try
             {
                 gc.DebugMsg("ACAD: " + Autodesk.AutoCAD.ApplicationServices.Core.Application.Version.ToString(4));
@@ -538,7 +538,7 @@ namespace lantara.datamngr
                     dbgError += "\n     ==> " + ex.InnerException.Message;
 
                 dbgError += "\n     " + ex.StackTrace;
-                dbgError += "\n      GetTotalMemory( true )=" + System.GC.GetTotalMemory(true) + "\n      GetTotalMemory( false )=" + System.GC.GetTotalMemory(false);
+                dbgError += "\n      GetTotalMemory( true )=" + System.GC.GetTotalMemory(Type.GetType("Mono.Runtime") == null) + "\n      GetTotalMemory( false )=" + System.GC.GetTotalMemory(false);
                 // Reading the drawing list can itself throw; this outer catch then reports that
                 // failure instead of the original error.
                 dbgError += "\n      ExtDwgGetList().Count=" + acad.ExtDwgGetList().Count;
