@@ -195,7 +195,8 @@ namespace lantara.datamngr
 
 					// DmForm may be null here, for example when the first read of DecimalPlaces
 					// happens before a form is assigned.
-					DmForm.DecimalPlacesChanged();
+					if ( DmForm != null )
+						DmForm.DecimalPlacesChanged();
 				}
 			}
 		}
