@@ -142,12 +142,12 @@ namespace lantara.datamngr.dman
                         x = su.String2Double(cell.Value.ToString());
                     sum += x;
                     count++;
-                    if (max < x)
+                    if (max < x || count == 1)
                         max = x;
 
-                    // -64.12 marks that no cell has been read yet, so the first selected cell
-                    // always becomes the minimum, and any later cell that is smaller replaces it.
-                    if (min > x || min == -64.12)
+                    // The first selected cell always becomes the minimum, and any later cell
+                    // that is smaller replaces it.
+                    if (min > x || count == 1)
                         min = x;
                 }
                 tsmiMathSum.Text = (string)tsmiMathSum.Tag + " " + sum.ToString();
