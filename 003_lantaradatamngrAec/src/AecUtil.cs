@@ -233,7 +233,6 @@ namespace lantara.datamngr.Aec
             long handel = acad.Entity2Handle(pGeo);
             gc.DebugMsg("============ SetAecProperty(" + pGeo.ToString() + ") HG:" + handel.ToString() + " OpenAnchor:" + bOpenAnchor.ToString() + " pGeo.IsModified=" + pGeo.IsModified.ToString());
             ObjectIdCollection propSetIds = new ObjectIdCollection();
-            bRet = false;
             using (Transaction tr = database.TransactionManager.StartTransaction())
             {
                 try
