@@ -980,7 +980,7 @@ namespace lantara.datamngr.Autocad
         //-----------------------
         private void dgv_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex == colColor.Index)
+            if (e.ColumnIndex == colColor.Index && e.RowIndex >= 0)
             {
                 DataGridViewCell c = dgv.Rows[e.RowIndex].Cells[e.ColumnIndex];
 
