@@ -53,9 +53,12 @@ namespace lantara.datamngr
 			try {
                 // A negative row index is treated as read-only.
                 if (iRow < 0) return true;
-                // Only the rows of the first file group are consulted here. A row index beyond
-                // that group throws, which is logged and reported as editable.
-                return dm.IsReadOnly(aRows[0].GetGridRow(iRow).Cells[strColumn]);   
+                // The row index runs across all file groups in order. A row index beyond
+                // all groups is reported as editable.
+                foreach (CDmRowObjectMulti row2 in aRows) {
+                    if (iRow < row2.Count) return dm.IsReadOnly(row2.GetGridRow(iRow).Cells[strColumn]);
+                    iRow -= row2.Count;
+                }
 			} catch (Exception ex) {
 				gc.DebugMsg("IsEditable: " + ex.Message);
 			}
@@ -141,10 +144,10 @@ namespace lantara.datamngr
                                 columnValue = columnValue1;
                             } else if (!columnValue.Equals(columnValue1)) {
                                 columnValue = dm.VAL_VARIOUS;
-                                break;
+                                if (bReadOnly) break;
                             }
                         }
-                        if (columnValue != null && columnValue.Equals(dm.VAL_VARIOUS)) break;
+                        if (bReadOnly && columnValue != null && columnValue.Equals(dm.VAL_VARIOUS)) break;
                     }
                     // With no rows at all, the column shows an empty value.
                     if (columnValue == null) columnValue = "";
