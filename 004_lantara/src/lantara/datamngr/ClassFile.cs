@@ -194,8 +194,8 @@ namespace lantara.datamngr
         }
         /// <summary>
         /// isEmpty depends on the runtime value: a boxed int is empty when it is 0, whatever
-        /// stortype says. A cast that does not match the storage type, such as a float under
-        /// Double, throws and is treated as empty.
+        /// stortype says. A value that cannot be converted to the storage type throws and is
+        /// treated as empty.
         /// </summary>
         public void Init(string sName, object oVal, StorageType stortype, EntType enttyp)
         {
@@ -210,8 +210,8 @@ namespace lantara.datamngr
                 if (oVal == null) isEmpty = true;
                 else if (0.GetType() == oVal.GetType()) isEmpty = oVal.Equals(0);
                 else isEmpty =  (stortype == StorageType.String && string.IsNullOrEmpty(textString)) ||
-                                (stortype == StorageType.Double && (double)oValue == 0.0) ||
-                                (stortype == StorageType.Integer && (int)oValue == 0);
+                                (stortype == StorageType.Double && Convert.ToDouble(oValue) == 0.0) ||
+                                (stortype == StorageType.Integer && Convert.ToInt64(oValue) == 0);
             }catch { isEmpty = true; }
         }
         public CAttrib(AttributeDefinition pDef) {
