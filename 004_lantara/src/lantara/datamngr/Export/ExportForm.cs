@@ -1115,12 +1115,15 @@ namespace lantara.datamngr.Export
                     gc.DebugMsg(" dt.Cols=" + dt.Columns.Count.ToString());
 
                     // Each data row is filled through the layout grid: a cell names the table
-                    // column, and the grid column's header gives the Excel column letter. A row in
-                    // which every mapped cell is blank ends the import.
-                    for (int iR = iStartRow; iR < iRows; iR++)
+                    // column, and the grid column's header gives the Excel column letter. Each
+                    // record takes one sheet row per layout row, as on export. A record in which
+                    // every mapped cell is blank ends the import.
+                    int iLayoutRows = 1;
+                    for (int iR = iStartRow; iR < iRows; iR += iLayoutRows)
                     {
                         DataRow dataRow = dt.NewRow();
                         bool bEmptyRow = true;
+                        iLayoutRows = 0;
                         foreach (DataGridViewRow dgvRow in dgv.Rows)
                         {
                             if (dgvRow.IsNewRow)
@@ -1132,7 +1135,7 @@ namespace lantara.datamngr.Export
                                 {
                                     try
                                     {
-                                        object o = GetValue(sheet, iR, dgvCol.Name);
+                                        object o = GetValue(sheet, iR + iLayoutRows, dgvCol.Name);
                                         if (o != null && !string.IsNullOrEmpty(o.ToString().Trim()))
                                         {
                                             dm.SetValue(dataRow, s, o);
@@ -1149,6 +1152,7 @@ namespace lantara.datamngr.Export
                             }
                             if (bError)
                                 break;
+                            iLayoutRows++;
                         }
                         // The import stops at the first error, the first blank row, or after row
                         // 100000.
@@ -1541,7 +1545,7 @@ namespace lantara.datamngr.Export
 
                 DataSet ds = new DataSet();
                 ds.DataSetName = "dmExport";
-                DataTable dt = GetDataTable();
+                DataTable dt = GetDataTable().Copy();
                 ds.Tables.Add(dt);
                 try
                 {
@@ -1770,7 +1774,9 @@ namespace lantara.datamngr.Export
 
         private void butFormularRemove_Click(object sender, EventArgs e)
         {
-            // Throws when nothing is selected (index -1).
+            // Nothing is removed when nothing is selected (index -1).
+            if (cbFormularName.SelectedIndex < 0)
+                return;
             cbFormularName.Items.RemoveAt(cbFormularName.SelectedIndex);
             FormularListSave();
 
