@@ -458,11 +458,11 @@ namespace lantara.datamngr.List
       gc.DebugMsg("KeyDown = " + e.KeyCode.ToString());
       if (e.KeyCode == Keys.Delete)
       {
-        if (dgv.CurrentRow != null && dgv.CurrentRow.Selected)
+        if (dgv.CurrentRow != null && !dgv.CurrentRow.IsNewRow && dgv.CurrentRow.Selected)
         {
           dgv.Rows.Remove(dgv.CurrentRow);
         }
-        else if (dgv.CurrentCell != null && dgv.CurrentCell.OwningRow != null)
+        else if (dgv.CurrentCell != null && dgv.CurrentCell.OwningRow != null && !dgv.CurrentCell.OwningRow.IsNewRow)
         {
           dgv.Rows.Remove(dgv.CurrentCell.OwningRow);
         }
