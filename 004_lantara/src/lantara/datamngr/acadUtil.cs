@@ -2359,7 +2359,7 @@ namespace lantara.datamngr
             scanInfo.ReadBlockDef = true;
             scanInfo.ReadBlockRef = false;
             scanInfo.ReadDynamicBlocks = true;
-            GetAttributes(acad.CurrentDB, scanInfo, ref attList);
+            GetAttributes(pDwgDB, scanInfo, ref attList);
             return attList;
         }
 
@@ -3893,12 +3893,9 @@ namespace lantara.datamngr
             ResultBuffer pResBuf = null;
             try
             {
-                using (tr)
-                {
-                    DBObject obj = tr.GetObject(objId, OpenMode.ForRead);
-                    pResBuf = obj.GetXDataForApplication(strApp);
-                    if (pResBuf == null) pResBuf = obj.XData;
-                }
+                DBObject obj = tr.GetObject(objId, OpenMode.ForRead);
+                pResBuf = obj.GetXDataForApplication(strApp);
+                if (pResBuf == null) pResBuf = obj.XData;
             }
             catch (System.Exception err)
             {
