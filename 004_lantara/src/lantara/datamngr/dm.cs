@@ -744,8 +744,9 @@ namespace lantara.datamngr
       }
       catch( System.Exception ex ) {
         gc.DebugError(ex, "SwapRows" ) ;
+        return false;
       }
-      // Returns true even when the move throws, since the exception is only logged.
+      // Returns false when the move throws; the exception is logged.
       return true;
     }
 
