@@ -640,11 +640,12 @@ namespace lantara.datamngr
 
                     if (bAddRow)
                         dgvFile.Rows.Add();
-                    // With several files picked, extra rows are added and the loop fills
-                    // consecutive rows starting at the clicked one. All picked files share the
+                    // With several files picked, extra rows are added. The clicked row takes the
+                    // first file and the added rows take the rest. All picked files share the
                     // folder of the first.
+                    int iExtra = -1;
                     if (dlg.FileNames.Length > 1)
-                        dgvFile.Rows.Add(dlg.FileNames.Length - 1);
+                        iExtra = dgvFile.Rows.Add(dlg.FileNames.Length - 1) - (dlg.FileNames.Length - 2);
                     strFolder = su.GetDirectoryName(dlg.FileNames[0]);
                     strFileName = "";
                     foreach (string file in dlg.FileNames )
@@ -655,7 +656,7 @@ namespace lantara.datamngr
                         dm.SetCellValue(dgvFile.Rows[iRow], colExtension.Name, "dwg");
                         dm.SetCellValue(dgvFile.Rows[iRow], colSubFolder.Name, false);
                         RecountFiles(iRow);
-                        iRow++;
+                        iRow = (iRow == e.RowIndex && iExtra > 0) ? iExtra : iRow + 1;
                     }
                 }
                 else if (colButFolder.Index == e.ColumnIndex)
