@@ -403,6 +403,7 @@ namespace lantara.datamngr.dman
         // Set Data Column Value
         public bool SetRowValues(int iDwgId, long lHandle, List<CDmColumn> listColumns, Dictionary<string, string> mapValues)
         {
+            bool bInternalOld = bInternal;
             try
             {
                 if (m_dt == null)
@@ -425,7 +426,6 @@ namespace lantara.datamngr.dman
                     return false;
                 }
 
-                bool bInternalOld = bInternal;
                 // bInternal stops CellValueChanged from writing these values back to the drawing
                 // and the database again. The old value is restored, so nested calls keep their
                 // state.
@@ -466,6 +466,7 @@ namespace lantara.datamngr.dman
             }
             catch
             {
+                bInternal = bInternalOld;
             }
             return false;
         }
@@ -873,7 +874,7 @@ namespace lantara.datamngr.dman
                     string strFilter = (column.Visible) ? "0;" : "1;";
                     strValue = strFilter + column.Width + ";";
                     GridViewExtensions.IGridFilter filter = filterCollection[column];
-                    if (filter != null && dataGrid.FilterFactory != tbFullText && filter.FilterControl != null || !filter.HasFilter)
+                    if (filter != null && dataGrid.FilterFactory != tbFullText && filter.FilterControl != null && filter.HasFilter)
                     {
                         GridViewExtensions.GridFilters.NumericGridFilterControl num = filter.FilterControl as GridViewExtensions.GridFilters.NumericGridFilterControl;
                         CheckBox chb = filter.FilterControl as CheckBox;
