@@ -187,8 +187,8 @@ namespace lantara.datamngr.dman
 		{
 			butOk.Enabled = true;
 
-			// Assumes the old and new values are not null; ToString on a null value throws here.
-			gc.DebugMsg("PropertyValueChanged " + e.ChangedItem.Label + "=" + e.OldValue.ToString() + " => " + e.ChangedItem.Value.ToString());
+			// The old and new values may be null; concatenation shows a null value as empty.
+			gc.DebugMsg("PropertyValueChanged " + e.ChangedItem.Label + "=" + e.OldValue + " => " + e.ChangedItem.Value);
 
 			// Entries are matched by their grid label, so the label must equal the spec name; only
 			// the first match is marked changed.
