@@ -350,6 +350,7 @@ namespace lantara.datamngr.dman {
 				comboboxColumn.Items.AddRange(aList);
 				comboboxColumn.FlatStyle=bEditable?FlatStyle.Standard:FlatStyle.Popup;
 				comboboxColumn.Name=oldColumn.Name;
+				comboboxColumn.DataPropertyName=oldColumn.DataPropertyName;
 				comboboxColumn.ToolTipText=oldColumn.ToolTipText;
 				comboboxColumn.Tag=oldColumn.Tag;
 				comboboxColumn.ReadOnly=oldColumn.ReadOnly;
