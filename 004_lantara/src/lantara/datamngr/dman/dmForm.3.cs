@@ -489,16 +489,21 @@ namespace lantara.datamngr.dman
 			// bInternal marks that the changes come from the form itself while the selected rows
 			// are refreshed.
 			bInternal = true;
-
-			CDmRowsObject listTest = GetSelectedObjects();
-			if (listTest == null || listTest.Rows.Count == 0)
+			try
 			{
-				gc.DebugMsg("NONE SELECTED");
-				return;
-			}
+				CDmRowsObject listTest = GetSelectedObjects();
+				if (listTest == null || listTest.Rows.Count == 0)
+				{
+					gc.DebugMsg("NONE SELECTED");
+					return;
+				}
 
-			dbUtil.RefreshSelected(CurrentDmTableName, listTest);
-			bInternal = false;
+				dbUtil.RefreshSelected(CurrentDmTableName, listTest);
+			}
+			finally
+			{
+				bInternal = false;
+			}
 		}
 
 		CDmRowObject GetSelectedRow()
@@ -1063,7 +1068,7 @@ namespace lantara.datamngr.dman
 		{
 			// View nodes cannot be renamed. For other nodes, label editing is switched on and
 			// editing starts on the selected node.
-			if (CurrentNodeType == NodeType.View)
+			if (CurrentNodeType == NodeType.View || treeView.SelectedNode == null)
 				return;
 			treeView.LabelEdit = true;
 			treeView.SelectedNode.BeginEdit();
