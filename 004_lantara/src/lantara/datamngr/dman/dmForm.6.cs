@@ -80,10 +80,8 @@ namespace lantara.datamngr.dman
         e.Cancel = true;
         return;
       }
-      // min starts at -64.12 as a marker meaning no value seen yet; a real cell equal to -64.12 is
-      // treated the same way, so the next cell replaces it. max starts at 0, so with only negative
-      // values the maximum shown is 0.
-      double sum = 0, cnt = 0, max = 0, min = -64.12;
+      // min and max start at 0 and are replaced by the first cell's value.
+      double sum = 0, cnt = 0, max = 0, min = 0;
       try
       {
         foreach (DataGridViewCell ce in CurrentGrid.SelectedCells)
@@ -96,11 +94,10 @@ namespace lantara.datamngr.dman
             val = su.String2Double(ce.Value.ToString());
           sum += val;
           cnt++;
-          if (max < val)
+          if (max < val || cnt == 1)
             max = val;
-          // The marker check lets the first cell set min even when its value is above the starting
-          // number.
-          if (min > val || min == -64.12)
+          // The count check lets the first cell set min and max whatever their starting values.
+          if (min > val || cnt == 1)
             min = val;
         }
         tsmiMathSum.Text = (string)tsmiMathSum.Tag + " " + sum.ToString();
