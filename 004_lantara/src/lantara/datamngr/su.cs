@@ -394,7 +394,7 @@ namespace lantara.datamngr
         {
             try
             {
-                return GetSubKeyLocalMachine(@"Software\Classes\Excel.Application\CLSID") != null;
+                return GetSubKeyLocalMachine(@"Software\Classes\Access.Application\CLSID") != null;
             }
             catch (Exception ex)
             {
@@ -416,11 +416,12 @@ namespace lantara.datamngr
         }
         private static bool IsExcel1()
         {
+            Microsoft.Office.Interop.Excel.ApplicationClass excel = null;
             try
             {
                 // Reading Workbooks.Count forces a real COM round trip, so a registered but broken
                 // Excel install throws here and gives false.
-                Microsoft.Office.Interop.Excel.ApplicationClass excel = new Microsoft.Office.Interop.Excel.ApplicationClass();
+                excel = new Microsoft.Office.Interop.Excel.ApplicationClass();
                 int pocetKnih = excel.Workbooks.Count; // Check for broken connection
                 if (excel != null) return true;
             }
@@ -428,6 +429,14 @@ namespace lantara.datamngr
             {
                 gc.DebugMsg("IsExcel1 Exception:");
                 gc.DebugMsg("IsExcel1 - " + ex.Source + ": " + ex.Message);
+            }
+            finally
+            {
+                if (excel != null)
+                {
+                    try { excel.Quit(); } catch { }
+                    try { Marshal.ReleaseComObject(excel); } catch { }
+                }
             }
             return false;
         }
@@ -455,9 +464,9 @@ namespace lantara.datamngr
         }
         public static string GetAccessPath(string sProgId, string sEXE)
         { // https://stackoverflow.com/questions/319582/how-i-can-read-the-windows-registry-to-find-the-msaccess-exe-path
-            // The caller's arguments are not used. The lookup always uses the "Application" ProgID
+            // The caller's arguments are not used. The lookup always uses the "Access.Application" ProgID
             // and "msaccess.exe".
-            return GetOfficeAppPath("Application", "msaccess.exe");
+            return GetOfficeAppPath("Access.Application", "msaccess.exe");
         }
         public static string GetOfficeAppPath(string sProgId, string sEXE)
         { // https://stackoverflow.com/questions/319582/how-i-can-read-the-windows-registry-to-find-the-msaccess-exe-path
@@ -656,7 +665,7 @@ namespace lantara.datamngr
             try
             {
                 if (!Directory.Exists(directory)) return;
-                string strMask = _strMask; bool bList = false;
+                string strMask = _strMask; string strMaskAll = _strMask; bool bList = false;
                 // A mask holding ';', ',', '~' or '[' cannot be passed to GetFiles. It is split
                 // into an extension filter for the directory listing and a name mask checked per
                 // file. For example, "A*;B*.dwg" becomes GetFiles("*.dwg") plus the name mask
@@ -685,10 +694,10 @@ namespace lantara.datamngr
                 }
 
                 if (!bSubFolders) return;
-                // Subfolders receive strMask, which after the rewrite above is only the extension
-                // filter such as "*.dwg".
+                // Subfolders receive the original mask, so the same name and extension filters
+                // apply there.
                 foreach (DirectoryInfo additionalDir in dirInfo.GetDirectories())
-                    ScanFiles(additionalDir.FullName, strMask, bSubFolders, ref aFiles);
+                    ScanFiles(additionalDir.FullName, strMaskAll, bSubFolders, ref aFiles);
 
             }
             catch (Exception ex)
@@ -1147,6 +1156,7 @@ namespace lantara.datamngr
         public static bool IsNumber(string strValue)
         { // http://stackoverflow.com/questions/894263/identify-if-a-string-is-a-number
             bool flagged = false;
+            if (strValue.Length == 0) return false;
             char[] chars = strValue.ToCharArray();
             if (strValue[0] == '-') chars = strValue.Substring(1).ToCharArray();
             foreach (char c in chars)
@@ -1426,7 +1436,7 @@ namespace lantara.datamngr
                 case "bit": return System.Data.OleDb.OleDbType.Boolean; // System.Boolean
                 case "byte": return System.Data.OleDb.OleDbType.TinyInt;
                 case "short": return System.Data.OleDb.OleDbType.SmallInt;
-                case "long": return System.Data.OleDb.OleDbType.BigInt;
+                case "long": return System.Data.OleDb.OleDbType.Integer;
                 case "currency": return System.Data.OleDb.OleDbType.Currency;
                 case "ieeesingle": return System.Data.OleDb.OleDbType.Single;
                 case "ieeedouble": return System.Data.OleDb.OleDbType.Double;
