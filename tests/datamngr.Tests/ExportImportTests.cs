@@ -154,6 +154,13 @@ public class ExportImportTests
         using (var form = Page(main, false, "tabXml", file))
             Assert.True(Run(form, "ImportXml"));
         Assert.Equal(new[] { "bolt <M8>=4", "nut M10=12.5" }, Names(dbUtil.DmGetData("parts", "", "dmHandle")));
+
+        // The drawing register, a table the tree shows as the database holds it, exports all its rows.
+        typeof(dmForm).GetField("m_dt", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, dbUtil.SqlGetDataFromTable(dbUtil.DmTableDwg));
+        using (var ui = new Ui())
+        using (var form = Page(main, true, "tabXml", file))
+            Assert.True(Run(form, "ExportXml"), string.Join("; ", ui.Messages));
+        Assert.Contains("plan.dwg", File.ReadAllText(file));
     }
 
     // The layout grid of the Excel template page: each cell names a table column, its grid
@@ -208,6 +215,18 @@ public class ExportImportTests
         Assert.Equal(new object[] { "bolt <M8>", 4.0, null, 42.0, "nut", 12.5, null, 43.0 },
             new[] { 3, 4, 5, 6 }.SelectMany(r => new[] { Cell(file, "card", r, "A"), Cell(file, "card", r, "B") }).ToArray());
         Assert.Equal(new List<string> { "card" }, dbUtil.DmGetFormNames());
+
+        // Read back through a layout of two rows, each record from the two rows it was written to.
+        string back = Path.Combine(dir, "back.xls");
+        foreach (bool export in new[] { true, false })
+            using (var form = Page(main, export, "tabFormular", back))
+            {
+                Layout(form, "card", "3", new[] { "name", "qty" }, new[] { "dmDwgId", "dmHandle" });
+                foreach (DataTable t in export ? new DataTable[0] : new[] { Shown(main), dbUtil.CurrentDataSet.Tables["parts"] })
+                    foreach (DataRow r in t.Rows) r["qty"] = 0;
+                Assert.True(Run(form, export ? "ExportXls" : "ImportXls"));
+            }
+        Assert.Equal(new[] { "bolt <M8>=4", "nut=12.5" }, Names(dbUtil.CurrentDataSet.Tables["parts"]));
     }
 
     [Fact]

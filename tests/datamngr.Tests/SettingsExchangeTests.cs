@@ -111,6 +111,7 @@ public class SettingsExchangeTests
             Field<ComboBox>(f, "cbGridCell").SelectedItem = "*";
             Handler(f, "cbGridCell_LostFocus");
             ClickCell(grid, grid.Columns["colTable"].Index, grid.NewRowIndex);
+            Handler(f, "dgv_KeyDown", grid, new KeyEventArgs(Keys.Delete));   // on the empty row for a new entry: nothing to delete
             grid.CurrentCell = grid.Rows[r].Cells["colBut"];
             // The list dialog opens after this step, for the next one.
             f.BeginInvoke((Action)(() => Handler(f, "dgv_CellClick", null, new DataGridViewCellEventArgs(grid.Columns["colBut"].Index, r))));
