@@ -36,28 +36,28 @@ namespace lantara.datamngr
 				
 				string[] arr;
 				string tableMask;
-				string colMask;
-				string sBlockMask;
-				string sBlockColName = "";
-				string sColumnName = "";
+				string blockMask;
+				string columnMask;
+				string sTableName = "";
+				string sBlockColumnName = "";
 				if (gc.DmForm != null) {
-					sBlockColName = gc.DmForm.CurrentDmTableName;
-					sColumnName = gc.DmForm.ColumnTagName2Name(acad.FormulaBlockName);
+					sTableName = gc.DmForm.CurrentDmTableName;
+					sBlockColumnName = gc.DmForm.ColumnTagName2Name(acad.FormulaBlockName);
 				}
 				string[] aList;
 				bool bEditable;
 				foreach (DataRow row in dt.Rows) {
-					// "dmName" is split into four parts separated by ";": table mask, column mask,
-					// block mask and the editable flag.
+					// "dmName" is split into four parts separated by ";": table mask, block mask,
+					// column mask and the editable flag.
 					arr = su.String2Array(dbUtil.GetValueStr(row, "dmName"), ";", 4);
 					tableMask = arr[0];
-					if (!su.VyhovujeMaska(sBlockColName, tableMask)) continue;
-					colMask = arr[1];
-					sBlockMask = arr[2];
+					if (!su.VyhovujeMaska(sTableName, tableMask)) continue;
+					blockMask = arr[1];
+					columnMask = arr[2];
 					bEditable = su.String2Bool(arr[3]);
 					// "dmValue" holds the pick list values separated by ";".
 					aList = su.String2Array(dbUtil.GetValueStr(row, "dmValue"), ";", 0);
-                    list.Add(new DefaultValues(sColumnName, tableMask, colMask, sBlockMask, aList, bEditable));
+                    list.Add(new DefaultValues(sBlockColumnName, tableMask, blockMask, columnMask, aList, bEditable));
 				}
 			} catch (Exception ex) {gc.DebugError(ex, "SetDefaultValues");}
 			return list;
