@@ -10,7 +10,7 @@ using lantara.datamngr.Export;
 using Xunit;
 using static TestKit;
 
-// Export ▸ Excel and Import ▸ Excel (jobs E6, E7) through ExportForm, with the window's table in
+// Export ▸ Excel and Import ▸ Excel through ExportForm, with the window's table in
 // an XML database; the spreadsheet program is the stand-in in stubs/Office.
 public class ExportImportTests
 {

@@ -7,7 +7,7 @@ using GridViewExtensions.GridFilterFactories;
 using GridViewExtensions.GridFilters;
 using Xunit;
 
-// The filter row of the main window (jobs G1-G3): column filters combined into the row filter of
+// The filter row of the main window: column filters combined into the row filter of
 // the bound table, as dmForm binds it.
 public class GridFilterTests
 {

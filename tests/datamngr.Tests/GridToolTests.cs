@@ -13,7 +13,7 @@ using lantara.datamngr.dman;
 using Xunit;
 using static TestKit;
 
-// The grid jobs G1-G6 through the main window's handlers, on a table the generator offered on a
+// The grid jobs through the main window's handlers, on a table the generator offered on a
 // new database makes from VALVE references in a drawing built through the stand-in.
 public class GridToolTests
 {
@@ -45,7 +45,7 @@ public class GridToolTests
     static ToolStripMenuItem Item(dmForm main, string name) { return Field<ToolStripMenuItem>(main, name); }
 
     [Fact]
-    public void G1_TheColumnFiltersTheOperatorTheListOptionsAndTheCellValueFilterTheRows()
+    public void TheColumnFiltersTheOperatorTheListOptionsAndTheCellValueFilterTheRows()
     {
         dmForm main = Open();
         Box(main, "KIND").Text = "gate";
@@ -87,7 +87,7 @@ public class GridToolTests
     }
 
     [Fact]
-    public void G2_AFilterViewAndTheColumnLayoutAreSavedAndOpenedAgain()
+    public void AFilterViewAndTheColumnLayoutAreSavedAndOpenedAgain()
     {
         dmForm main = Open();
         Box(main, "KIND").Text = "ball";
@@ -133,7 +133,7 @@ public class GridToolTests
     }
 
     [Fact]
-    public void G3_DuplicatesOfTheCheckedColumnsAreShownNumberedByGroup()
+    public void DuplicatesOfTheCheckedColumnsAreShownNumberedByGroup()
     {
         dmForm main = Open();
         ToolStripMenuItem dups = Item(main, "tsmiFilterDuplicity");
@@ -147,7 +147,7 @@ public class GridToolTests
     }
 
     [Fact]
-    public void G4_RowsGroupByAClickedHeaderAndBySeveralColumnsAndExpand()
+    public void RowsGroupByAClickedHeaderAndBySeveralColumnsAndExpand()
     {
         dmForm main = Open();
         Call(main, "tsButGridMode_Click", main, EventArgs.Empty);
@@ -172,7 +172,7 @@ public class GridToolTests
     }
 
     [Fact]
-    public void G5_StatisticsOfTheSelectedCellsKeptByTheRightClick()
+    public void StatisticsOfTheSelectedCellsKeptByTheRightClick()
     {
         dmForm main = Open();
         DataGridView dgv = Grid(main).EmbeddedDataGridView;
@@ -195,7 +195,7 @@ public class GridToolTests
     }
 
     [Fact]
-    public void G6_FindAndReplaceChangesTheGridTheTableAndTheDrawing()
+    public void FindAndReplaceChangesTheGridTheTableAndTheDrawing()
     {
         dmForm main = Open();
         Call(main, "menuItemFind_Click", main, EventArgs.Empty);

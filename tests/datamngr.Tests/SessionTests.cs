@@ -11,7 +11,7 @@ using lantara.datamngr.dman;
 using Xunit;
 using static TestKit;
 
-// The session jobs (A1-A4, B1-B2, C1-C2) through the commands and the main window's handlers,
+// The session jobs through the commands and the main window's handlers,
 // with the XML database in a temporary folder.
 public class SessionTests
 {

@@ -11,7 +11,7 @@ using lantara.datamngr.List;
 using Xunit;
 using static TestKit;
 
-// The settings jobs H1-H4 through the window's handlers and the dialogs they open, on a new
+// The settings jobs through the window's handlers and the dialogs they open, on a new
 // ini file and XML database.
 public class SettingsExchangeTests
 {
@@ -32,7 +32,7 @@ public class SettingsExchangeTests
         return main;
     }
 
-    // H1: the grid options dialog of the table toolbar; OK saves them, the grid takes them, and
+    // The grid options dialog of the table toolbar; OK saves them, the grid takes them, and
     // a new start shows them again.
     [Fact]
     public void GridOptionsAreSavedAppliedAndReadAgain()
@@ -65,7 +65,7 @@ public class SettingsExchangeTests
         gc.DmForm = null;
     }
 
-    // H2: Tools ▸ Options: the general page saves the confirmations and the DWG version.
+    // Tools ▸ Options: the general page saves the confirmations and the DWG version.
     [Fact]
     public void GeneralOptionsAreSavedAndShownAgain()
     {
@@ -88,7 +88,7 @@ public class SettingsExchangeTests
         gc.DmForm = null;
     }
 
-    // H3: Tools ▸ Default values: a row's attribute is picked from the dialog's list with the
+    // Tools ▸ Default values: a row's attribute is picked from the dialog's list with the
     // mouse, its list is edited in the list dialog, OK stores it, the dialog shows it again, and a
     // grid cell of the attribute is offered the list; a value picked from a list reaches the row
     // when another row is clicked.
@@ -151,7 +151,7 @@ public class SettingsExchangeTests
             main.Close();
     }
 
-    // H4: Tools ▸ Drawing list: the description is edited, a path fragment replaced (also in the
+    // Tools ▸ Drawing list: the description is edited, a path fragment replaced (also in the
     // stored drawing paths), Repair drops the drawing no table refers to, OK writes the register.
     [Fact]
     public void TheDrawingRegisterIsEditedReplacedAndRepaired()

@@ -9,7 +9,7 @@ using lantara.datamngr.dman;
 using Xunit;
 using static TestKit;
 
-// The table jobs D1-D4 through the main window and the table generator it offers on a new
+// The table jobs through the main window and the table generator it offers on a new
 // database: three VALVE references in a drawing built through the stand-in become pr_valves.
 public class TableTests
 {
