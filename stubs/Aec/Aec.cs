@@ -1,5 +1,5 @@
 // Stand-in for the AutoCAD Architecture (Autodesk.Aec) API: the types and members that
-// 003_lantaradatamngrAec/src/AecUtil.cs calls, as plain objects on the AutoCAD stand-in's
+// src/lantara/datamngr/Aec/AecUtil.cs calls, as plain objects on the AutoCAD stand-in's
 // DBObject/Entity. AutoCAD Architecture is part of the host and is not rebuilt here.
 using System.Collections;
 using System.Collections.Generic;

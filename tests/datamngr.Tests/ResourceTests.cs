@@ -20,7 +20,7 @@ public class ResourceTests
         while (!File.Exists(Path.Combine(dir, "datamngr.csproj")))
             dir = Path.GetDirectoryName(dir);
         var rm = new ResourceManager("lantara.datamngr.Properties.Resources", typeof(gc).Assembly) { IgnoreCase = true };
-        var missing = Directory.GetFiles(Path.Combine(dir, "004_lantara", "src"), "*.cs", SearchOption.AllDirectories)
+        var missing = Directory.GetFiles(Path.Combine(dir, "src"), "*.cs", SearchOption.AllDirectories)
             .SelectMany(f => Regex.Matches(File.ReadAllText(f), "gc\\.(?:S|GetString)\\(\\s*\"([^\"]+)\"\\s*\\)").Cast<Match>())
             .Select(m => m.Groups[1].Value).Distinct()
             .Where(key => rm.GetString(key, CultureInfo.InvariantCulture) == null).ToList();
