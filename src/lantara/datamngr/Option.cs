@@ -200,11 +200,11 @@ namespace lantara.datamngr
     /// </summary>
     public static DwgVersion GetDwgVersion( string sVersion ) {
       if( string.IsNullOrEmpty( sVersion ) )
-        return (DwgVersion) DwgVersion.Newest;
+        return DwgVersion.Newest;
       foreach( DwgVersion v in su.EnumToList<DwgVersion>() )
         if( su.Equals( sVersion, v.ToString() ) )
-          return (DwgVersion) v;
-      return (DwgVersion) DwgVersion.Newest;
+          return v;
+      return DwgVersion.Newest;
     }
 
     static public DwgVersion DwgVersion {

@@ -197,9 +197,8 @@ namespace lantara.datamngr
     {
       if( col == null )
         return "";
-      System.Windows.Forms.DataGridViewColumn colx = col as System.Windows.Forms.DataGridViewColumn;
-      if( !string.IsNullOrEmpty( colx.Tag as string ) )
-        return CAttrib.Formula2EntType( colx.Tag as string).ToString();
+      if( !string.IsNullOrEmpty( col.Tag as string ) )
+        return CAttrib.Formula2EntType( col.Tag as string).ToString();
 
       if( col.Name == dbUtil.DmColumnDwgName
         || col.Name == dbUtil.DmColumnDwgPath )
@@ -330,9 +329,9 @@ namespace lantara.datamngr
         string strForbiden = "|=&%@#^*~`°!()+/*?;:,.[]{}'\"";
         if( ! isTable )
           strForbiden += "-";
-        char[] vrbidenChars = strForbiden.ToCharArray();
-        if( strName.IndexOfAny(vrbidenChars) >= 0 ){
-          foreach( char c in vrbidenChars )
+        char[] forbiddenChars = strForbiden.ToCharArray();
+        if( strName.IndexOfAny(forbiddenChars) >= 0 ){
+          foreach( char c in forbiddenChars )
             strName = strName.Replace( c, ' ');
           // This collapses only one level of double spaces; longer runs stay partly doubled until
           // the next step removes all spaces.
@@ -561,14 +560,14 @@ namespace lantara.datamngr
       return false;
     }
 
-    static public bool GetCellValueBool( System.Windows.Forms.DataGridViewRow row, string iColumn ){
+    static public bool GetCellValueBool( System.Windows.Forms.DataGridViewRow row, string sColumn ){
       try
 		      {
         if( row == null
-          || row.Cells[iColumn] == null
-          || row.Cells[iColumn].Value == null)
+          || row.Cells[sColumn] == null
+          || row.Cells[sColumn].Value == null)
           return false;
-        return su.String2Bool( row.Cells[iColumn].Value.ToString() );
+        return su.String2Bool( row.Cells[sColumn].Value.ToString() );
       }
       catch {}
       return false;
@@ -590,10 +589,10 @@ namespace lantara.datamngr
       if( dr == null )
         return "";
       try {
-        object su = dr[sColName];
-        if( su == null )
+        object ob = dr[sColName];
+        if( ob == null )
           return "";
-        return su;
+        return ob;
       }
       catch {}
       return "";
@@ -696,12 +695,12 @@ namespace lantara.datamngr
       catch {}
       return null;
     }
-    static public string GetCellValue( System.Windows.Forms.DataGridView dataGrid, int iRow, int strCol )
+    static public string GetCellValue( System.Windows.Forms.DataGridView dataGrid, int iRow, int iColumn )
     {
       try {
         if( dataGrid.RowCount <=  iRow )
           return null;
-        return dm.GetCellValue( dataGrid.Rows[iRow], strCol ) ;
+        return dm.GetCellValue( dataGrid.Rows[iRow], iColumn ) ;
       }
       catch {}
       return null;

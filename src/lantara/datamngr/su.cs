@@ -473,13 +473,13 @@ namespace lantara.datamngr
             try
             {
                 RegistryKey RegKey = Registry.LocalMachine;
-                string appFile = null;
+                string sClsid = null;
                 string appPath = null;
                 int iQuote = 0;
                 RegistryKey oRk = RegKey.OpenSubKey(@"Software\Classes\" + sProgId + @"\CLSID");
-                appFile = oRk.GetValue("").ToString();
+                sClsid = oRk.GetValue("").ToString();
                 oRk.Close();
-                RegistryKey oRk2 = RegKey.OpenSubKey(@"Software\Classes\CLSID\" + appFile + @"\LocalServer32");
+                RegistryKey oRk2 = RegKey.OpenSubKey(@"Software\Classes\CLSID\" + sClsid + @"\LocalServer32");
                 appPath = oRk2.GetValue("").ToString();
                 oRk2.Close();
                 // The LocalServer32 value can carry quotes and command-line switches, so
@@ -983,12 +983,12 @@ namespace lantara.datamngr
                 {
                     string line; // Read and display lines from the file until the end of file is reached.
                     string[] aColumns;
-                    int iRow = 1;
+                    int iMinColumns = 1;
                     while ((line = sr.ReadLine()) != null)
                     {
-                        // iRow stays 1, so every line produces at least one column, and an empty
-                        // line gives [""].
-                        aColumns = String2Array(line, strDelimiter, iRow);
+                        // iMinColumns stays 1, so every line produces at least one column, and an
+                        // empty line gives [""].
+                        aColumns = String2Array(line, strDelimiter, iMinColumns);
                         aRows.Add(aColumns);
                     }
                 }
