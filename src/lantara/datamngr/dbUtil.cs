@@ -1037,7 +1037,7 @@ namespace lantara.datamngr
                 foreach (CDmColumn col in listCols)
                 {
                     strStm += sL + col.Name + sR;
-                    string strTypeLow = col.Type.ToUpper();
+                    string strTypeUpper = col.Type.ToUpper();
                     i++;
                     if (i == 1)
                     {
@@ -1045,18 +1045,18 @@ namespace lantara.datamngr
                         string strPK = GetObjectName(key1, "PK_");
                         if (sType == SqlType.Access)
                         {
-                            strTypeLow = "COUNTER CONSTRAINT " + strPK + " PRIMARY KEY";
+                            strTypeUpper = "COUNTER CONSTRAINT " + strPK + " PRIMARY KEY";
                         }
                         else if (sType == SqlType.Oracle)
                         {
-                            strTypeLow = "NUMBER NOT NULL";
+                            strTypeUpper = "NUMBER NOT NULL";
                         }
                         else
                         {
-                            strTypeLow = strTypeLow + " " + strKey;
+                            strTypeUpper = strTypeUpper + " " + strKey;
                         }
 
-                        strStm += strTypeLow + ",";
+                        strStm += strTypeUpper + ",";
                     }
                     else
                     {
@@ -1066,75 +1066,75 @@ namespace lantara.datamngr
                             if (iWidth > 255)
                             {
                                 iWidth = 255;
-                                strTypeLow = "VARCHAR";
+                                strTypeUpper = "VARCHAR";
                             }
-                            else if (strTypeLow == "INTEGER" || strTypeLow.Contains("NUM"))
+                            else if (strTypeUpper == "INTEGER" || strTypeUpper.Contains("NUM"))
                             {
-                                strTypeLow = "NUMERIC";
+                                strTypeUpper = "NUMERIC";
                                 iWidth = 0;
                             }
-                            if (!strTypeLow.Contains("CHAR") && !strTypeLow.Contains("TEXT"))
+                            if (!strTypeUpper.Contains("CHAR") && !strTypeUpper.Contains("TEXT"))
                             {
                                 iWidth = 0;
                             }
                         }
                         else if (sType == SqlType.MsSql)
                         {
-                            if (strTypeLow == "LONG")
+                            if (strTypeUpper == "LONG")
                             {
-                                strTypeLow = "BIGINT";
+                                strTypeUpper = "BIGINT";
                             }
-                            else if (strTypeLow == "DATE")
+                            else if (strTypeUpper == "DATE")
                             {
-                                strTypeLow = "DATETIME";
+                                strTypeUpper = "DATETIME";
                             }
-                            else if (strTypeLow.Contains("DOUBLE") || strTypeLow.Contains("REAL") || strTypeLow.Contains("FLOAT"))
+                            else if (strTypeUpper.Contains("DOUBLE") || strTypeUpper.Contains("REAL") || strTypeUpper.Contains("FLOAT"))
                             {
-                                strTypeLow = "FLOAT";
+                                strTypeUpper = "FLOAT";
                             }
                         }
                         else if (sType == SqlType.Oracle)
                         {
-                            if (strTypeLow.StartsWith("INT") || strTypeLow.Contains("NUM"))
+                            if (strTypeUpper.StartsWith("INT") || strTypeUpper.Contains("NUM"))
                             {
-                                strTypeLow = "NUMBER";
+                                strTypeUpper = "NUMBER";
                             }
-                            else if (strTypeLow == "LONG")
+                            else if (strTypeUpper == "LONG")
                             {
-                                strTypeLow = "NUMBER";
+                                strTypeUpper = "NUMBER";
                             }
-                            else if (strTypeLow == "TEXT")
+                            else if (strTypeUpper == "TEXT")
                             {
-                                strTypeLow = "NCLOB";
+                                strTypeUpper = "NCLOB";
                             }
-                            else if (strTypeLow == "DATETIME")
+                            else if (strTypeUpper == "DATETIME")
                             {
-                                strTypeLow = "TIMESTAMP";
+                                strTypeUpper = "TIMESTAMP";
                             }
-                            else if (strTypeLow.Contains("DOUBLE") || strTypeLow.Contains("REAL") || strTypeLow.Contains("FLOAT"))
+                            else if (strTypeUpper.Contains("DOUBLE") || strTypeUpper.Contains("REAL") || strTypeUpper.Contains("FLOAT"))
                             {
-                                strTypeLow = "FLOAT";
+                                strTypeUpper = "FLOAT";
                             }
 
-                            if (strTypeLow == "VARCHAR")
+                            if (strTypeUpper == "VARCHAR")
                             {
-                                strTypeLow = "VARCHAR2(" + iWidth + " CHAR)";
+                                strTypeUpper = "VARCHAR2(" + iWidth + " CHAR)";
                             }
                         }
                         else
                         {
-                            if (strTypeLow == "INTEGER" || strTypeLow == "LONG")
+                            if (strTypeUpper == "INTEGER" || strTypeUpper == "LONG")
                             {
-                                strTypeLow = "NUMERIC(10,0)";
+                                strTypeUpper = "NUMERIC(10,0)";
                             }
                         }
 
-                        if (iWidth > 0 && !strTypeLow.Contains("("))
+                        if (iWidth > 0 && !strTypeUpper.Contains("("))
                         {
-                            strTypeLow = strTypeLow + "(" + col.WidthPrecision + ")";
+                            strTypeUpper = strTypeUpper + "(" + col.WidthPrecision + ")";
                         }
 
-                        strStm = strStm + strTypeLow + ",";
+                        strStm = strStm + strTypeUpper + ",";
                     }
                 }
 
@@ -2305,7 +2305,7 @@ namespace lantara.datamngr
 
 
         /// <summary>
-        /// BUG:2894 - spustene v separatnom threade
+        /// spustene v separatnom threade
         /// </summary>
         public static void BackgroundProcess()
         {
@@ -2555,7 +2555,7 @@ namespace lantara.datamngr
                         mapVals.Add(col.Name, block.blockName);
                     }
                     else if (CAttrib.IsEqualFormula(col.Formula, acad.FormulaGroup))
-                    { // NIC #191
+                    { // NIC
                         continue;
                     }
                     
@@ -3436,14 +3436,14 @@ namespace lantara.datamngr
                         DataTable dtJoin = DmGetData(DmTableTable, "dmTableParent=" + id, "");
                         if (dtJoin != null)
                         {
-                            int iTableParent;
+                            int iChildId;
                             foreach (DataRow row in dtJoin.Rows)
                             {
-                                iTableParent = su.String2Int(GetValueStr(row, DmColumnId)); // the child filter's own id
-                                if (iTableParent > 0)
+                                iChildId = su.String2Int(GetValueStr(row, DmColumnId));
+                                if (iChildId > 0)
                                 {
-                                    DmDeleteRows(DmTableSystem, "dmTableId=" + iTableParent);
-                                    DmDeleteRows(DmTableTable, DmColumnId + "=" + iTableParent);
+                                    DmDeleteRows(DmTableSystem, "dmTableId=" + iChildId);
+                                    DmDeleteRows(DmTableTable, DmColumnId + "=" + iChildId);
                                 }
                             }
                             DmDeleteRows(DmTableTable, "dmTableParent=" + id);
@@ -4077,9 +4077,9 @@ namespace lantara.datamngr
                 }
 
                 List<string> listTableCols = new List<string>();
-                foreach (DataRow i in dtColumns.Rows)
+                foreach (DataRow row in dtColumns.Rows)
                 {
-                    listTableCols.Add(GetValueStr(i, "COLUMN_NAME"));
+                    listTableCols.Add(GetValueStr(row, "COLUMN_NAME"));
                 }
 
                 string strCol;
@@ -4800,19 +4800,19 @@ namespace lantara.datamngr
             else
             {
 
-                string sTable = "select * from information_schema.views where UPPER(table_name) = '" + EscapeQuotes(strName.ToUpper()) + "'";
+                string strSql = "select * from information_schema.views where UPPER(table_name) = '" + EscapeQuotes(strName.ToUpper()) + "'";
                 if (CurrentSqlType == SqlType.Oracle)
                 {
-                    sTable = "select * from SYS.ALL_VIEWS where UPPER(table_name) = '" + EscapeQuotes(strName.ToUpper()) + "'order by OWNER, VIEW_NAME";
+                    strSql = "select * from SYS.ALL_VIEWS where UPPER(table_name) = '" + EscapeQuotes(strName.ToUpper()) + "'order by OWNER, VIEW_NAME";
 
 
                 }
                 else if (CurrentSqlType == SqlType.Access)
                 {
-                    sTable = "SELECT * FROM MSysObjects WHERE type = 5";
+                    strSql = "SELECT * FROM MSysObjects WHERE type = 5";
                 }
 
-                dtRet = SqlGetData(sTable);
+                dtRet = SqlGetData(strSql);
             }
             if (dtRet == null)
             {
@@ -4872,18 +4872,18 @@ namespace lantara.datamngr
                 }
                 else
                 {
-                    string sTable = "select * from information_schema.views";
+                    string strSql = "select * from information_schema.views";
 
                     if (CurrentSqlType == SqlType.Oracle)
                     {
-                        sTable = "select * from SYS.ALL_VIEWS order by VIEW_NAME";
+                        strSql = "select * from SYS.ALL_VIEWS order by VIEW_NAME";
                     }
                     else if (CurrentSqlType == SqlType.MySql)
                     {
-                        sTable = "SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_TYPE LIKE 'VIEW' ";
+                        strSql = "SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_TYPE LIKE 'VIEW' ";
                     }
 
-                    dtRet = SqlGetData(sTable);
+                    dtRet = SqlGetData(strSql);
                 }
 
                 if (dtRet == null)
@@ -5487,7 +5487,7 @@ namespace lantara.datamngr
 
                     if (!dt.ExtendedProperties.Contains("TableType"))
                     {
-                        dt.ExtendedProperties.Add("TableType", 1);
+                        dt.ExtendedProperties.Add("TableType", (int)TableType.BaseTable);
                     }
 
                     DataRow rw = dbUtil.SqlGetDataRow(DmTableTable, "dmName = '" + EscapeQuotes(strTable) + "' AND dmTableType=1");
