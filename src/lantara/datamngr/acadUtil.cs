@@ -1252,19 +1252,19 @@ namespace lantara.datamngr
             return bRet;
         }
 
-        static ObjectId GetTextStyleId(Database DB, string LayerName)
+        static ObjectId GetTextStyleId(Database DB, string sTextStyle)
         {
-            ObjectId ltId = ObjectId.Null;
+            ObjectId styleId = ObjectId.Null;
 
             try
             {
-                if (DB == null) return ltId;
+                if (DB == null) return styleId;
                 using (Transaction trans = DB.TransactionManager.StartTransaction())
                 {
                     TextStyleTable tst = (TextStyleTable)trans.GetObject(DB.TextStyleTableId, OpenMode.ForRead);
                     if (tst != null)
                     {
-                        if (tst.Has(LayerName)) ltId = tst[LayerName];
+                        if (tst.Has(sTextStyle)) styleId = tst[sTextStyle];
                     }
                 }
             }
@@ -1272,7 +1272,7 @@ namespace lantara.datamngr
             {
                 gc.DebugError(err, "GetTextStyleId");
             }
-            return ltId;
+            return styleId;
         }
 
         /// <summary>
@@ -2037,22 +2037,22 @@ namespace lantara.datamngr
                 if (multiRow == null) return false;
                 string sFile = multiRow.File;
 
-                int iPos = -1 ;
+                int iZoomXref = -1 ;
                 if (acad.IsXrefPath(multiRow.File))
                 {
-                    iPos = Option.GetGridInt("ZoomXref");
-                    if (iPos == 2) 
+                    iZoomXref = Option.GetGridInt("ZoomXref");
+                    if (iZoomXref == 2) 
                     {
                         DialogResult dlg = su.YesNoCancel(gc.DmForm,gc.S("Zoom_to_Master_or_Xref"));
                         if (dlg == DialogResult.Yes)
                         {
-                            iPos = 0;
+                            iZoomXref = 0;
                         } else if (dlg == DialogResult.No)
                         {
-                            iPos = 1;
+                            iZoomXref = 1;
                         } else return false;
                     }
-                    if (iPos == 1)
+                    if (iZoomXref == 1)
                     {
                         sFile = acad.GetValidPathXref(multiRow.File);
                     }
@@ -2090,7 +2090,7 @@ namespace lantara.datamngr
 
 
                 double dScaleFactor = 1.0;
-                if (iPos == 0) 
+                if (iZoomXref == 0) 
                 {
                     // When zooming in the master, the entity is read from the xref database. Its
                     // coordinates are then mapped into the master through the xref scale and
@@ -2428,7 +2428,7 @@ namespace lantara.datamngr
                 {
                     try
                     {
-                        BlockTable bt = (BlockTable)trans.GetObject(pDwgDB.BlockTableId, OpenMode.ForRead) as BlockTable;
+                        BlockTable bt = (BlockTable)trans.GetObject(pDwgDB.BlockTableId, OpenMode.ForRead);
                         foreach (ObjectId id in (BlockTableRecord)trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForRead))
                         {
                             DBObject pObj = (DBObject)trans.GetObject(id, OpenMode.ForRead, false);

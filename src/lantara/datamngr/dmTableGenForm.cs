@@ -1018,14 +1018,14 @@ namespace lantara.datamngr
                     gc.Progress.Label3 = gc.S("file_opening");
                     gc.DebugMsg(" File=" + gc.Progress.CurrentFile + "/" + files.Count);
 
-                    Database doc = (Database)acad.GetDatabase(path);
+                    Database db = acad.GetDatabase(path);
                     gc.Progress.PercInCurrentFile = 50;
                     gc.Progress.Label3 = gc.S("blocks_loading");
 
-                    List<CBlock> blocks = acadUtil.GetBlocks(doc, scanInfo);
+                    List<CBlock> blocks = acadUtil.GetBlocks(db, scanInfo);
                     // Each database is disposed right after reading, before the grid work, so only
                     // one side database is open at a time.
-                    acad.Dispose(doc);
+                    acad.Dispose(db);
 
                     gc.Progress.Label3 = gc.S("block_list_filling");
                     int iRow;
@@ -1258,7 +1258,7 @@ namespace lantara.datamngr
             gc.DebugMsg("butNextBlock_Click START");
 
             Option.SetLast("TGcolBlockWidth", colBlockName.Width);
-            Cursor oldSsor = Cursor.Current;
+            Cursor oldCursor = Cursor.Current;
             Cursor.Current = Cursors.WaitCursor;
             gc.ProgressCreate(this);
             try
@@ -1299,18 +1299,18 @@ namespace lantara.datamngr
                     gc.Progress.Label3 = gc.S("file_opening");
                     gc.DebugMsg(" File=" + gc.Progress.CurrentFile + "/" + files.Count);
 
-                    Database doc = (Database)acad.GetDatabase(path);
+                    Database db = acad.GetDatabase(path);
                     gc.Progress.PercInCurrentFile = 50;
                     gc.Progress.Label3 = gc.S("attributes_loading");
                     gc.DebugMsg(string.Format("file={0} pDoc={1}",  path, 
-                        doc == null ? "null" : acad.GetFileName(doc )));
-                    acadUtil.LoadParameters(doc, scanInfo, ref dicParams);
-                    foreach (string strReg in acadUtil.GetRegApps(doc))
+                        db == null ? "null" : acad.GetFileName(db )));
+                    acadUtil.LoadParameters(db, scanInfo, ref dicParams);
+                    foreach (string strReg in acadUtil.GetRegApps(db))
                     {
                         if (!fldRegap.Items.Contains(strReg))
                             fldRegap.Items.Add(strReg);
                     }
-                    acad.Dispose(doc);
+                    acad.Dispose(db);
                     gc.Progress.PercInCurrentFile = 100;
                     if (gc.Progress.IsCancelled())
                         break;
@@ -1321,13 +1321,13 @@ namespace lantara.datamngr
 
                 dgvPar1.Rows.Clear();
                 dgvPar2.Rows.Clear();
-                Boolean isAllVault = false;
+                Boolean bAnyEmpty = false;
                 List<EntType> entTypesAvail = new List<EntType>();
 
                 #region  Naplnenie DataGridView s Parametrami
                 foreach (KeyValuePair<string, CAttrib> de in dicParams)
                 {
-                    isAllVault = isAllVault  ||  de.Value.isEmpty;
+                    bAnyEmpty = bAnyEmpty  ||  de.Value.isEmpty;
                     if (!entTypesAvail.Contains(de.Value.entType))
                         entTypesAvail.Add(de.Value.entType);
                     DataGridView dgv;
@@ -1349,7 +1349,7 @@ namespace lantara.datamngr
 
                 }
                 // The "empty parameters" filter is disabled when no empty attribute was found.
-                if (!isAllVault )
+                if (!bAnyEmpty )
                     tsmiChbEmptyParameters.Enabled = false;
                 List<EntType> tsmiCheck = new List<EntType>();
                 
@@ -1377,7 +1377,7 @@ namespace lantara.datamngr
                     }
                     string L1;
                     string L2;
-                    isAllVault = false;
+                    bAnyEmpty = false;
                     foreach (DataGridViewRow row1 in dgvStructure.Rows)
                     {
                         // XData columns have no entry in the scanned lists, so they are added
@@ -1408,7 +1408,7 @@ namespace lantara.datamngr
 
 
                                 // Parameter der atributtes are allred in usage doc
-                                isAllVault  = isAllVault || (row2.Tag.GetType() == typeof(CAttrib) && ((CAttrib)row2.Tag).isEmpty);
+                                bAnyEmpty  = bAnyEmpty || (row2.Tag.GetType() == typeof(CAttrib) && ((CAttrib)row2.Tag).isEmpty);
                                 row2.Visible = true;
                                 row2.Selected = true;
                                 if (!tsmiCheck.Contains(et1))
@@ -1418,11 +1418,11 @@ namespace lantara.datamngr
                             }
                          }
                     }
-                    gc.DebugMsg("in dgvStructure isEmpty=" + isAllVault );
+                    gc.DebugMsg("in dgvStructure isEmpty=" + bAnyEmpty );
 
                     // The empty-parameters filter is checked when a reused column comes from an
                     // empty attribute, so that column does not get hidden.
-                    tsmiChbEmptyParameters.Checked = isAllVault ;
+                    tsmiChbEmptyParameters.Checked = bAnyEmpty ;
 
                 }
                 foreach (var item in tsmiShowPar.DropDownItems)
@@ -1459,7 +1459,7 @@ namespace lantara.datamngr
             tabsPanel.SelectedTab = tabParameter;
             SetParemetersVisibility();
             SetUpNextParameterButton();
-            Cursor.Current = oldSsor;
+            Cursor.Current = oldCursor;
             gc.DebugMsg("butNextBlock_Click STOP");
 
         }
@@ -2108,7 +2108,7 @@ namespace lantara.datamngr
         {
             try
             {
-                ContextMenuStrip cmTrial = new ContextMenuStrip();
+                ContextMenuStrip cmMatchHelp = new ContextMenuStrip();
                 ToolStripMenuItem tsmi;
                 foreach (string str in new List<string>(){
                         gc.S("match_help_comma"),
@@ -2128,11 +2128,11 @@ namespace lantara.datamngr
                     tsmi.Click += new EventHandler(HelpMenuItem_Click);
                     // The first character of each help text is kept in the item's tag.
                     tsmi.Tag = str.Substring(0, 1);
-                    cmTrial.Items.Add(tsmi);
+                    cmMatchHelp.Items.Add(tsmi);
                 }
-                cmTrial.ShowCheckMargin = false;
-                cmTrial.ShowImageMargin = false;
-                cmTrial.Show(Cursor.Position);
+                cmMatchHelp.ShowCheckMargin = false;
+                cmMatchHelp.ShowImageMargin = false;
+                cmMatchHelp.Show(Cursor.Position);
             }
             catch
             {
@@ -2424,7 +2424,7 @@ namespace lantara.datamngr
                     return;
                 }
 
-                CAttrib.StorageType et;
+                CAttrib.StorageType st;
                 foreach (DataGridViewRow row in dgvStructure.Rows)
                 {
                     if (row == null || row.IsNewRow) continue;
@@ -2434,10 +2434,10 @@ namespace lantara.datamngr
                             row.Cells[fldWidth.Name].Value = DefaultVarcharLengthStr;
                         continue;
                     }
-                    et = CAttrib.Formula2Type(GetFormula(row));
+                    st = CAttrib.Formula2Type(GetFormula(row));
                     // Only columns whose formula is numeric are switched, so a column that really
                     // is text never becomes numeric.
-                    if ((et == CAttrib.StorageType.Double || et == CAttrib.StorageType.Integer)
+                    if ((st == CAttrib.StorageType.Double || st == CAttrib.StorageType.Integer)
                         && sender == tsmiChbNumericValuesAsString)
                     {
                         if (sender == tsmiChbNumericValuesAsString
@@ -2449,7 +2449,7 @@ namespace lantara.datamngr
                         else
                         {
                             row.Cells[fldWidth.Name].Value = "";
-                            if (et == CAttrib.StorageType.Double )
+                            if (st == CAttrib.StorageType.Double )
                                 row.Cells[fldType.Name].Value = "Double";
                             else
                                 row.Cells[fldType.Name].Value = "Integer";

@@ -345,11 +345,11 @@ namespace lantara.datamngr.Aec
                             {
                                 if (mapValues.ContainsKey(strKey))
                                 {
-                                    tagValue = mapValues[strKey+""];
+                                    tagValue = mapValues[strKey];
                                 }
                                 else if (mapValues.ContainsKey(propDef.Name))
                                 {
-                                    tagValue = mapValues[propDef.Name+""];
+                                    tagValue = mapValues[propDef.Name];
                                 }
                             }
                             if (tagValue == null)

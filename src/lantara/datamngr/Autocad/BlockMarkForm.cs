@@ -97,14 +97,14 @@ namespace lantara.datamngr.Autocad
                 tbThickness.Text = "100";
                 tbSize.Text = "1000";
                 SetColorBut(256, null);
-                string str2 = "0";
+                string sLayer = "0";
                 // Saved settings are used only if a Type was ever stored. Otherwise the defaults
                 // stand, with layer "0".
                 if (!string.IsNullOrEmpty(Option.Get(m_strSection, "Type")))
                 {
                     cbType.SelectedIndex = Option.GetInt(m_strSection, "Type");
                     SetColorBut(256, PropEnt.StringToColor(Option.Get(m_strSection, "Color"), Option.Get(m_strSection, "Color")));
-                    str2 = Option.Get(m_strSection, "Layer");
+                    sLayer = Option.Get(m_strSection, "Layer");
                     tbThickness.Text = Option.Get(m_strSection, "Thickness");
                     tbSize.Text = Option.Get(m_strSection, "Size");
                     if (Option.GetBool(m_strSection, "InsertPoint"))
@@ -117,11 +117,11 @@ namespace lantara.datamngr.Autocad
                     }
                 }
                 // A saved layer that the drawing lacks is still added, so the text can show it.
-                if (!cbLayer.Items.Contains(str2))
+                if (!cbLayer.Items.Contains(sLayer))
                 {
-                    cbLayer.Items.Add(str2);
+                    cbLayer.Items.Add(sLayer);
                 }
-                cbLayer.Text = str2;
+                cbLayer.Text = sLayer;
                 // With no file, no rows or no handle, the dialog keeps its defaults and saved
                 // values.
                 if (string.IsNullOrEmpty(m_sFile) || m_pRows.Rows.Count == 0)
@@ -312,9 +312,9 @@ namespace lantara.datamngr.Autocad
 
 	    private void butColor_Click(object sender, EventArgs e)
         {
-            Color colorDialog = BlockPropertiesForm.GetColorDialog(butColor.Tag as Color, butColor.Text);
+            Color color = BlockPropertiesForm.GetColorDialog(butColor.Tag as Color, butColor.Text);
             // If the dialog returns null, the colour is rebuilt from index 0.
-            SetColorBut(0, colorDialog);
+            SetColorBut(0, color);
         }
 
 	    protected override void Dispose(bool disposing)

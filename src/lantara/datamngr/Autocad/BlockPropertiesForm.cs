@@ -362,7 +362,7 @@ namespace lantara.datamngr.Autocad
             get
             {
                 // Precondition: the tree has at least its block node. An empty tree throws here.
-                return tvList.Nodes[0].Checked;
+                return tvList.Nodes[NODE_BLOCK_INDEX].Checked;
             }
         }
 
@@ -382,7 +382,7 @@ namespace lantara.datamngr.Autocad
                 List<TreeNode> listNodes = new List<TreeNode> ();
                 // Only the children of "All Attributes" are walked. The checked state of the group
                 // node itself is not reported.
-                BlockPropertiesForm.LoadNodes(tvList.Nodes[1].Nodes, listNodes, true);
+                BlockPropertiesForm.LoadNodes(tvList.Nodes[NODE_ATTRIBUTE_ALL_INDEX].Nodes, listNodes, true);
                 foreach (TreeNode tn in listNodes)
                 {
                     retList.Add (tn.Text);

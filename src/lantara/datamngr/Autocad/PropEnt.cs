@@ -215,21 +215,19 @@ namespace lantara.datamngr.Autocad
     public static Point3d AsPoint(string sText)
     {
       string[] sXYZ = su.String2Array(sText, ",", 3);
-      Point3d p = new Point3d(
+      return new Point3d(
         su.String2Double(sXYZ[0]),
         su.String2Double(sXYZ[1]),
         su.String2Double(sXYZ[2]));
-      return p;
     }
 
     public static Scale3d AsScale(string sText)
     {
       string[] sXYZ = su.String2Array(sText, ",", 3);
-      Scale3d s = new Scale3d(
+      return new Scale3d(
         su.String2Double(sXYZ[0]),
         su.String2Double(sXYZ[1]),
         su.String2Double(sXYZ[2]));
-      return s;
     }
 
     public static double AsDouble(string c)
