@@ -15,9 +15,9 @@ namespace lantara
             }
             public int Compare(object x, object y)
             {
-                DataSourceRow grid1 = (DataSourceRow)x;
-                DataSourceRow grid2 = (DataSourceRow)y;
-                return this.baseComparer.Compare(grid1.BoundItem, grid2.BoundItem);
+                DataSourceRow row1 = (DataSourceRow)x;
+                DataSourceRow row2 = (DataSourceRow)y;
+                return this.baseComparer.Compare(row1.BoundItem, row2.BoundItem);
             }
         }
         public class DataSourceRow : CollectionBase

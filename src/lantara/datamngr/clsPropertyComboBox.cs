@@ -164,13 +164,13 @@ namespace lantara.datamngr
                 }
               }
 
-               string strCategoryPath = context.PropertyDescriptor.Category;
+               string strCategoryName = context.PropertyDescriptor.Category;
                string strPropertyName = context.PropertyDescriptor.DisplayName;
 
                 // Get service
                 wfes = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
 
-                string path = clsPropertyComboBox.getComboBoxID(strPropertyGridName, strPropertyName, strCategoryPath);
+                string path = clsPropertyComboBox.getComboBoxID(strPropertyGridName, strPropertyName, strCategoryName);
                 
                 // Without the editor service, or with no list registered for the path, the value
                 // is returned unchanged.

@@ -334,8 +334,7 @@ namespace lantara.datamngr.Export
             // template, read an existing file.
             if (m_bExport && (sender != butFormularFile))
             {
-                SaveFileDialog sfd = new SaveFileDialog();
-                fileDlg = sfd;
+                fileDlg = new SaveFileDialog();
             }
             else
             {

@@ -117,7 +117,7 @@ namespace lantara.datamngr.dman
 				// changed entries whose keys differ only by case make Add throw and abort the
 				// whole write.
 				Dictionary<string,string> _formulaDictionary   = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-				Dictionary<string,string> _dmtableuridDictionary = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+				Dictionary<string,string> _columnDictionary = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
 				foreach (PropertySpec pro in myProperties.Properties)
 				{
@@ -129,7 +129,7 @@ namespace lantara.datamngr.dman
 						gc.DebugMsg(pro.Name + " strFormula=" + formula + "  " + CAttrib.Formula2TagName(formula) + "=" + pro.Value.ToString());
 
 						if (String.IsNullOrEmpty(formula)){
-							_dmtableuridDictionary.Add(pro.Name, pro.Value.ToString());
+							_columnDictionary.Add(pro.Name, pro.Value.ToString());
 						} else {
 							_formulaDictionary.Add(CAttrib.Formula2TagName(formula), pro.Value.ToString());
 						}
@@ -150,14 +150,14 @@ namespace lantara.datamngr.dman
 					
 					foreach (long lAutocadHandle in rowsobject.Handles)
 					{
-						if (gc.DmForm!=null && _dmtableuridDictionary.Count > 0)
+						if (gc.DmForm!=null && _columnDictionary.Count > 0)
 						{
 							// The table structure is fetched once, on the first handle that needs
 							// it, and reused for every later row.
 							if (aStructure == null)
 								aStructure = dbUtil.DmGetStructure(gc.DmForm.CurrentDmTableName);
 
-							gc.DmForm.SetRowValues(nFileId, lAutocadHandle, aStructure, _dmtableuridDictionary);
+							gc.DmForm.SetRowValues(nFileId, lAutocadHandle, aStructure, _columnDictionary);
                         }
 
                         // Runs for every handle even when no formula entry changed, in which case

@@ -174,8 +174,8 @@ namespace lantara.datamngr.dman
             }
             using (new MyCultureOverride())
             {
-                lantara.datamngr.Export.ExportForm exported = new lantara.datamngr.Export.ExportForm(this, true);
-                exported.ShowDialog(this);
+                lantara.datamngr.Export.ExportForm exportForm = new lantara.datamngr.Export.ExportForm(this, true);
+                exportForm.ShowDialog(this);
             }
         }
 
@@ -190,8 +190,8 @@ namespace lantara.datamngr.dman
             }
             using (new MyCultureOverride())
             {
-                lantara.datamngr.Export.ExportForm exported = new lantara.datamngr.Export.ExportForm(this, false);
-                exported.ShowDialog(this);
+                lantara.datamngr.Export.ExportForm exportForm = new lantara.datamngr.Export.ExportForm(this, false);
+                exportForm.ShowDialog(this);
             }
         }
         #endregion Export
@@ -871,8 +871,8 @@ namespace lantara.datamngr.dman
                     }
                     // The format is hidden flag;width;filter, where 0 means visible. A visible
                     // column 120 wide with a checked checkbox filter gives "0;120;1".
-                    string strFilter = (column.Visible) ? "0;" : "1;";
-                    strValue = strFilter + column.Width + ";";
+                    string strHidden = (column.Visible) ? "0;" : "1;";
+                    strValue = strHidden + column.Width + ";";
                     GridViewExtensions.IGridFilter filter = filterCollection[column];
                     if (filter != null && dataGrid.FilterFactory != tbFullText && filter.FilterControl != null && filter.HasFilter)
                     {

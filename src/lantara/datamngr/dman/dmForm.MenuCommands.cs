@@ -882,17 +882,17 @@ namespace lantara.datamngr.dman
                 {
                     var current = Cursor.Current;
                     Cursor.Current = Cursors.WaitCursor;
-                    var ascending = ListSortDirection.Ascending;
+                    var direction = ListSortDirection.Ascending;
                     // A repeated click on the same column flips the sort direction. A new column
                     // starts ascending.
                     if (e.ColumnIndex == m_groupColIndex)
                     {
-                        ascending = m_groupSortDirection != ListSortDirection.Descending
+                        direction = m_groupSortDirection != ListSortDirection.Descending
                             ? ListSortDirection.Descending
                             : ListSortDirection.Ascending;
                     }
                     m_groupColIndex = e.ColumnIndex;
-                    m_groupSortDirection = ascending;
+                    m_groupSortDirection = direction;
                     foreach (DataGridViewColumn column in dgvTree.Columns)
                     {
                         if ((column.HeaderCell != null) && (column.HeaderCell.Style != null))
@@ -918,7 +918,7 @@ namespace lantara.datamngr.dman
                     {
                         m_strLastGroup = dgvTree.GroupTemplate.Column.Name;
                     }
-                    dgvTree.Sort(new OutlookGridRowComparer(e.ColumnIndex, ascending));
+                    dgvTree.Sort(new OutlookGridRowComparer(e.ColumnIndex, direction));
                     dgvTree.CollapseAll();
                     Cursor.Current = current;
                 }

@@ -62,11 +62,11 @@ namespace lantara.datamngr.dman
 						{
 							if (CurrentGrid.SelectionMode == DataGridViewSelectionMode.CellSelect)
 							{
-								DataGridViewCell row = CurrentGrid.Rows[hti.RowIndex].Cells[hti.ColumnIndex];
+								DataGridViewCell clickedCell = CurrentGrid.Rows[hti.RowIndex].Cells[hti.ColumnIndex];
 								// If the clicked cell is already part of the selection, the
 								// selection is kept so the menu acts on all of it. Otherwise the
 								// old selection is cleared first.
-								if (!CurrentGrid.SelectedCells.Contains(row))
+								if (!CurrentGrid.SelectedCells.Contains(clickedCell))
 								{
 									foreach (DataGridViewCell cell in CurrentGrid.SelectedCells)
 									{
@@ -76,11 +76,11 @@ namespace lantara.datamngr.dman
 								// Group header rows of the grouped grid carry no object. The
 								// earlier selection has already been cleared, but no menu is shown
 								// for them.
-								if (CurrentGrid == dgvTree && row.OwningRow is OutlookGridRow && ((row.OwningRow as OutlookGridRow)).IsGroupRow)
+								if (CurrentGrid == dgvTree && clickedCell.OwningRow is OutlookGridRow && ((clickedCell.OwningRow as OutlookGridRow)).IsGroupRow)
 								{
 									return;
 								}
-								row.Selected = true;
+								clickedCell.Selected = true;
 							}
 							else
 							{
@@ -128,7 +128,7 @@ namespace lantara.datamngr.dman
                     mi = new ToolStripMenuItem(gc.S("Hide_column") + ": " + CurrentGrid.Columns[iColumn].Name, global::lantara.datamngr.Properties.Resources.col_hide, new EventHandler(HeaderMenuItem_Click));
 					// The Tag is "hide" followed by the column index, for example "hide3".
 					// HeaderMenuItem_Click reads the number after the 4-character prefix.
-					mi.Tag = "hide" + iColumn.ToString().ToString();
+					mi.Tag = "hide" + iColumn.ToString();
 					hideMenu.Items.Add(mi);
 				}
 
@@ -375,17 +375,17 @@ namespace lantara.datamngr.dman
 			// The table dialog runs under a culture override for its whole lifetime.
 			using (new MyCultureOverride())
 			{
-				dmTableGenForm location = new dmTableGenForm(strTable);
+				dmTableGenForm tableGenForm = new dmTableGenForm(strTable);
 				// A hidden form is not used as the dialog owner, so the dialog gets no owner.
-				if (location.ShowDialog(this.Visible ? this : null) != System.Windows.Forms.DialogResult.OK)
+				if (tableGenForm.ShowDialog(this.Visible ? this : null) != System.Windows.Forms.DialogResult.OK)
 					return false;
 				// The new table name is remembered before the tree is rebuilt, so selection after
 				// the rebuild can find it.
-				Option.SetLast("SelectedTable", location.TableName);
+				Option.SetLast("SelectedTable", tableGenForm.TableName);
                 gc.DebugMsg("TableGenerator-Pred FillTreeView");
 				FillTreeView();
-                gc.DebugMsg("TableGenerator-Pred SelectTable '" + location.TableName + "'");
-				SelectTable(location.TableName);
+                gc.DebugMsg("TableGenerator-Pred SelectTable '" + tableGenForm.TableName + "'");
+				SelectTable(tableGenForm.TableName);
 			}
 			return true;
 		}
@@ -491,14 +491,14 @@ namespace lantara.datamngr.dman
 			bInternal = true;
 			try
 			{
-				CDmRowsObject listTest = GetSelectedObjects();
-				if (listTest == null || listTest.Rows.Count == 0)
+				CDmRowsObject selObject = GetSelectedObjects();
+				if (selObject == null || selObject.Rows.Count == 0)
 				{
 					gc.DebugMsg("NONE SELECTED");
 					return;
 				}
 
-				dbUtil.RefreshSelected(CurrentDmTableName, listTest);
+				dbUtil.RefreshSelected(CurrentDmTableName, selObject);
 			}
 			finally
 			{
@@ -830,14 +830,14 @@ namespace lantara.datamngr.dman
 		}
 
 
-		public DataGridViewRow GetRow(DataGridView grid, string strRvtId, string strHandle)
+		public DataGridViewRow GetRow(DataGridView grid, string strDwgId, string strHandle)
 		{
 			if (grid == null || grid.Rows.Count == 0)
 				return null;
 
 			// A row is found only by the pair of drawing id and handle. If either is empty, the
 			// search returns null.
-			if (string.IsNullOrEmpty(strRvtId) || string.IsNullOrEmpty(strHandle))
+			if (string.IsNullOrEmpty(strDwgId) || string.IsNullOrEmpty(strHandle))
 				return null;
 
 			if (grid == dgvTree)
@@ -849,7 +849,7 @@ namespace lantara.datamngr.dman
 					if (row == null || row.IsGroupRow)
 						continue;
 
-					if (strRvtId.Equals(dm.GetCellValue(row, dbUtil.DmColumnDwgId)) && strHandle.Equals(dm.GetCellValue(row, dbUtil.DmColumnHandle)))
+					if (strDwgId.Equals(dm.GetCellValue(row, dbUtil.DmColumnDwgId)) && strHandle.Equals(dm.GetCellValue(row, dbUtil.DmColumnHandle)))
 						return row;
 				}
 			}
@@ -857,11 +857,11 @@ namespace lantara.datamngr.dman
 			{
 				foreach (DataGridViewRow row in grid.Rows)
 				{
-					if (strRvtId.Equals(dm.GetCellValue(row, dbUtil.DmColumnDwgId)) && strHandle.Equals(dm.GetCellValue(row, dbUtil.DmColumnHandle)))
+					if (strDwgId.Equals(dm.GetCellValue(row, dbUtil.DmColumnDwgId)) && strHandle.Equals(dm.GetCellValue(row, dbUtil.DmColumnHandle)))
 						return row;
 				}
 			}
-			gc.DebugMsg("!!! GetRow( " + grid.Name + ", " + strRvtId.ToString() + ", " + strHandle + " ) => null grid.Rows=" + grid.Rows.Count.ToString());
+			gc.DebugMsg("!!! GetRow( " + grid.Name + ", " + strDwgId.ToString() + ", " + strHandle + " ) => null grid.Rows=" + grid.Rows.Count.ToString());
 
 			return null;
 		}
