@@ -103,9 +103,7 @@ namespace lantara.datamngr.dman
         tsmiMathSum.Text = (string)tsmiMathSum.Tag + " " + sum.ToString();
         // With no selected cells the average item is not updated and keeps the text from the last
         // time the menu opened.
-        if (cnt == 0)
-          min = 0;
-        else
+        if (cnt > 0)
           tsmiMathAverage.Text = (string)tsmiMathAverage.Tag + " " + (sum/cnt).ToString();
         tsmiMathMax.Text = (string)tsmiMathMax.Tag + " " + max.ToString();
         tsmiMathMin.Text = (string)tsmiMathMin.Tag + " " + min.ToString();
