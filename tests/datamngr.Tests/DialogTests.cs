@@ -87,5 +87,16 @@ public class DialogTests
         Assert.Equal("odbc", ini.ReadEntry("DB_CONNECT", "SqlMethod"));
         Assert.Equal(dbUtil.SqlMethod.Odbc, dbUtil.CurrentSqlMethod);
         Assert.Equal(expected, dbUtil.ConnectionString);
+
+        // An OLE DB string names its server before the catalog the dialog adds; opened again,
+        // the dialog shows that catalog.
+        string shown = null;
+        using (new Ui(f => { Pick(f, dbConnectForm.ProviderType.Ole, "SQLOLEDB"); Type(f, "tbConnection", "Provider=SQLOLEDB;Data Source=srv"); Type(f, "cbCatalog", "plans"); Click(f, "butOk"); },
+                      f => { shown = f.Controls.Find("cbCatalog", true)[0].Text; Click(f, "butCancel"); }))
+        {
+            new dbConnectForm().ShowDialog();
+            new dbConnectForm().ShowDialog();
+        }
+        Assert.Equal("plans", shown);
     }
 }

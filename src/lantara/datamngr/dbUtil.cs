@@ -452,18 +452,28 @@ namespace lantara.datamngr
                     m_connectString = ConnectionString;
                 }
                 string[] keyValPair;
+                // A server's Data Source may come before its catalog; the Data Source is the
+                // catalog only when the string names no other, as an Access file's does.
+                string sDataSource = null;
                 foreach (string keyVal in m_connectString.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries))
                 {
                     keyValPair = keyVal.Split("=".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                     if (keyValPair.Length >= 2)
                     {
                         keyValPair[0] = keyValPair[0].Replace(" ", "");
-                        if (su.Equals(keyValPair[0], "InitialCatalog") || su.Equals(keyValPair[0], "DATABASE") || su.Equals(keyValPair[0], "DataSource"))
+                        if (su.Equals(keyValPair[0], "InitialCatalog") || su.Equals(keyValPair[0], "DATABASE"))
                         {
                             return keyValPair[1];
                         }
-
+                        if (su.Equals(keyValPair[0], "DataSource") && sDataSource == null)
+                        {
+                            sDataSource = keyValPair[1];
+                        }
                     }
+                }
+                if (sDataSource != null)
+                {
+                    return sDataSource;
                 }
             }
             catch (Exception e)
@@ -1066,7 +1076,7 @@ namespace lantara.datamngr
                             if (iWidth > 255)
                             {
                                 iWidth = 255;
-                                strTypeUpper = "VARCHAR";
+                                strTypeUpper = "VARCHAR(" + iWidth + ")";
                             }
                             else if (strTypeUpper == "INTEGER" || strTypeUpper.Contains("NUM"))
                             {
@@ -4803,7 +4813,7 @@ namespace lantara.datamngr
                 string strSql = "select * from information_schema.views where UPPER(table_name) = '" + EscapeQuotes(strName.ToUpper()) + "'";
                 if (CurrentSqlType == SqlType.Oracle)
                 {
-                    strSql = "select * from SYS.ALL_VIEWS where UPPER(table_name) = '" + EscapeQuotes(strName.ToUpper()) + "'order by OWNER, VIEW_NAME";
+                    strSql = "select VIEW_NAME as TABLE_NAME, TEXT as VIEW_DEFINITION from SYS.ALL_VIEWS where UPPER(VIEW_NAME) = '" + EscapeQuotes(strName.ToUpper()) + "'order by OWNER, VIEW_NAME";
 
 
                 }
@@ -4827,11 +4837,13 @@ namespace lantara.datamngr
 
             }
 
+            // Access lists its views in the procedures schema, under its own column names.
+            bool bProcedures = CurrentSqlType == SqlType.Access;
             foreach (DataRow row in dtRet.Rows)
             {
-                if (su.Equals(strName, dm.GetValue( row, "TABLE_NAME")))
+                if (su.Equals(strName, dm.GetValue( row, bProcedures ? "PROCEDURE_NAME" : "TABLE_NAME")))
                 {
-                    return dm.GetValue(row,"VIEW_DEFINITION");
+                    return dm.GetValue(row, bProcedures ? "PROCEDURE_DEFINITION" : "VIEW_DEFINITION");
                 }
             }
             return "";
@@ -5603,10 +5615,12 @@ namespace lantara.datamngr
                 if (CurrentSqlMethod == SqlMethod.Odbc)
                 {
 
-                    using (OdbcCommand cmd = new OdbcCommand(strStatement))
+                    using (OdbcConnection conn = new OdbcConnection(ConnectionString))
+                    using (OdbcCommand cmd = new OdbcCommand(strStatement, conn))
                     {
                         try
                         {
+                            conn.Open();
                             iv = cmd.ExecuteNonQuery();
                             if (iv == -1)
                             {
@@ -5622,10 +5636,12 @@ namespace lantara.datamngr
                 }
                 else
                 {
-                    using (OleDbCommand cmd = new OleDbCommand(strStatement))
+                    using (OleDbConnection conn = new OleDbConnection(ConnectionString))
+                    using (OleDbCommand cmd = new OleDbCommand(strStatement, conn))
                     {
                         try
                         {
+                            conn.Open();
                             iv = cmd.ExecuteNonQuery();
                             if (iv == -1)
                             {
