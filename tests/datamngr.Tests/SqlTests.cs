@@ -124,6 +124,31 @@ public class SqlTests
     }
 
     [Fact]
+    public void AnEditedTableWhoseCreateIsRefusedGetsItsOwnValuesBackOnTheNextOk()
+    {
+        if (!Connect()) return;
+        string dwg = Drawing("VALVE", new[] { "TAG" }, new[] { "V1" });
+        // dm_valves with NOTE, a column of the user's own; then Tree ▸ Edit, a width the server
+        // refuses, OK, the width put right, OK
+        OpenGenerating("dm_", Generate("dm_valves", Path.GetDirectoryName(dwg), "plan", "VALVE", grid => TypeRow(grid, "NOTE")));
+        Action<Form, string> ok = (f, width) =>
+        {
+            var grid = (DataGridView)f.Controls.Find("dgvStructure", true)[0];
+            grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["fldName"].Value == "TAG").Cells["fldWidth"].Value = width;
+            Click(f, "butOk");
+        };
+        using (var ui = new Ui(f => ok(f, "99999"), f => ok(f, "50")))
+        {
+            Assert.Equal(1, dbUtil.SqlCommand("update dm_valves set NOTE = 'kept'"));
+            Call(gc.DmForm, "menuTreeEdit_Click", gc.DmForm, EventArgs.Empty);
+            Assert.Contains(ui.Messages, m => m.Contains("99999"));
+        }
+        gc.DmForm.Close();
+        Assert.Equal(new[] { "V1" }, Column(Sql("select TAG from dm_valves"), "TAG"));
+        Assert.Equal(new[] { "kept" }, Column(Sql("select NOTE from dm_valves"), "NOTE"));
+    }
+
+    [Fact]
     public void NamedQueryIsSavedAndOpensAgain()
     {
         if (!Connect()) return;

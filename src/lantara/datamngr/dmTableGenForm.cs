@@ -27,6 +27,7 @@ namespace lantara.datamngr
     public class dmTableGenForm : Form
     {
         private bool bExistTable;
+        private DataTable dataOrig;
         private bool m_bInProgress;
 
         private IContainer components = null;
@@ -2049,9 +2050,10 @@ namespace lantara.datamngr
                 gc.DebugMsg("PO DmInsertToSystemTable bExistTable=" + bExistTable);
 
 
-                DataTable dataOrig = null;
                 // The old data must be read before the drop below, since the drop removes it.
-                if (bExistTable)
+                // When the create fails, the table is gone and the data read here is kept for the
+                // next OK.
+                if (bExistTable && dataOrig == null)
                     dataOrig = dbUtil.GetTableWithUserColumns(strTable);
                 #endregion
 
