@@ -211,14 +211,15 @@ namespace lantara.datamngr
                                         gc.DebugMsg("pFieldNew == pField");
                                     }
 
-                                    // With no existing field, the new field is added to the
-                                    // database before SetField. Otherwise only the code is copied
-                                    // into the stored field and the temporary copy is disposed.
+                                    // With no existing field, SetField puts the new field into
+                                    // the database before it is added to the transaction.
+                                    // Otherwise only the code is copied into the stored field and
+                                    // the temporary copy is disposed.
                                     if (pField == null)
                                     {
                                         gc.DebugMsg("SetField(pFieldNew)");
-                                        pTrx.AddNewlyCreatedDBObject(pFieldRet, true);
                                         tAtr.SetField(pFieldRet);
+                                        pTrx.AddNewlyCreatedDBObject(pFieldRet, true);
                                         pFieldRet.Evaluate();
                                     }
                                     else
@@ -580,10 +581,8 @@ namespace lantara.datamngr
             {
                 string s = sField;
                 sField = s.Substring(0, i);
-                // i now holds the wanted occurrence. Without a ".n" suffix, i keeps the "|"
-                // position from above, which is greater than zero, so that many matches would be
-                // picked. If the code has fewer matches than i, every match is concatenated
-                // instead.
+                // i now holds the wanted occurrence. Without a ".n" suffix, i is the -1 (or 0)
+                // that IndexOf gave above, which no match count equals, so every match is joined.
                 i = su.String2Int(s.Substring(i + 1));
             }
 

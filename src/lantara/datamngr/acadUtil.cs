@@ -181,15 +181,15 @@ namespace lantara.datamngr
                                         gc.DebugMsg(" pFieldNew.GetFieldCode()=" + fieldCode + " pFieldNew.HasFields=" + pFieldNew.HasFields) ;
                                         if (pField == null || pFieldNew.UnmanagedObject != pField.UnmanagedObject) gc.DebugMsg("pFieldNew != pField");
                                         else gc.DebugMsg("pFieldNew == pField");
-                                        // A new field must be added to the transaction before
-                                        // SetField attaches it to the attribute. An existing field
-                                        // only takes over the edited code, so its ObjectId stays
-                                        // the same.
+                                        // SetField puts a new field into the database under the
+                                        // attribute; only then is it added to the transaction. An
+                                        // existing field only takes over the edited code, so its
+                                        // ObjectId stays the same.
                                         if (pField == null)
                                         {
                                             gc.DebugMsg("SetField(pFieldNew)");
-                                            trans.AddNewlyCreatedDBObject(pFieldNew, true);
                                             pAtt.SetField(pFieldNew);
+                                            trans.AddNewlyCreatedDBObject(pFieldNew, true);
                                             pFieldNew.Evaluate();
                                         }
                                         else
